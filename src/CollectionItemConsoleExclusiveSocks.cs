@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows this cell only when the running platform's name matches theseSocksExclusiveTo exactly.
+/// </summary>
+public class CollectionItemConsoleExclusiveSocks : MonoBehaviour
+{
+    public string theseSocksExclusiveTo;//refer to WidgetSatchelPlatform for whether or not this platform has XSox, Joysox, Everything
+    bool socksCollected;
+
+    public Image fullKeySocks;
+    public Image fullKeySocksBig;
+    public Image leftJoySock;
+    public Image rightJoySock;
+    public Image leftJoySockBig;
+    public Image rightJoySockBig;
+
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        socksCollected = (WidgetSatchelPlatform.name == theseSocksExclusiveTo);
+        gameObject.SetActive(socksCollected);
+    }
+
+
+    private void OnEnable()
+    {
+        socksCollected = (WidgetSatchelPlatform.name == theseSocksExclusiveTo);
+        gameObject.SetActive(socksCollected);
+    }
+}

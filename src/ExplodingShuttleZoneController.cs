@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class ExplodingShuttleZoneController : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject sprocket;
+
+	[SerializeField]
+	private GameObject sprocketRecoverPosition;
+
+	[SerializeField]
+	private GameObject barrels;
+
+	[SerializeField]
+	private ShuttlebayFabricator fabricator;
+
+	private void OnTriggerEnter2D(Collider2D other)
+	{
+		if (other.tag == "Shuttle")
+		{
+			sprocket.transform.parent = null;
+			sprocket.transform.position = sprocketRecoverPosition.transform.position;
+			ControllerManager.setInputLayout(0, 0);
+			sprocket.GetComponent<PlayerController>().enabled = true;
+			sprocket.GetComponent<PlayerController>().getOutOfShuttle();
+			ShuttleController component = other.GetComponent<ShuttleController>();
+			if ((bool)component)
+			{
+				component.destroyShuttleHandler();
+			}
+			barrels.SetActive(value: true);
+			// Marks the collectible as obtained on the fabricator's status.
+			fabricator.status.doohickeyCollected = true;
+		}
+		else if (other.tag == "Player")
+		{
+			sprocket.transform.parent = null;
+			sprocket.transform.position = sprocketRecoverPosition.transform.position;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// FACE_BUTTON_TOP is 0 and the default; MOTION_ACTION is 11.
+/// </summary>
+public enum GamepadButton
+{
+	FACE_BUTTON_TOP,
+	FACE_BUTTON_BOTTOM,
+	FACE_BUTTON_LEFT,
+	FACE_BUTTON_RIGHT,
+	DIRECTIONAL_SELECT,
+	START_BUTTON,
+	SELECT_BUTTON,
+	L1,
+	L2,
+	R1,
+	R2,
+	MOTION_ACTION
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using RewiredConsts;
+
+public class JunkAttackController : MonoBehaviour
+{
+    private AreaEffector2D areaEffector2D;
+    public PlayerController playerController;
+
+    private void Start()
+    {
+        areaEffector2D = GetComponent<AreaEffector2D>();
+    }
+
+    private void FixedUpdate()
+    {
+        // Angles mirror around vertical: 75 tilts right of up, 115 tilts left by the same amount.
+        if (playerController.facingRight)
+        {
+            areaEffector2D.forceAngle = 75f;
+        } else
+        {
+            areaEffector2D.forceAngle = 115f;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Pushes along the direction the sprocket is moving, with a strength that scales with its speed.
+/// </summary>
+public class JunkPusherController : MonoBehaviour
+{
+	private AreaEffector2D areaEffector2D;
+	public Rigidbody2D sproketRigidbody2D;
+	[SerializeField]
+	private float forceMultiplier = 1f;
+	private void Start()
+	{
+		this.areaEffector2D = base.GetComponent<AreaEffector2D>();
+	}
+	private void Update()
+	{
+		Vector2 vector = this.sproketRigidbody2D.velocity;
+		if (vector == Vector2.zero)
+		{
+			this.areaEffector2D.forceMagnitude = 0f;
+			return;
+		}
+		// Converts radians to degrees: a velocity of (0, 3) gives 90 with a magnitude of 30 times
+		// forceMultiplier.
+		float eulerAngles = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+		this.areaEffector2D.forceAngle = eulerAngles;
+		this.areaEffector2D.forceMagnitude = this.sproketRigidbody2D.velocity.magnitude * 10f * this.forceMultiplier;
+	}
+}

@@ -1,0 +1,9 @@
+using NobleTween;
+using UnityEngine;
+
+/// <summary>
+/// Has no members; the component is empty.
+/// </summary>
+public class JunkSwatController : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[RequireComponent (typeof (LiftController))]
+public class LiftVisualizer : MonoBehaviour
+{
+}

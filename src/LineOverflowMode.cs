@@ -1,0 +1,9 @@
+/// <summary>
+/// Round is 0 and so the default of an unset field.
+/// </summary>
+public enum LineOverflowMode
+{
+	Round,
+	Shrink,
+	Extend
+}

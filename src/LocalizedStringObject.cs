@@ -1,0 +1,29 @@
+using UnityEngine;
+
+[CreateAssetMenuAttribute(fileName = "LocalizedString", menuName = "Widget Satchel/Localized String")]
+public class LocalizedStringObject : LocalizedScriptableObject
+{
+    [HideInInspector]
+    public string displayString = "!";
+    public LocalizedString localizedString;
+
+    public override void onLanguageChangeHandler()
+    {
+        displayString = getCurrentLanguageString(localizedString);
+    }
+
+    public override void setWorksheetName() { worksheetName = "Strings"; }
+
+    /// <summary>
+    /// Returns false, so the update logs the asset as processed only.
+    /// </summary>
+    public override bool updateData(bool batchUpdate = false)
+    {
+        if (id != "")
+        {
+            string _id = id;
+        }
+
+        return false;
+    }
+}

@@ -1,0 +1,6 @@
+using GoogleSheetsToUnity;
+
+/// <summary>
+/// Handler signature that receives one GstuSpreadSheet argument.
+/// </summary>
+public delegate void OnSpreedSheetLoaded(GstuSpreadSheet sheet);

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SFXPackageSlider : MonoBehaviour
+{
+	public List<SliderPackage> sliderPackages = new List<SliderPackage>();
+
+	protected float curValue;
+
+	protected bool posShift;
+
+	protected bool isPaused;
+
+	public void SetValue(float newValue, GameObject anchor = null)
+	{
+		if (!isPaused)
+		{
+			// An equal value counts as downward, but PackagesBetweenValues returns nothing then.
+			posShift = newValue > curValue;
+			foreach (SliderPackage item in PackagesBetweenValues(curValue, newValue))
+			{
+				if (posShift)
+				{
+					if (item.isInstant)
+					{
+						item.package.PlayAllInstant(anchor);
+					}
+					else
+					{
+						item.package.ToggleAll(toggle: true, anchor);
+					}
+				}
+				else if (!item.isInstant)
+				{
+					item.package.ToggleAll(toggle: false, anchor);
+				}
+			}
+			curValue = newValue;
+		}
+	}
+
+	public void DeactivateAll()
+	{
+		foreach (SliderPackage sliderPackage in sliderPackages)
+		{
+			if (!sliderPackage.isInstant)
+			{
+				sliderPackage.package.ToggleAll(toggle: false);
+			}
+		}
+		// Resets the value without running thresholds, so the next rise from 0 refires everything
+		// above 0.
+		curValue = 0f;
+	}
+
+	protected List<SliderPackage> PackagesBetweenValues(float v1, float v2)
+	{
+		List<SliderPackage> list = new List<SliderPackage>();
+		foreach (SliderPackage sliderPackage in sliderPackages)
+		{
+			// Inclusive on both ends, so a threshold equal to the old value fires again when
+			// moving away from it.
+			if (v1 != v2 && ((sliderPackage.threshold >= v1 && sliderPackage.threshold <= v2) || (sliderPackage.threshold <= v1 && sliderPackage.threshold >= v2)))
+			{
+				list.Add(sliderPackage);
+			}
+		}
+		return list;
+	}
+
+	public void Reset()
+	{
+	}
+
+	public void CreateBasicSFXChild()
+	{
+		// The throwaway GameObject passed in stays in the scene as an extra, unparented object.
+		GameObject original = Object.Instantiate(new GameObject(), base.transform.position, Quaternion.identity, base.transform);
+		original.AddComponent<SFX_PackageController>();
+		original.name = "[SFX] sfx " + (base.transform.childCount - 1);
+	}
+
+	public void LoadChildSFX()
+	{
+		sliderPackages.Clear();
+		SFX_PackageController[] componentsInChildren = GetComponentsInChildren<SFX_PackageController>();
+		foreach (SFX_PackageController sFX_PackageController in componentsInChildren)
+		{
+			SliderPackage sliderPackage = new SliderPackage();
+			sliderPackage.package = sFX_PackageController;
+			sliderPackages.Add(sliderPackage);
+		}
+	}
+
+	public void SetupDefaultRamp()
+	{
+		if (sliderPackages.Count <= 0)
+		{
+			return;
+		}
+		// Spreads thresholds evenly over 0..1; four packages give 0, 1/3, 2/3, 1. A single package
+		// sits at 0.
+		float num = (sliderPackages.Count > 1) ? (1f / (float)(sliderPackages.Count - 1)) : 0f;
+		for (int i = 0; i < sliderPackages.Count; i++)
+		{
+			sliderPackages[i].threshold = (float)i * num;
+			sliderPackages[i].isInstant = false;
+			sliderPackages[i].package.gameObject.name = "[SFX] Dura Ramp " + i;
+		}
+	}
+
+	public void SetupCappedRamp()
+	{
+		if (sliderPackages.Count > 0)
+		{
+			sliderPackages[0].threshold = 0f;
+			sliderPackages[0].isInstant = true;
+			sliderPackages[0].package.gameObject.name = "[SFX] Inst Start";
+		}
+		if (sliderPackages.Count > 1)
+		{
+			sliderPackages[sliderPackages.Count - 1].threshold = 1f;
+			sliderPackages[sliderPackages.Count - 1].isInstant = true;
+			sliderPackages[sliderPackages.Count - 1].package.gameObject.name = "[SFX] Inst Finish";
+		}
+		if (sliderPackages.Count > 2)
+		{
+			// Middle ramps start at 0 alongside the start package and stop short of 1; four
+			// packages give middles at 0 and 0.5.
+			float num = 1f / (float)(sliderPackages.Count - 2);
+			for (int i = 1; i < sliderPackages.Count - 1; i++)
+			{
+				sliderPackages[i].threshold = (float)(i - 1) * num;
+				sliderPackages[i].isInstant = false;
+				sliderPackages[i].package.gameObject.name = "[SFX] Dura Ramp " + i;
+			}
+		}
+	}
+
+	public void Pause()
+	{
+		isPaused = true;
+	}
+
+	public void Unpause()
+	{
+		isPaused = false;
+	}
+}

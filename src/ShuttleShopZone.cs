@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members beyond those of ShopZone.
+/// </summary>
+public class ShuttleShopZone : ShopZone
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class SliderPackage
+{
+	public float threshold;
+
+	public SFX_PackageController package;
+
+	public bool isInstant = true;
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback signature for events that carry one int.
+/// </summary>
+public delegate void WidgetSatchelIntEvent(int value);
