@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using DigitalRuby.Tween;
 using UnityEngine.UI;
 

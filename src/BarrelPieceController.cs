@@ -1,4 +1,3 @@
-using BlendModes;
 using DigitalRuby.Tween;
 using UnityEngine;
 

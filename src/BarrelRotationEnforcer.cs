@@ -1,7 +1,5 @@
-using BlendModes;
 using BrariZo;
 using DigitalRuby.Tween;
-using TinyJSON;
 
 using UnityEngine;
 

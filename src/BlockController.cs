@@ -73,7 +73,7 @@ public class BlockController : MonoBehaviour, IWidgetSatchelPreprocessable
         {
             // Collectables are split by type, and only the world x position is stored. Any type
             // other than Sock or Trinket is ignored.
-            if (t.trinketObject.type == LocalizedScriptableObjectType.Sock)
+            if (t.trinketObject.type == LocalizedScriptableObjectType.Socks)
             {
                 blockStats.socks.Add(new CollectableStat(t.trinketObject.displayName, t.transform.position.x));
                 continue;

@@ -86,7 +86,7 @@ public class BotDirectionEnforcer : MonoBehaviour, IWidgetSatchelPreprocessable
 			}
 			if (aggressiveOnEnter && !botController.stunned && botController.enabled)
 			{
-				botController.SetAggression(isAggressive: true);
+				botController.SetAggression(aggression: true);
 			}
 			botController.enforcementPriority = priority;
 			if (holdStill)
@@ -121,7 +121,7 @@ public class BotDirectionEnforcer : MonoBehaviour, IWidgetSatchelPreprocessable
 			}
 			if (aggressiveOnStay && !component.stunned && component.enabled)
 			{
-				component.SetAggression(isAggressive: true);
+				component.SetAggression(aggression: true);
 			}
 			if (holdStill)
 			{
@@ -138,7 +138,7 @@ public class BotDirectionEnforcer : MonoBehaviour, IWidgetSatchelPreprocessable
 		{
 			if (calmOnExit)
 			{
-				botController.SetAggression(isAggressive: false);
+				botController.SetAggression(aggression: false);
 			}
 			botController.directionBeingExternallyEnforced = false;
 			// Only clear a priority this enforcer set. A lower value was set by another zone the

@@ -126,7 +126,7 @@ public class ButtonPromptController : MonoBehaviour
 						if (controllerElements.controllerEntries[i].controllerGUID == ((curController as Joystick).hardwareTypeGuid.ToString())) 
 						{
 							int offset = 0;
-							if (ControllerManager.inputCategories[0] == WidgetSatchelInputLayout.Joystick.PLAY)
+							if (ControllerManager.inputCategories[0] == WidgetSatchelInputLayout.Joystick.DEFAULT)
 							{
 								offset = 1;
 							}

@@ -51,8 +51,8 @@ public class CheckpointController : EnterPointController
     {
         base.OnTriggerEnter2D(other);
 
-        // Only entry point ONE counts as entering the level at its start.
-        if (enterPointType != EnterPointType.ONE)
+        // Only entry point START counts as entering the level at its start.
+        if (enterPointType != EnterPointType.START)
         {
             EnterPointController.playerEnteredLevelAtStart = false;
         }

@@ -22,7 +22,7 @@ public class CollectableDoohickeyController : MonoBehaviour {
     temp.transform.position = this.transform.position;
     
     // Only a wrench collected in level1 sets this flag.
-    if(type == DoohickeyType.wrench && GameManager.currentGameData.currentScene ==
+    if(type == DoohickeyType.Wrench && GameManager.currentGameData.currentScene ==
       WidgetSatchelScene.level1 ) {
       GameManager.currentGameData.fabricatedWrenchOnLevel1 = true;
       Debug.Log("Collected Wrench on Level 1!");

@@ -79,7 +79,7 @@ public class CollectionItem : MonoBehaviour, IWidgetSatchelPreprocessable
         entry.eventID = EventTriggerType.Select;
         // Collected items and doohickeys show their own text, a lost sock shows lostSocks, and
         // anything else shows the hidden sock or hidden trinket placeholder.
-        entry.callback.AddListener((eventData) => { if (isCollected || scriptableObject.type == LocalizedScriptableObjectType.Doohickey) { textContainer.onHighlighted(scriptableObject); } else if (wasLost) { textContainer.onHighlighted(textContainer.lostSocks); } else { if (scriptableObject.type == LocalizedScriptableObjectType.Sock) { textContainer.onHighlighted(textContainer.hiddenSocks); } else { textContainer.onHighlighted(textContainer.hiddenTrinket); }; } });
+        entry.callback.AddListener((eventData) => { if (isCollected || scriptableObject.type == LocalizedScriptableObjectType.Doohickey) { textContainer.onHighlighted(scriptableObject); } else if (wasLost) { textContainer.onHighlighted(textContainer.lostSocks); } else { if (scriptableObject.type == LocalizedScriptableObjectType.Socks) { textContainer.onHighlighted(textContainer.hiddenSocks); } else { textContainer.onHighlighted(textContainer.hiddenTrinket); }; } });
         // The Select entry goes on the nearest EventTrigger in the parents, so one must exist
         // above this object.
         highlightedEventTrigger.triggers.Add(entry);
@@ -90,7 +90,7 @@ public class CollectionItem : MonoBehaviour, IWidgetSatchelPreprocessable
         if(GameManager.currentGameData != null)
         {
             //check to see if we should be collected right off the bat
-            if (scriptableObject.type == LocalizedScriptableObjectType.Sock && GameManager.currentGameData.socksCollectionStatus.ContainsKey(socksId) && GameManager.currentGameData.socksCollectionStatus[socksId] == true ||
+            if (scriptableObject.type == LocalizedScriptableObjectType.Socks && GameManager.currentGameData.socksCollectionStatus.ContainsKey(socksId) && GameManager.currentGameData.socksCollectionStatus[socksId] == true ||
                 scriptableObject.type == LocalizedScriptableObjectType.Trinket && GameManager.currentGameData.trinketCollectionStatus.ContainsKey(socksId) && GameManager.currentGameData.trinketCollectionStatus[socksId] == true ||
                 scriptableObject.type == LocalizedScriptableObjectType.Doohickey && GameManager.currentGameData.ownedDoohickies.Contains(((DoohickeyObject)scriptableObject).doohickeyType))
             {
@@ -98,7 +98,7 @@ public class CollectionItem : MonoBehaviour, IWidgetSatchelPreprocessable
                 // key means never found.
                 collected();
             }
-            else if (scriptableObject.type == LocalizedScriptableObjectType.Sock && GameManager.currentGameData.socksCollectionStatus.ContainsKey(socksId) && GameManager.currentGameData.socksCollectionStatus[socksId] == false)
+            else if (scriptableObject.type == LocalizedScriptableObjectType.Socks && GameManager.currentGameData.socksCollectionStatus.ContainsKey(socksId) && GameManager.currentGameData.socksCollectionStatus[socksId] == false)
             {
                 gotLost();
             }
@@ -108,7 +108,7 @@ public class CollectionItem : MonoBehaviour, IWidgetSatchelPreprocessable
             }
 
             //check to see if we should be equipped right off the bat
-            if (scriptableObject.type == LocalizedScriptableObjectType.Sock && GameManager.currentGameData.currentEquippedSocks == socksId && toggleComponent)
+            if (scriptableObject.type == LocalizedScriptableObjectType.Socks && GameManager.currentGameData.currentEquippedSocks == socksId && toggleComponent)
             {
                 // Setting isOn raises onValueChanged, so equipSocksHandler runs and plays the
                 // equipped animation; it also calls onEquipSocks for the sock that is already
@@ -120,12 +120,12 @@ public class CollectionItem : MonoBehaviour, IWidgetSatchelPreprocessable
 
         // Socks use their level's colour indexed by foundInLevel; trinkets and doohickeys share
         // TRINKET_THEME.
-        itemFrame.color = scriptableObject.type == LocalizedScriptableObjectType.Sock ? WidgetSatchelColors.LEVEL_COLORS[((TrinketObject)scriptableObject).foundInLevel] : WidgetSatchelColors.TRINKET_THEME;
-        itemEmptyIcon.color = scriptableObject.type == LocalizedScriptableObjectType.Sock ? WidgetSatchelColors.LEVEL_COLORS[((TrinketObject)scriptableObject).foundInLevel] : WidgetSatchelColors.TRINKET_THEME;
+        itemFrame.color = scriptableObject.type == LocalizedScriptableObjectType.Socks ? WidgetSatchelColors.LEVEL_COLORS[((TrinketObject)scriptableObject).foundInLevel] : WidgetSatchelColors.TRINKET_THEME;
+        itemEmptyIcon.color = scriptableObject.type == LocalizedScriptableObjectType.Socks ? WidgetSatchelColors.LEVEL_COLORS[((TrinketObject)scriptableObject).foundInLevel] : WidgetSatchelColors.TRINKET_THEME;
 
         if (itemLostIcon)
         {
-            itemLostIcon.color = scriptableObject.type == LocalizedScriptableObjectType.Sock ? WidgetSatchelColors.LEVEL_COLORS[((TrinketObject)scriptableObject).foundInLevel] : WidgetSatchelColors.TRINKET_THEME;
+            itemLostIcon.color = scriptableObject.type == LocalizedScriptableObjectType.Socks ? WidgetSatchelColors.LEVEL_COLORS[((TrinketObject)scriptableObject).foundInLevel] : WidgetSatchelColors.TRINKET_THEME;
         }
 
         itemIcon.sprite = scriptableObject.sprite;

@@ -37,7 +37,7 @@ public class CollectionTextContainerController : MonoBehaviour
     public void onHighlighted(LocalizedMediaScriptableObject trinketObject)
     {
         // All socks share one localized title; other items use their own name.
-        if (trinketObject.type == LocalizedScriptableObjectType.Sock)
+        if (trinketObject.type == LocalizedScriptableObjectType.Socks)
         {
             title.text = socksString.displayString;
         }

@@ -89,12 +89,12 @@ public class CreditScrollController : MonoBehaviour
     {
         if(acceptingInput)
         {
-            if(ControllerManager.getButtonDown(WidgetSatchelActions.Cancel))
+            if(ControllerManager.getButtonDown(WidgetSatchelAction.BACK))
             {
                 engageYouSureModal(mainMenuPromptObject);
                 returnScene = WidgetSatchelScene.titleScreen;
             }
-            else if (statsPrompt.activeSelf && ControllerManager.getButtonDown(WidgetSatchelActions.Confirm))
+            else if (statsPrompt.activeSelf && ControllerManager.getButtonDown(WidgetSatchelAction.CONFIRM))
             {
                 engageYouSureModal(statsPromptObject);
                 returnScene = WidgetSatchelScene.statsScreen;
@@ -104,11 +104,11 @@ public class CreditScrollController : MonoBehaviour
 
         if(!youSureEngaged)
         {
-            if (ControllerManager.getAxisRaw(WidgetSatchelActions.MouseScroll) > 0.1f || ControllerManager.getAxisRaw(WidgetSatchelActions.MouseScroll) < -0.1f)
+            if (ControllerManager.getAxisRaw(WidgetSatchelAction.MOUSE_SCROLL) > 0.1f || ControllerManager.getAxisRaw(WidgetSatchelAction.MOUSE_SCROLL) < -0.1f)
             {
                 // Scroll wheel input sets the speed per frame, for example an axis of -0.5 gives
                 // -10 and moves the roll backward; with no scroll it drifts up 2 per frame.
-                speed = ControllerManager.getAxisRaw(WidgetSatchelActions.MouseScroll) * 20;
+                speed = ControllerManager.getAxisRaw(WidgetSatchelAction.MOUSE_SCROLL) * 20;
             }
             else
             {

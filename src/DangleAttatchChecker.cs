@@ -1,4 +1,3 @@
-using BlendModes;
 using BrariZo;
 using DigitalRuby.Tween;
 

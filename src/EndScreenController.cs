@@ -35,14 +35,14 @@ public class EndScreenController : MonoBehaviour
     {
         if (acceptingInput)
         {
-            if (ControllerManager.getButtonDown(WidgetSatchelActions.Cancel))
+            if (ControllerManager.getButtonDown(WidgetSatchelAction.BACK))
             {
                 youSureModal.SetActive(true);
                 // Input stays off after the modal opens; this class never turns it back on, so the
                 // modal's own buttons must handle the choice.
                 acceptingInput = false;
             }
-            else if (statsPrompt.activeSelf && ControllerManager.getButtonDown(WidgetSatchelActions.Confirm))
+            else if (statsPrompt.activeSelf && ControllerManager.getButtonDown(WidgetSatchelAction.CONFIRM))
             {
                 gotoStatsScreen();
             }

@@ -230,7 +230,7 @@ public class FabricatorController : SavableGameObject
 
 	public void EnterShop()
 	{
-		ControllerManager.setInputLayout(ControllerManager.InputLayoutAction.SHOP);
+		ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU);
 		ShopController.instance.gameObject.SetActive(true);
 		ShopController.instance.enterShop(doohickeyObjects);
 		// Only the camera trigger is brought back here. The shop zone itself stays in place.
@@ -240,12 +240,12 @@ public class FabricatorController : SavableGameObject
 
 	public void LeaveShop()
 	{
-		ControllerManager.setInputLayout(ControllerManager.InputLayoutAction.DEFAULT);
+		ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT);
 
 		//Steal 0.75 seconds of animation run to use as a buffer to catch input
 		Timer t = new Timer(750, delegate
 		{
-			ControllerManager.setInputLayout(ControllerManager.InputLayoutAction.DEFAULT);
+			ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT);
 		});
 		t.start();
 		

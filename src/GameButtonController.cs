@@ -352,7 +352,7 @@ public class GameButtonController : MenuButtonController, ISelectHandler, IDesel
         completeExtraSpacer.SetActive(saveData.gameCompleted);
         if (saveData.gameCompleted)
         {
-            if (saveData.shuttleEscapedOn == ShuttleClass.node)
+            if (saveData.shuttleEscapedOn == ShuttleClass.Node)
             {
                 completeNode.SetActive(true);
             }

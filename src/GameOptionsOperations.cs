@@ -3,7 +3,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using UnityEngine.Rendering;
 using Rewired;           
 
 public class GameOptionsOperations

@@ -160,7 +160,7 @@ public class HUDSatchelWeightController : MonoBehaviour
         // value not listed here leaves the previous sprite and string.
         nextFrameColor = lightFrameColor;
         nextTextColor = lightStringColor;
-        if (satchelWeight == SatchelWeight.NONE)
+        if (satchelWeight == SatchelWeight.EMPTY)
         {
             nextSprite = spriteEmpty;
             nextString = stringEmpty;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using WidgetSatchelEnumerationTypes;
 using DigitalRuby.Tween;
 using BrariZo;
 using UnityEngine.SceneManagement;

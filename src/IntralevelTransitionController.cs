@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using WidgetSatchel;
 
 
 public class IntralevelTransitionController : MonoBehaviour
@@ -14,7 +13,7 @@ public class IntralevelTransitionController : MonoBehaviour
     public void transition()
     {
         // The gameplay input layout is switched off before the wipe starts.
-        ControllerManager.setInputLayout(false, ControllerManager.Layout.Gameplay);
+        ControllerManager.setInputLayout(false, WidgetSatchelPlayer.PLAYER1);
         canvasObject.SetActive(true);
         screenAnimateOn();
     }
@@ -41,7 +40,7 @@ public class IntralevelTransitionController : MonoBehaviour
 
     public void screenIsDownHandler()
     {
-        ControllerManager.setInputLayout(0, ControllerManager.Layout.Gameplay);
+        ControllerManager.setInputLayout(0, WidgetSatchelPlayer.PLAYER1);
         canvasObject.SetActive(true);
     }
 }

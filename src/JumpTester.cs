@@ -7,11 +7,11 @@ public class JumpTester : MonoBehaviour
     public SpriteRenderer platformCollider;
 
     /// <summary>
-    /// Platform height for each satchel weight, from 5.0 for NONE down to 0.75 for SOO_HVVVVY; any
+    /// Platform height for each satchel weight, from 5.0 for EMPTY down to 0.75 for SOO_HVVVVY; any
     /// other value leaves it as it is.
     /// </summary>
     void changeHeight(){
-        if(satchelWeight == SatchelWeight.NONE){
+        if(satchelWeight == SatchelWeight.EMPTY){
             platformCollider.size = new Vector2(1, 5.0f);
         }else if(satchelWeight == SatchelWeight.BOUYANT){
             platformCollider.size = new Vector2(1, 4.75f);

@@ -1,4 +1,3 @@
-using NobleTween;
 using UnityEngine;
 
 /// <summary>

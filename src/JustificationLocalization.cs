@@ -12,8 +12,8 @@ public class JustificationLocalization : MonoBehaviour
     /// Both position arrays must be at least as long as objectsToMove, since they are read by the
     /// same index. The positions are world positions.
     /// </summary>
-    public SerializableVector3[] originalPositionOfObject;
-    public SerializableVector3[] japanesePositionOfObject;
+    public Vector3[] originalPositionOfObject;
+    public Vector3[] japanesePositionOfObject;
     private void Awake()
     {
         // The check runs again on every language change, so the layout follows a language switched

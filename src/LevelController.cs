@@ -6,10 +6,6 @@ using UnityEngine.SceneManagement;
 using TMPro;
 using Com.LuisPedroFonseca.ProCamera2D;
 
-public interface IWidgetSatchelPreprocessable {
-    void preprocessHandler();
-}
-
 /// <summary>
 /// Scene-level setup: caches camera follow smoothness, tints dust by level, indexes enter points
 /// and counts barrels and key doors.

@@ -30,7 +30,7 @@ public class LiftController : ConsoleControllable
     [SerializeField]
     private bool playerActivatedAtEnd = false;
     [SerializeField]
-    private SatchelWeight triggerWeight = SatchelWeight.NONE;
+    private SatchelWeight triggerWeight = SatchelWeight.EMPTY;
     private float liftDistanceFudged;
     public AnimationCurve moveCurve;
     [HideInInspector]

@@ -100,7 +100,7 @@ public class LogMenuItem : MonoBehaviour
     {
         // Restores the menu input layout first, then re-enables the EventSystem and reselects the
         // remembered item.
-        ControllerManager.setInputLayout(InputLayout.MENU, 0);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU, 0);
         ModalBoxController.onModalDismissed -= reestablishEventSystem;
         eventSystem.enabled = true;
         eventSystem.SetSelectedGameObject(selectedLog);

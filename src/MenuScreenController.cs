@@ -219,6 +219,6 @@ public class MenuScreenController : MonoBehaviour, IWidgetSatchelPreprocessable
         currentMenu = nextMenu;
         nextMenu = null;
         eventSystem.SetSelectedGameObject(menu.firstSelectedObject);
-        ControllerManager.setInputLayout(InputLayout.MENU, 0);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU, 0);
     }
 }

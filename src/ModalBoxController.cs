@@ -2,11 +2,6 @@ using TMPro;
 using UnityEngine;
 using BrariZo;
 
-public enum ModalType {
-    NORMAL,
-    TERMINAL
-}
-
 public class ModalBoxController : MonoBehaviour {
     ModalAtlas modal;
     public ModalAtlas normalModal;
@@ -19,7 +14,7 @@ public class ModalBoxController : MonoBehaviour {
     [HideInInspector]public bool modelBoxIsUp;
 
     public static ModalBoxController instance;
-    public static ElreDexEvent onModalDismissed;
+    public static WidgetSatchelEvent onModalDismissed;
 
     void Awake(){
         instance = this;
@@ -37,7 +32,7 @@ public class ModalBoxController : MonoBehaviour {
         }
         modelBoxIsUp = true;
         HudController.allowPause = false;
-        ControllerManager.setInputLayout(ControllerMode.ModalBox);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU);
         if (delay != 0) {
             // Timer takes milliseconds, so delay is in seconds.
             new Timer(delay * 1000, ()=>{actuallyLaunchModal(scriptableObject);}, 1).start();
@@ -111,7 +106,7 @@ public class ModalBoxController : MonoBehaviour {
     /// </summary>
     void Update() {
         if (modal && modal.canvas.enabled) {
-            if (ControllerManager.getButtonUp(FrogButtons.RIGHT_FACE_DOWN)) {
+            if (ControllerManager.getButtonUp(WidgetSatchelAction.CONFIRM)) {
                 // The first press shows all the text; only a press once the continue prompt is up
                 // dismisses.
                 if (canSkipTextBlockLoad) {
@@ -180,7 +175,7 @@ public class ModalBoxController : MonoBehaviour {
         }
         modal.background.SetActive(false);
         Time.timeScale = GameManager.defaultTimeScale;
-        ControllerManager.setInputLayout(ControllerMode.Gameplay);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT);
         modelBoxIsUp = false;
         HudController.allowPause = true;
         // Raised after time and input are restored, so listeners see normal gameplay state.

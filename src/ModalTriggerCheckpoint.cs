@@ -10,7 +10,7 @@ public class ModalTriggerCheckpoint : MonoBehaviour {
     void Start() {
 
         // If this is the start of the game, activate the modal trigger
-        if (GameManager.currentGameData.currentEnterPoint == EnterPointType.Start) {
+        if (GameManager.currentGameData.currentEnterPoint == EnterPointType.START) {
             modalTriggerGameObject.SetActive(true);
         }
         // If this is not the start of the game, disable the modal trigger

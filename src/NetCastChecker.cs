@@ -17,7 +17,7 @@ public class NetCastChecker : MonoBehaviour
             return;
         }
         // Holding B hides the prompt only for this frame.
-        if (ControllerManager.getButton (InputAction.B, InputMode.IN_GAME))
+        if (ControllerManager.getButton (WidgetSatchelAction.DUCK, WidgetSatchelPlayer.PLAYER1))
         {
             promptCollider.enabled = false;
             return;

@@ -384,14 +384,14 @@ public class PlayerController : MonoBehaviour
 
             // speedMultipliers is indexed by weight tier. The array must be longer than the
             // highest satchelWeightInt, or this throws.
-            inputVector = new Vector2(ControllerManager.getAxisRaw(Action.MOVE, playerID) * maxSpeed * speedMultipliers[currentWeightTierInt], 0);
+            inputVector = new Vector2(ControllerManager.getAxisRaw(WidgetSatchelAction.MOVE, playerID) * maxSpeed * speedMultipliers[currentWeightTierInt], 0);
             
-            jumpInputPressedThisFrame = ControllerManager.getButtonDown(Action.JUMP, playerID);
-            jumpInputHeldThisFrame = ControllerManager.getButton(Action.JUMP, playerID);
-            swatInputPressedThisFrame = ControllerManager.getButtonDown(Action.SWAT, playerID);
-            swatInputHeldThisFrame = ControllerManager.getButton(Action.SWAT, playerID);
+            jumpInputPressedThisFrame = ControllerManager.getButtonDown(WidgetSatchelAction.JUMP, playerID);
+            jumpInputHeldThisFrame = ControllerManager.getButton(WidgetSatchelAction.JUMP, playerID);
+            swatInputPressedThisFrame = ControllerManager.getButtonDown(WidgetSatchelAction.SWAT, playerID);
+            swatInputHeldThisFrame = ControllerManager.getButton(WidgetSatchelAction.SWAT, playerID);
 
-            duckInputHeldThisFrame = ControllerManager.getButton(Action.DUCK, playerID);
+            duckInputHeldThisFrame = ControllerManager.getButton(WidgetSatchelAction.DUCK, playerID);
 
             // The buffer holds one entry per rendered frame, not per physics tick. The jump buffer
             // window therefore depends on frame rate.
@@ -420,8 +420,8 @@ public class PlayerController : MonoBehaviour
             // In noclip, axis input moves the transform directly, in steps of up to 0.8 units per
             // physics tick, and all movement logic is skipped.
             var inputVector = new Vector3(
-                ControllerManager.getAxisRaw(Action.HORIZONTAL, 0) / 1.25f, 
-                ControllerManager.getAxisRaw(Action.VERTICAL, 0) / 1.25f
+                ControllerManager.getAxisRaw(WidgetSatchelAction.HORIZONTAL, 0) / 1.25f, 
+                ControllerManager.getAxisRaw(WidgetSatchelAction.VERTICAL, 0) / 1.25f
             );
 
             transform.position += inputVector;
@@ -814,7 +814,7 @@ public class PlayerController : MonoBehaviour
         {
             // With the wrench, holding swat counts as pressing it. Repeat attacks are then held
             // back by NewAttackInput and the weapon's own canSwingNow.
-            swatInputPressedThisFrame = ControllerManager.getButton(Action.SWAT, playerID);
+            swatInputPressedThisFrame = ControllerManager.getButton(WidgetSatchelAction.SWAT, playerID);
         }
 
         if(NewAttackInput() && CanAttackNow())
@@ -1143,11 +1143,11 @@ public class PlayerController : MonoBehaviour
     {
         // Stick input picks the attack direction first. Facing is used only when the stick is
         // centred.
-        if(ControllerManager.getAxis(Action.MOVE, playerID) > 0)
+        if(ControllerManager.getAxis(WidgetSatchelAction.MOVE, playerID) > 0)
         {
             attackController.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         }
-        else if(ControllerManager.getAxis(Action.MOVE, playerID) < 0)
+        else if(ControllerManager.getAxis(WidgetSatchelAction.MOVE, playerID) < 0)
         {
             attackController.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
         }

@@ -1,7 +1,5 @@
 using UnityEngine;
-using TinyJSON;
 using Rewired;
-using Facepunch.Steamworks;
 using UnityEngine.UI;
 using System;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a "saving" label, then swaps it to "saved". An AUTOSAVING indicator reacts to checkpoints
+/// Shows a "saving" label, then swaps it to "saved". A SAVING indicator reacts to checkpoints
 /// on its own.
 /// </summary>
 public class SavingIndicatorController : MonoBehaviour
@@ -21,13 +21,13 @@ public class SavingIndicatorController : MonoBehaviour
   {
     canvas.enabled = false;
 
-    if(indicatorType == IndicatorType.AUTOSAVING)
+    if(indicatorType == IndicatorType.SAVING)
       SaveOperations.onCheckpoint += indicatorUp;
   }
 
   void OnDestroy()
   {
-    if (indicatorType == IndicatorType.AUTOSAVING)
+    if (indicatorType == IndicatorType.SAVING)
       SaveOperations.onCheckpoint -= indicatorUp;
   }
 
@@ -42,7 +42,7 @@ public class SavingIndicatorController : MonoBehaviour
     indicatorIsUp = true;
 
 
-    if (indicatorType == IndicatorType.AUTOSAVING)
+    if (indicatorType == IndicatorType.SAVING)
     {
       HudController.allowIdlePrompts(false);
       HudController.allowPause = false;
@@ -69,7 +69,7 @@ public class SavingIndicatorController : MonoBehaviour
     animator.Play("down");
     indicatorIsUp = false;
 
-    if (indicatorType == IndicatorType.AUTOSAVING)
+    if (indicatorType == IndicatorType.SAVING)
     {
       HudController.allowIdlePrompts(true);
       HudController.allowPause = true;

@@ -102,8 +102,8 @@ public class SensorController : ToggleDeviceController
             tile.color = WidgetSatchelColors.LEVEL5_MAIN;
         }
 
-        // NONE clears the sign; any other weight loads a sign sprite named after the enum value.
-        if (triggerWeight == SatchelWeight.NONE)
+        // EMPTY clears the sign; any other weight loads a sign sprite named after the enum value.
+        if (triggerWeight == SatchelWeight.EMPTY)
         {
             sign.sprite = null;
         }

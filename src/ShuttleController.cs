@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Audio;
 using DigitalRuby.Tween;
 using BrariZo;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Drives the shuttle through printing, boarding, the lift ride, start-up and flight; the ramp
@@ -308,7 +307,7 @@ public class ShuttleController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(inDoorway == true && ControllerManager.getButtonDown(GameAction.SPROCKET__INTERACT)){
+        if(inDoorway == true && ControllerManager.getButtonDown(WidgetSatchelAction.SWAT)){
             enteredShuttleHandler();
         }
 
@@ -316,7 +315,7 @@ public class ShuttleController : MonoBehaviour
         if (controlsEnabled){
             // Horizontal input is scaled by 3 and vertical by 5 before speed is applied in
             // FixedUpdate.
-            shuttleInputVector = new Vector2(ControllerManager.getAxisRaw(GameAction.SHUTTLE__HORIZONTAL) * 3, ControllerManager.getAxisRaw(GameAction.SHUTTLE__VERTICAL) * 5);
+            shuttleInputVector = new Vector2(ControllerManager.getAxisRaw(WidgetSatchelAction.SHUTTLE_HORIZONTAL) * 3, ControllerManager.getAxisRaw(WidgetSatchelAction.SHUTTLE_VERTICAL) * 5);
         } else {
             shuttleInputVector = new Vector2(0f,0f);
         }
@@ -488,7 +487,7 @@ public class ShuttleController : MonoBehaviour
     /// </summary>
     private void disableSprocket(){
         // Set input layout
-        ControllerManager.setInputLayout(InputLayoutController.DISABLED);
+        ControllerManager.setInputLayout(false);
 
         // Get sprocket
         sprocket.GetComponent<PlayerController>().getIntoShuttlePosition(GetComponent<SubmarineTilt>().reverse);
@@ -587,7 +586,7 @@ public class ShuttleController : MonoBehaviour
             lights.transform.GetChild(i).gameObject.SetActive(true);
         }
 
-        ControllerManager.setInputLayout(InputLayoutController.SHUTTLE);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.SHUTTLE);
 
         shuttleBody.bodyType = RigidbodyType2D.Dynamic;
 

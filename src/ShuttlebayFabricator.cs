@@ -65,7 +65,7 @@ public class ShuttlebayFabricator : FabricatorController {
 
         shopTrigger.FocusPoint = cameraTargetTransform;
 
-        ControllerManager.setInputLayout(false, (int)ControllerDevice.P1);
+        ControllerManager.setInputLayout(false, (int)WidgetSatchelPlayer.PLAYER1);
 
         // If the lift is already up the shop opens at once; otherwise the lift is raised after 2
         // seconds and the shop opens from its raised callback.

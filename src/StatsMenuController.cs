@@ -33,9 +33,9 @@ public class StatsMenuController : MonoBehaviour
       GameManager.currentGameData = new GameData(GameDataSlot.NEW, GameDataSnapshot._current);
 
     // Both time stats go through timeToString. The plain counters use default formatting.
-    realTimeElapsedText.text = GameManager.currentGameData.realTimeElapsed.timeToString();
+    realTimeElapsedText.text = WidgetSatchelUtilities.timeToString(GameManager.currentGameData.realTimeElapsed);
     checkpointReloadsText.text = GameManager.currentGameData.checkpointReloads.ToString();
-    gameTimeElapsedText.text = GameManager.currentGameData.gameTimeElapsed.timeToString();
+    gameTimeElapsedText.text = WidgetSatchelUtilities.timeToString(GameManager.currentGameData.gameTimeElapsed);
     widgetsCollectedText.text = GameManager.currentGameData.widgetsCollected.ToString();
     widgetsLostText.text = GameManager.currentGameData.widgetsLost.ToString();
     widgetsRecoveredText.text = GameManager.currentGameData.widgetsRecovered.ToString();

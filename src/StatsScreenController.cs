@@ -122,12 +122,12 @@ public class StatsScreenController : MenuScreenController
 
   void pageLeftHandler()
   {
-    changeMenu(menus.iterateList<MenuController>(currentMenu, -1), false);
+    changeMenu(WidgetSatchelUtilities.iterateList<MenuController>(menus, currentMenu, -1), false);
   }
 
   void pageRightHandler()
   {
-    changeMenu(menus.iterateList<MenuController>(currentMenu, 1), false);
+    changeMenu(WidgetSatchelUtilities.iterateList<MenuController>(menus, currentMenu, 1), false);
   }
 
 

@@ -165,10 +165,10 @@ public class TitleScreenController : MenuScreenController {
         // Check for player input on the title screen menus.
         if (!youSureModalUp && !textInputEnabled) {
             if (currentMenu) {
-                if (ControllerManager.getButtonDown(InputActions.SELECT)) {
+                if (ControllerManager.getButtonDown(WidgetSatchelAction.BACK)) {
                     backHandler();
                 }
-                else if (ControllerManager.getButtonDown(InputActions.MOVE_RIGHT) && currentMenu == playMenu) {
+                else if (ControllerManager.getButtonDown(WidgetSatchelAction.SELECT_HORIZONTAL) && currentMenu == playMenu) {
                     // Assumes the selected object on the play menu carries a GameButtonController;
                     // any other selection would fail here.
                     GameButtonController gameButtonController = eventSystem.currentSelectedGameObject.GetComponent<GameButtonController>();
@@ -177,14 +177,14 @@ public class TitleScreenController : MenuScreenController {
                         statsButtonHandler();
                     }
                 }
-                else if (ControllerManager.getButtonDown(InputActions.MOVE_DOWN) && currentMenu == playMenu) {
+                else if (ControllerManager.getButtonDown(WidgetSatchelAction.SELECT_VERTICAL) && currentMenu == playMenu) {
                     GameButtonController gameButtonController = eventSystem.currentSelectedGameObject.GetComponent<GameButtonController>();
                     if (!SaveOperations.saveDataIsNewGame(gameButtonController.gameDataSlot, gameButtonController.gameDataSnapshot)) {
                         youSureModal = youSureModalDeleteGame;
                         engageYouSureModal();
                     }
                 }
-                else if (currentMenu == playMenu && !debugTimerEngaged && ControllerManager.getButton(InputActions.LBUMPER) && ControllerManager.getButton(InputActions.RBUMPER)) {
+                else if (currentMenu == playMenu && !debugTimerEngaged && ControllerManager.getButton(WidgetSatchelAction.PAGE_LEFT) && ControllerManager.getButton(WidgetSatchelAction.PAGE_RIGHT)) {
                     startDebugTimer();
                     debugTimerEngaged = true;
                 }
@@ -200,7 +200,7 @@ public class TitleScreenController : MenuScreenController {
         Timer debugTimer = new Timer(1);
 
         Timer.TimerEvent onTickDebugTimer = () => {
-            if (!debugTimerEngaged || !ControllerManager.getButton(InputActions.LBUMPER) || !ControllerManager.getButton(InputActions.RBUMPER)) {
+            if (!debugTimerEngaged || !ControllerManager.getButton(WidgetSatchelAction.PAGE_LEFT) || !ControllerManager.getButton(WidgetSatchelAction.PAGE_RIGHT)) {
                 debugTimer.stop(true);
                 debugTimer.destroy();
                 debugTimer = null;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using BlendModes;
 using BrariZo;
 using DigitalRuby.Tween;
-using TinyJSON;
 using UnityEngine.UI;
 using TMPro;
 
@@ -64,7 +62,7 @@ public class TrapdoorController : ConsoleControllable {
     private void updateWarningArt() {
         // No warning art is shown when a console drives the trapdoor or when no weight triggers
         // it.
-        if (consoleControlled || triggerWeight == SatchelWeight.NONE) {
+        if (consoleControlled || triggerWeight == SatchelWeight.EMPTY) {
             warning.sprite = null;
             return;
         }

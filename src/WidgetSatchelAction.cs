@@ -76,9 +76,15 @@ public static class WidgetSatchelAction
 	[ActionIdFieldInfo(categoryName = "Shuttle", friendlyName = "Shuttle Action 3")]
 	public const int SHUTTLE_ACTION_3 = 10;
 
-	/// <summary>
-	/// Meta ids jump to 24; ids 21–23 are used by no constant here.
-	/// </summary>
+	[ActionIdFieldInfo(categoryName = "Gameplay", friendlyName = "Noclip Horizontal")]
+	public const int HORIZONTAL = 21;
+
+	[ActionIdFieldInfo(categoryName = "Gameplay", friendlyName = "Noclip Vertical")]
+	public const int VERTICAL = 22;
+
+	[ActionIdFieldInfo(categoryName = "Menu", friendlyName = "Mouse Scroll")]
+	public const int MOUSE_SCROLL = 23;
+
 	[ActionIdFieldInfo(categoryName = "Meta", friendlyName = "An analog input")]
 	public const int ANALOG_STICK = 24;
 

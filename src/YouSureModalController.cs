@@ -31,11 +31,11 @@ public class YouSureModalController : MonoBehaviour {
 		if (acceptingPrompts) {
 			// Button release is used rather than press, so a held button does not fire on the
 			// first accepted frame.
-			if (ControllerManager.getButtonUp (InputActions.START)) {
+			if (ControllerManager.getButtonUp (WidgetSatchelAction.CONFIRM)) {
 				onYes.Invoke ();
 			}
 
-			else if (ControllerManager.getButtonUp (InputActions.SELECT)) {
+			else if (ControllerManager.getButtonUp (WidgetSatchelAction.BACK)) {
 				onNope.Invoke ();
 			}
 		}

@@ -1,0 +1,63 @@
+// Stands in for UnityEngine.Physics2D, PhysicsJobOptions2D and RaycastHit2D: plain stand-in (no physics engine; every query answers "no hit", settings keep their values).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct PhysicsJobOptions2D
+    {
+        public bool useMultithreading;
+        public bool useConsistencySorting;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Vector2 centroid { get; set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public float fraction { get; set; }
+        public Collider2D collider { get; set; }
+        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+        public Transform transform => collider != null ? collider.transform : null;
+
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public const int AllLayers = -1;
+
+        static readonly HashSet<(Collider2D, Collider2D)> s_IgnoredPairs = new HashSet<(Collider2D, Collider2D)>();
+        static readonly int[] s_LayerIgnoreMasks = new int[32];
+
+        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        public static PhysicsJobOptions2D jobOptions { get; set; } = new PhysicsJobOptions2D { useConsistencySorting = true };
+
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) { return default; }
+        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) { return new RaycastHit2D[0]; }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return default; }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit2D[0]; }
+        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers) { return null; }
+        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers) { return new Collider2D[0]; }
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) { return null; }
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) { return new Collider2D[0]; }
+        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) { return null; }
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) { return new Collider2D[0]; }
+
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
+        {
+            if (ignore) { s_IgnoredPairs.Add((collider1, collider2)); s_IgnoredPairs.Add((collider2, collider1)); }
+            else { s_IgnoredPairs.Remove((collider1, collider2)); s_IgnoredPairs.Remove((collider2, collider1)); }
+        }
+        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return s_IgnoredPairs.Contains((collider1, collider2)); }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_LayerIgnoreMasks[layer1] |= 1 << layer2; s_LayerIgnoreMasks[layer2] |= 1 << layer1; }
+            else { s_LayerIgnoreMasks[layer1] &= ~(1 << layer2); s_LayerIgnoreMasks[layer2] &= ~(1 << layer1); }
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_LayerIgnoreMasks[layer1] & (1 << layer2)) != 0; }
+    }
+}
