@@ -142,7 +142,7 @@ using Rewired;
 
         if (hypotheticalWidgetCount <= 0)
         {
-            multiCollectCheck = incrementAmount + hypotheticalWidgetCount;
+            multiCollectCheck = incrementAmount - hypotheticalWidgetCount;
             hypotheticalWidgetCount = 0;
         }
         else if (hypotheticalWidgetCount > maxWidgets)

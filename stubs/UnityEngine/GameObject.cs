@@ -103,6 +103,7 @@ namespace UnityEngine
                 foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
             var c = (Component)Activator.CreateInstance(componentType, true);
+            JsonUtility.FillSerialized(c);
             Attach(c);
             if (c is MonoBehaviour mb && activeInHierarchy)
             {

@@ -56,6 +56,24 @@ namespace UnityEngine
         }
 
         // The fields Unity serializes: instance, public or [SerializeField], not [NonSerialized], base class fields first.
+        // As Unity's serializer leaves a new component or asset: serialized strings, arrays, lists and
+        // [Serializable] classes of the game start empty, not null.
+        internal static void FillSerialized(object o, int depth = 0)
+        {
+            for (Type t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly && depth < 7; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (!IsSerialized(f) || f.GetValue(o) != null || ft.IsValueType || typeof(Object).IsAssignableFrom(ft)) continue;
+                    bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                    object v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0)
+                        : (list || ft.IsDefined(typeof(SerializableAttribute), false)) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
+                    if (v == null) continue;
+                    f.SetValue(o, v);
+                    if (!list && !ft.IsArray && v is not string) FillSerialized(v, depth + 1);
+                }
+        }
+
         internal static bool IsSerialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
