@@ -716,7 +716,7 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
                 }
             }
         }
-        else if (other.gameObject.tag == "Explosion")
+        else if (other.gameObject.tag == "Explosion" && !explosionsDoNotStunThisBot)
         {
             ExternalStun();
         }

@@ -67,6 +67,7 @@ public class DoorController : ConsoleControllable
         if (doorIsOpen && isKeyControlled)
         {
             MischiefManager.keyDoorOpened();
+            MischiefManager.awardMischief(MischiefManager.staticGameValuesObject.mischiefPointsKeyDoorOpened);
         }
     }
 

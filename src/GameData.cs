@@ -110,7 +110,7 @@ public class GameData
 
         // Feats already earned in any save are applied again to each new game.
         foreach(KeyValuePair<FeatType,Feat> feat in SaveOperations.persistentGameData.globalFeatsEarned) {
-            MischiefManager.preEarnGlobalFeat(feat.Value);
+            MischiefManager.preEarnGlobalFeat(feat.Value, this);
         }
     }
 }

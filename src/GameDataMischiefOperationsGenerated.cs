@@ -194,10 +194,9 @@ public class MischiefManager
         else { Debug.Log("Feat already earned: " + featType); }
     }
 
-    public static void preEarnGlobalFeat(Feat feat)
+    public static void preEarnGlobalFeat(Feat feat, GameData gameData)
     {
-        GameManager.currentGameData.featsEarned.Add(feat.featType, feat);
-        cachedFeats.Add(feat);
+        gameData.featsEarned.Add(feat.featType, feat);
     }
 
     public static void awardEarnedFeats()
