@@ -22,13 +22,15 @@ public class ButtonPromptObject : LocalizedScriptableObject
     public override void setWorksheetName() { worksheetName = "Strings"; }
 
     /// <summary>
-    /// This always returns false, so the update callback logs the asset as processed, not renamed.
+    /// Fills the name from the sheet row named by id. This always returns false, so the update
+    /// callback logs the asset as processed, not renamed.
     /// </summary>
     public override bool updateData(bool batchUpdate = false)
     {
         if (id != "")
         {
             string _id = id;
+            populateData(localizedName, LocalizedStringCategory.NONE, _id);
         }
 
         return false;

@@ -197,9 +197,9 @@ public class ControllerManager : MonoBehaviour {
 
     /// <summary>
     /// True reapplies the current layout to the player, and false disables all of their maps. A
-    /// bool argument selects this overload over the int one.
+    /// bool argument, or none, selects this overload over the int one.
     /// </summary>
-    public static void setInputLayout(bool value = false, int playerIndex = 0) {
+    public static void setInputLayout(bool value = true, int playerIndex = 0) {
         if (value) {
             setInputLayout(currentInputLayout, playerIndex);
         }
@@ -248,6 +248,10 @@ public class ControllerManager : MonoBehaviour {
 
     public static bool getButtonUp(int widgetSatchelAction, int player = 0) {
         return players[player].GetButtonUp(widgetSatchelAction);
+    }
+
+    public static bool getNegativeButtonDown(int widgetSatchelAction, int player = 0) {
+        return players[player].GetNegativeButtonDown(widgetSatchelAction);
     }
 
     public static float getAxis(int widgetSatchelAction, int player = 0) {

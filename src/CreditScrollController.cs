@@ -51,6 +51,8 @@ public class CreditScrollController : MonoBehaviour
     void acceptInput()
     {
         acceptingInput = true;
+        // The transition into this scene switched input off; the menu layout brings it back.
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU);
     }
     public void engageYouSureModal(ButtonPromptObject buttonPromptObject)
     {

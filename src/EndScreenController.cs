@@ -28,6 +28,8 @@ public class EndScreenController : MonoBehaviour
     void acceptInput()
     {
         acceptingInput = true;
+        // The transition into this scene switched input off; the menu layout brings it back.
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU);
     }
 
 

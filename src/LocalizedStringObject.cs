@@ -15,13 +15,15 @@ public class LocalizedStringObject : LocalizedScriptableObject
     public override void setWorksheetName() { worksheetName = "Strings"; }
 
     /// <summary>
-    /// Returns false, so the update logs the asset as processed only.
+    /// Fills the strings from the sheet row named by id. Returns false, so the update logs the asset
+    /// as processed only.
     /// </summary>
     public override bool updateData(bool batchUpdate = false)
     {
         if (id != "")
         {
             string _id = id;
+            populateData(localizedString, LocalizedStringCategory.NONE, _id);
         }
 
         return false;

@@ -71,9 +71,11 @@ public class SFX_Shake : SFX_Package
                 targets.Add(anchorObject.GetComponent<ObjectShaker>());
             }
 
+            // GetComponentsInChildren includes the anchor itself, which is already in the list.
             foreach (ObjectShaker target in anchorObject.GetComponentsInChildren<ObjectShaker>())
             {
-                targets.Add(target);
+                if (!targets.Contains(target))
+                    targets.Add(target);
             }
         }
     }

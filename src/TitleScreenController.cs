@@ -177,7 +177,7 @@ public class TitleScreenController : MenuScreenController {
                         statsButtonHandler();
                     }
                 }
-                else if (ControllerManager.getButtonDown(WidgetSatchelAction.SELECT_VERTICAL) && currentMenu == playMenu) {
+                else if (ControllerManager.getNegativeButtonDown(WidgetSatchelAction.SELECT_VERTICAL) && currentMenu == playMenu) {
                     GameButtonController gameButtonController = eventSystem.currentSelectedGameObject.GetComponent<GameButtonController>();
                     if (!SaveOperations.saveDataIsNewGame(gameButtonController.gameDataSlot, gameButtonController.gameDataSnapshot)) {
                         youSureModal = youSureModalDeleteGame;
@@ -449,6 +449,7 @@ public class TitleScreenController : MenuScreenController {
 
         // Save the image to disk.
         var Bytes = newTexture.EncodeToPNG();
+        Directory.CreateDirectory(Application.persistentDataPath + "/New Socks");
         // The file name is the enum name, which createWorkshopItem relies on for
         // WORKSHOP_PREVIEW_IMAGE.png.
         File.WriteAllBytes(Application.persistentDataPath + "/New Socks/" + workshopAssetType.ToString() + ".png", Bytes);

@@ -83,6 +83,7 @@ namespace Rewired
         public bool GetNegativeButton(int actionId) => Read(actionId) < 0f;
         public bool GetButtonDown(int actionId) => Read(actionId) > 0f && !(Read(actionId, true) > 0f);
         public bool GetButtonUp(int actionId) => !(Read(actionId) > 0f) && Read(actionId, true) > 0f;
+        public bool GetNegativeButtonDown(int actionId) => Read(actionId) < 0f && !(Read(actionId, true) < 0f);
 
         public bool GetAnyButton()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Facepunch.Steamworks (SteamClient, SteamFriends overlay event, achievements, Workshop upload): a plain stand-in; Init always succeeds, achievements are kept in memory, and a Workshop submit succeeds only if its content folder and preview file exist.
+// Stand-in for Facepunch.Steamworks (SteamClient, SteamFriends overlay event, achievements, Workshop upload): a plain stand-in; Init succeeds (unless a test sets InitFailure), achievements are kept in memory, and a Workshop submit succeeds only if its content folder and preview file exist.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,8 +12,12 @@ namespace Steamworks
         public static bool IsLoggedOn { get; private set; }
         public static uint AppId { get; private set; }
 
+        // Test API: when set, Init throws it, as the library does when Steam is not running.
+        public static Exception InitFailure;
+
         public static void Init(uint appid, bool asyncCallbacks = true)
         {
+            if (InitFailure != null) throw InitFailure;
             AppId = appid;
             IsValid = IsLoggedOn = true;
         }
