@@ -31,6 +31,7 @@ public class ExplodingShuttleZoneController : MonoBehaviour
 			barrels.SetActive(value: true);
 			// Marks the collectible as obtained on the fabricator's status.
 			fabricator.status.doohickeyCollected = true;
+			MischiefManager.destroyedAShuttlecraft(fabricator.status.printedShuttle);
 		}
 		else if (other.tag == "Player")
 		{

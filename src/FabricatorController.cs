@@ -150,7 +150,8 @@ public class FabricatorController : SavableGameObject
 			doohickeyPreviouslyPurchased();
 		}
 
-		// These values are indexed by enum declaration order, and Update reads indices 1 to 3.
+		// GetValues sorts by value (ZERO, ONE, THREE, FIVE, ...), so Update's indices 1 to 3 are
+		// ONE, THREE and FIVE, and a payment never exceeds what is owed.
 		potentialWidgetValues = (WidgetValue[])Enum.GetValues(typeof(WidgetValue));
 		foreach(var obstacleObject in activeObjectsWhileFabricating)
 		{

@@ -556,8 +556,8 @@ public class ShuttleController : MonoBehaviour
             (t) => {
                 engineSound.PlayOneShot(engineStartup);
 
-                // Start engine sound after a delay
-                Timer startUpAudioTimer = new Timer(engineStartup.length,()=>{
+                // Start the engine loop once the start-up clip has played (its length is in seconds)
+                Timer startUpAudioTimer = new Timer(engineStartup.length * 1000,()=>{
                     engineSound.clip = engineLoop;
                     engineSound.Play();
                 });
