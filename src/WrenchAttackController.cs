@@ -13,7 +13,8 @@ public class WrenchAttackController : MonoBehaviour
     public float prepTime = 0.15f;
     public float executeTime = 0.25f;
     public float recoverTime = 0.25f;
-    [HideInInspector] public bool canSwingNow = true;
+    // False until Start, which runs only once the wrench object is shown.
+    [HideInInspector] public bool canSwingNow;
 
     [Header("SFX")]
     public SFX_PackageController sfxPrepSwing;

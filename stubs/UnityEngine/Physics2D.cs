@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.Physics2D, PhysicsJobOptions2D and RaycastHit2D: plain stand-in (no physics engine; every query answers "no hit", settings keep their values).
+// Stands in for UnityEngine.Physics2D, PhysicsJobOptions2D and RaycastHit2D: plain stand-in (no physics engine; Linecast meets collider
+// boxes, every other query answers "no hit", settings keep their values).
 using System;
 using System.Collections.Generic;
 
@@ -35,7 +36,28 @@ namespace UnityEngine
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static PhysicsJobOptions2D jobOptions { get; set; } = new PhysicsJobOptions2D { useConsistencySorting = true };
 
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) { return default; }
+        // Working: the line meets the box (bounds) of each enabled collider on an active object of the mask's layers; the nearest wins.
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit2D hit = default;
+            Vector2 d = end - start;
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                float near = 0f, far = 1f;
+                for (int a = 0; a < 2; a++)
+                {
+                    if (Math.Abs(d[a]) < 1e-9f) { if (start[a] < b.min[a] || start[a] > b.max[a]) near = 2f; continue; }
+                    float t0 = (b.min[a] - start[a]) / d[a], t1 = (b.max[a] - start[a]) / d[a];
+                    near = Math.Max(near, Math.Min(t0, t1));
+                    far = Math.Min(far, Math.Max(t0, t1));
+                }
+                if (near > far || (hit.collider != null && near >= hit.fraction)) continue;
+                hit = new RaycastHit2D { collider = c, fraction = near, point = start + d * near, distance = d.magnitude * near };
+            }
+            return hit;
+        }
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) { return new RaycastHit2D[0]; }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return default; }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit2D[0]; }
