@@ -1,3 +1,4 @@
+using static GameTest;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -44,26 +45,6 @@ internal static class MischiefScene
                 if (part is MonoBehaviour) wire(part, parts);
             }
         }
-    }
-
-    public static void set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(field);
-    }
-
-    public static T get<T>(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new ArgumentException(field);
     }
 
     /// <summary>The level's player, built inactive under root.</summary>
@@ -413,10 +394,10 @@ public class BotTests : GameTest
         BotDirectionEnforcer high = zone<BotDirectionEnforcer>(root.transform, "High", Vector3.zero);
         high.direction = Direction.LEFT;
         high.holdStill = true;
-        MischiefScene.set(high, "priority", 2);
+        set(high, "priority", 2);
         BotDirectionEnforcer low = zone<BotDirectionEnforcer>(root.transform, "Low", Vector3.zero);
         low.direction = Direction.RIGHT;
-        MischiefScene.set(low, "priority", 1);
+        set(low, "priority", 1);
         Collider2D platform = MischiefScene.terrain(root.transform, new Vector3(0f, -1f, 0f));
         BotController bot = MischiefScene.bot(root.transform, Vector3.zero);
         Collider2D body = bot.GetComponent<Collider2D>();

@@ -42,15 +42,6 @@ public class DebugTests : GameTest
 
     static T child<T>(GameObject parent, string name) where T : Component => child(parent, name).AddComponent<T>();
 
-    static void set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType) {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(field);
-    }
-
     /// <summary>
     /// Gives every empty serialized GameObject field a child object and every empty serialized
     /// engine-component field (sprites, texts, sliders …) a child holding that component, as the

@@ -75,10 +75,7 @@ public class FabScene
     /// </summary>
     public void start()
     {
-        FieldInfo authoredActive = typeof(GameObject).GetField("activeSelfField", BindingFlags.Instance | BindingFlags.NonPublic);
-        authoredActive.SetValue(root, true);
-        try { WidgetSatchelScenePreprocessor.preprocessScene(); }
-        finally { authoredActive.SetValue(root, false); }
+        EngineLoop.InEditor(root, WidgetSatchelScenePreprocessor.preprocessScene);
         root.SetActive(true);
         EngineLoop.Step(1);
     }

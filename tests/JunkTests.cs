@@ -20,7 +20,7 @@ public class JunkTests : GameTest
         T junk = go.AddComponent<T>();
         junk.body = go.AddComponent<Rigidbody2D>();
         junk.junkCollider = go.AddComponent<BoxCollider2D>();
-        MischiefScene.set(junk, "audioSource", go.AddComponent<AudioSource>());
+        set(junk, "audioSource", go.AddComponent<AudioSource>());
         junk.collisionSounds = new List<AudioClip> { new AudioClip() };
         junk.junkSize = size;
         junk.awardPointsForMoving = true;

@@ -1,3 +1,4 @@
+using static GameTest;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -48,26 +49,6 @@ internal static class PlayScene
                 if (t.Assembly == typeof(GameManager).Assembly) wire(part, parts);
             }
         }
-    }
-
-    public static void set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(field);
-    }
-
-    public static T get<T>(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new ArgumentException(field);
     }
 
     /// <summary>
@@ -254,10 +235,7 @@ internal static class PlayScene
     /// </summary>
     public static void wake(GameObject root, bool runFrame = true)
     {
-        FieldInfo authoredActive = typeof(GameObject).GetField("activeSelfField", BindingFlags.Instance | BindingFlags.NonPublic);
-        authoredActive.SetValue(root, true);
-        try { WidgetSatchelScenePreprocessor.preprocessScene(); }
-        finally { authoredActive.SetValue(root, false); }
+        EngineLoop.InEditor(root, WidgetSatchelScenePreprocessor.preprocessScene);
         root.SetActive(true);
         if (runFrame) EngineLoop.Step();
     }
@@ -368,7 +346,7 @@ public class LevelPlayTests : PlayTest
             PlayScene.child("Scene Manifest", r.transform).AddComponent<SceneManifest>().sceneManifestObject = manifest;
             exit = PlayScene.child("Exit Zone", r.transform).AddComponent<ExitZone>();
             exit.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            PlayScene.set(exit, "nextLevelEnterPoint", EnterPointType.ELEVATOR_A);
+            set(exit, "nextLevelEnterPoint", EnterPointType.ELEVATOR_A);
         });
         GameObject wipe = GameObject.Find("Screen Transition");
 
@@ -458,8 +436,8 @@ public class LevelPlayTests : PlayTest
         }
         Assert.Equal(new[] { DoohickeyType.Magnet, DoohickeyType.Wrench, DoohickeyType.Boots, DoohickeyType.Key, DoohickeyType.Satchel }, GameManager.currentGameData.ownedDoohickies);
         Assert.True(player.wrench_attackObject.activeSelf && player.wrench_armedHand.activeSelf && !player.wrench_unarmedHand.activeSelf);
-        Assert.True(PlayScene.get<SpriteRenderer>(player, "leftBoot").enabled && PlayScene.get<SpriteRenderer>(player, "rightBoot").enabled);
-        Assert.Equal("Sock 40 R", PlayScene.get<SpriteRenderer>(player, "rightSock").sprite.name);
+        Assert.True(get<SpriteRenderer>(player, "leftBoot").enabled && get<SpriteRenderer>(player, "rightBoot").enabled);
+        Assert.Equal("Sock 40 R", get<SpriteRenderer>(player, "rightSock").sprite.name);
         Assert.Equal(0, GameManager.currentGameData.currentEquippedSocks);
         Assert.True(player.keyCard.activeSelf && player.ownKey);
         Assert.True(player.anitgravObject.activeSelf && player.ownAntigrav);
@@ -472,8 +450,8 @@ public class LevelPlayTests : PlayTest
     {
         GameManager.currentGameData.ownedDoohickies.Add(DoohickeyType.Wrench);
         PlayerController player = startedLevel("level2", out _);
-        Collider2D enemies = PlayScene.get<Collider2D>(player.attackController, "hitboxForEnemies");
-        Collider2D junk = PlayScene.get<Collider2D>(player.attackController, "hitboxForJunk");
+        Collider2D enemies = get<Collider2D>(player.attackController, "hitboxForEnemies");
+        Collider2D junk = get<Collider2D>(player.attackController, "hitboxForJunk");
         input.SetAxis(WidgetSatchelAction.MOVE, -1f);
         run(0.2f);
 
@@ -660,7 +638,7 @@ public class LevelPlayTests : PlayTest
         PlayScene.child("Scene Manifest", root).AddComponent<SceneManifest>().sceneManifestObject = manifest;
         ExitZone exit = PlayScene.child("Exit Zone", root).AddComponent<ExitZone>();
         exit.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-        PlayScene.set(exit, "nextLevelEnterPoint", nextEnterPoint);
+        set(exit, "nextLevelEnterPoint", nextEnterPoint);
         return exit;
     }
 

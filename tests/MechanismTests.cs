@@ -51,20 +51,6 @@ public abstract class MechanismScene : GameTest
         return go;
     }
 
-    static FieldInfo field(object target, string name)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new System.ArgumentException(name);
-    }
-
-    /// <summary>A serialized field that the scene sets and the class keeps private.</summary>
-    protected static void set(object target, string name, object value) { field(target, name).SetValue(target, value); }
-    protected static T get<T>(object target, string name) { return (T)field(target, name).GetValue(target); }
-
     /// <summary>
     /// A savable device as the scene holds it: its guid (from its first eight hex digits), and the
     /// status that Unity serialises inline (a default Status, never null, until Start replaces it).
@@ -93,10 +79,7 @@ public abstract class MechanismScene : GameTest
     /// <summary>Runs an editor step on the built scene, seen as authored (active) and not woken.</summary>
     protected void inEditor(System.Action step)
     {
-        FieldInfo authoredActive = typeof(GameObject).GetField("activeSelfField", BindingFlags.Instance | BindingFlags.NonPublic);
-        authoredActive.SetValue(level, true);
-        try { step(); }
-        finally { authoredActive.SetValue(level, false); }
+        EngineLoop.InEditor(level, step);
     }
 
     protected static void enter(GameObject receiver, Collider2D other) { receiver.SendMessage("OnTriggerEnter2D", other); }

@@ -1,3 +1,4 @@
+using static GameTest;
 using System;
 using System.IO;
 using System.Reflection;
@@ -48,19 +49,6 @@ static class MenuScene
         }
         return component;
     }
-
-    static FieldInfo field(object target, string name)
-    {
-        for (Type type = target.GetType(); type != null; type = type.BaseType) {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null) return field;
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
-    /// <summary>Sets or reads a serialized field that the scene file sets and the class keeps private.</summary>
-    public static void set(object target, string name, object value) { field(target, name).SetValue(target, value); }
-    public static T get<T>(object target, string name) { return (T)field(target, name).GetValue(target); }
 
     public static bool playing(Component component, string state)
     {

@@ -15,18 +15,6 @@ public class ShuttlebayTests : GameTest
         scene = new FabScene();
     }
 
-    static void set(object owner, string field, object value)
-    {
-        for (Type t = owner.GetType(); t != null; t = t.BaseType) {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(owner, value); return; }
-        }
-        throw new ArgumentException(field);
-    }
-
-    static T get<T>(object owner, string field) =>
-        (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-
     static bool inputOn => Rewired.ReInput.players.GetPlayer(0).controllers.maps.AllMaps.Exists(m => m.enabled);
 
     static void runUntil(Func<bool> done, float seconds)

@@ -31,6 +31,15 @@ namespace UnityEngine
             Step((int)Math.Ceiling(unscaledSeconds / FrameStep - 1e-3));
         }
 
+        // The editor's scene build: the inactive root of a built scene counts as active (as authored)
+        // for the step, and nothing wakes.
+        public static void InEditor(GameObject root, Action step)
+        {
+            root.activeSelfField = true;
+            try { step(); }
+            finally { root.activeSelfField = false; }
+        }
+
         // Destroys every object, clears the scenes and puts Time back to its defaults.
         public static void Reset()
         {
