@@ -17,15 +17,16 @@ public static class Program
     new GameObject("ControllerManager").AddComponent<ControllerManager>();
     new GameObject("SteamIntegration").AddComponent<SteamIntegration>();
 
-    // The splash scene's controller, with the parts the scene wires to it. Its Awake runs
-    // before the fields are set in Unity too, since the scene deserialises them first: set
-    // them on an inactive object, then activate it.
+    // The splash scene's controller, with the parts the scene wires to it. Unity sets the
+    // scene's fields before Awake runs: they are set on an inactive object, then it wakes.
     GameObject splash = new GameObject("SplashScreen");
     splash.SetActive(false);
     SplashScreenController controller = splash.AddComponent<SplashScreenController>();
     controller.animator = splash.AddComponent<Animator>();
     controller.audioSource = splash.AddComponent<AudioSource>();
     controller.audioMixer = new AudioMixer();
+    // The scene build step, as Unity's build runs it before the scene wakes.
+    EngineLoop.InEditor(splash, WidgetSatchelScenePreprocessor.preprocessScene);
     splash.SetActive(true);
 
     // The splash plays after 250 ms; the clip then raises its animation event, as Unity would.
