@@ -1,4 +1,5 @@
 using static GameTest;
+using static PlayScene;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -11,42 +12,6 @@ using Xunit;
 /// </summary>
 internal static class MischiefScene
 {
-    public static GameObject child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
-    }
-
-    static IEnumerable<FieldInfo> sceneFields(Type type)
-    {
-        for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-                    yield return f;
-    }
-
-    /// <summary>
-    /// Gives every unset GameObject, Transform or engine component reference a child object holding
-    /// it; references to the game's own components are filled only for the types named.
-    /// </summary>
-    public static void wire(Component c, params Type[] parts)
-    {
-        foreach (FieldInfo f in sceneFields(c.GetType()))
-        {
-            if (f.GetValue(c) as UnityEngine.Object != null) continue;
-            Type t = f.FieldType;
-            if (t == typeof(GameObject)) f.SetValue(c, child(f.Name, c.transform));
-            else if (t == typeof(Transform)) f.SetValue(c, child(f.Name, c.transform).transform);
-            else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (t.Assembly != typeof(GameManager).Assembly || Array.IndexOf(parts, t) >= 0))
-            {
-                Component part = child(f.Name, c.transform).AddComponent(t);
-                f.SetValue(c, part);
-                if (part is MonoBehaviour) wire(part, parts);
-            }
-        }
-    }
-
     /// <summary>The level's player, built inactive under root.</summary>
     public static PlayerController player(Transform root, Vector3 position)
     {
@@ -345,7 +310,7 @@ public class BotTests : GameTest
 
     static T zone<T>(Transform root, string name, Vector3 position) where T : Component
     {
-        GameObject go = MischiefScene.child(name, root);
+        GameObject go = PlayScene.child(name, root);
         go.transform.position = position;
         go.AddComponent<BoxCollider2D>().isTrigger = true;
         go.AddComponent<SpriteRenderer>();
@@ -435,7 +400,7 @@ public class BotTests : GameTest
         first.gameObject.AddComponent<BotEntangler>();
         second.gameObject.AddComponent<BotResetHandler>().makeInactive = true;
         BotResetter resetter = zone<BotResetter>(first.transform.parent, "Reset", new Vector3(0f, -20f, 0f));
-        resetter.resetPosition = MischiefScene.child("Reset Point", first.transform.parent).transform;
+        resetter.resetPosition = PlayScene.child("Reset Point", first.transform.parent).transform;
         resetter.resetPosition.position = new Vector3(2f, 3f, 0f);
         resetter.resetDirection = Direction.RIGHT;
         EngineLoop.Step();

@@ -12,7 +12,7 @@ public class JunkTests : GameTest
 
     static T junk<T>(Transform root, string name, Vector3 position, JunkSize size, int n) where T : JunkController
     {
-        GameObject go = MischiefScene.child(name, root);
+        GameObject go = PlayScene.child(name, root);
         go.tag = "Junk";
         go.layer = PhysicsLayer.JUNK;
         go.transform.position = position;
@@ -29,7 +29,7 @@ public class JunkTests : GameTest
 
     static Collider2D hitbox(string tag, Transform parent)
     {
-        GameObject go = MischiefScene.child(tag, parent);
+        GameObject go = PlayScene.child(tag, parent);
         go.tag = tag;
         BoxCollider2D box = go.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
@@ -40,7 +40,7 @@ public class JunkTests : GameTest
     static (GameObject, Transform) junkLevel(bool livePlayer = false)
     {
         GameObject root = MischiefScene.level();
-        GameObject player = livePlayer ? MischiefScene.player(root.transform, Vector3.zero).gameObject : MischiefScene.child("Player", root.transform);
+        GameObject player = livePlayer ? MischiefScene.player(root.transform, Vector3.zero).gameObject : PlayScene.child("Player", root.transform);
         player.tag = "Player";
         LevelController.sprocketTransform = player.transform;
         return (root, player.transform);
@@ -131,14 +131,14 @@ public class JunkTests : GameTest
         barrel.awardPointsForExploding = true;
         barrel.awardPointsForMoving = false;
         barrel.gameObject.AddComponent<Animator>();
-        barrel.barrel = MischiefScene.child("Barrel Art", barrel.transform);
-        barrel.steam = MischiefScene.child("Steam", barrel.transform);
+        barrel.barrel = PlayScene.child("Barrel Art", barrel.transform);
+        barrel.steam = PlayScene.child("Steam", barrel.transform);
         barrel.steam.AddComponent<ParticleSystem>();
-        barrel.explosion = MischiefScene.child("Explosion", barrel.transform);
+        barrel.explosion = PlayScene.child("Explosion", barrel.transform);
         barrel.explosion.tag = "Explosion";
         barrel.explosion.AddComponent<CircleCollider2D>().isTrigger = true;
         barrel.explosion.SetActive(false);
-        barrel.pieces = MischiefScene.child("Pieces", barrel.transform);
+        barrel.pieces = PlayScene.child("Pieces", barrel.transform);
         barrel.pieces.SetActive(false);
         for (int i = 0; i < 2; i++)
             barrel.piecesObjects.Add(junk<BarrelPieceController>(barrel.pieces.transform, "Piece", position, JunkSize.TINY, 11 + i).gameObject);
@@ -152,7 +152,7 @@ public class JunkTests : GameTest
         (GameObject root, Transform player) = junkLevel();
         ExplodingJunkController barrel = explodingBarrel(root.transform, new Vector3(2f, 0f, 0f));
         Collider2D hull = hitbox("Hull", barrel.transform);
-        BarrelRotationEnforcer upright = MischiefScene.child("Upright Zone", root.transform).AddComponent<BarrelRotationEnforcer>();
+        BarrelRotationEnforcer upright = PlayScene.child("Upright Zone", root.transform).AddComponent<BarrelRotationEnforcer>();
         upright.protectFromHits = true;
         JunkController crate = junk<JunkController>(root.transform, "Crate", new Vector3(4f, 0f, 0f), JunkSize.SMALL, 20);
         MischiefScene.start(root);
@@ -197,11 +197,11 @@ public class JunkTests : GameTest
         (GameObject root, Transform player) = junkLevel();
         FboxController fbox = junk<FboxController>(root.transform, "Fbox", new Vector3(1f, 0f, 0f), JunkSize.SMALL, 30);
         fbox.gameObject.AddComponent<Animator>();
-        MischiefScene.wire(fbox);
+        PlayScene.wire(fbox);
         fbox.trinket.AddComponent<CircleCollider2D>();
-        MischiefScene.child("Trinket Sprite", fbox.trinket.transform).AddComponent<SpriteRenderer>();
+        PlayScene.child("Trinket Sprite", fbox.trinket.transform).AddComponent<SpriteRenderer>();
         YBoxController ybox = junk<YBoxController>(root.transform, "Ybox", new Vector3(3f, 0f, 0f), JunkSize.SMALL, 31);
-        MischiefScene.wire(ybox);
+        PlayScene.wire(ybox);
         ybox.trinket.AddComponent<CircleCollider2D>().enabled = false;
         ybox.trinket.SetActive(false);
         ybox.pieces.SetActive(false);
@@ -242,7 +242,7 @@ public class JunkTests : GameTest
         monitor.awardPointsForMoving = false;
         monitor.awardPointsForBreaking = true;
         monitor.breakThreshold = 3;
-        MischiefScene.wire(monitor);
+        PlayScene.wire(monitor);
         monitor.onRenderer = monitor.on.AddComponent<SpriteRenderer>();
         monitor.offRenderer = monitor.off.AddComponent<SpriteRenderer>();
         monitor.off.SetActive(false);
@@ -271,12 +271,12 @@ public class JunkTests : GameTest
     public void pushersAimAlongTheSprocketsMotionOrTheBotsFacing()
     {
         GameObject root = MischiefScene.level();
-        Rigidbody2D sprocket = MischiefScene.child("Player", root.transform).AddComponent<Rigidbody2D>();
-        GameObject shovel = MischiefScene.child("Junk Pusher", sprocket.transform);
+        Rigidbody2D sprocket = PlayScene.child("Player", root.transform).AddComponent<Rigidbody2D>();
+        GameObject shovel = PlayScene.child("Junk Pusher", sprocket.transform);
         AreaEffector2D push = shovel.AddComponent<AreaEffector2D>();
         shovel.AddComponent<JunkPusherController>().sproketRigidbody2D = sprocket;
         BotController bot = MischiefScene.bot(root.transform, Vector3.zero);
-        GameObject plough = MischiefScene.child("Bot Junk Pusher", bot.transform);
+        GameObject plough = PlayScene.child("Bot Junk Pusher", bot.transform);
         AreaEffector2D botPush = plough.AddComponent<AreaEffector2D>();
         plough.AddComponent<JunkPusherBotController>().enemy = bot;
         MischiefScene.start(root);

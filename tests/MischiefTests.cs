@@ -1,3 +1,4 @@
+using static PlayScene;
 using Steamworks;
 using Steamworks.Data;
 using TMPro;
@@ -15,13 +16,6 @@ public class MischiefTests : GameTest
         FeatToastController.toastIsUp = false;
         MischiefScoreDisplay.suppressDisplay = false;
         GameManager.satchelWeight = SatchelWeight.EMPTY;
-    }
-
-    static GameObject child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go;
     }
 
     static TextMeshProUGUI text(string name, Transform parent)
@@ -139,7 +133,7 @@ public class MischiefTests : GameTest
     {
         GameObject root = new GameObject("Level");
         root.SetActive(false);
-        GameObject zone = MischiefScene.child("Mistake Zone", root.transform);
+        GameObject zone = PlayScene.child("Mistake Zone", root.transform);
         zone.AddComponent<SpriteRenderer>();
         zone.AddComponent<MistakeZoneController>().satchelWeightTrigger = SatchelWeight.AMPLE;
         MischiefScene.start(root);
@@ -224,10 +218,10 @@ public class MischiefTests : GameTest
     /// <summary>The level's modal box with its normal layout, as the HUD canvas holds it.</summary>
     static ModalBoxController modalBox(Transform root)
     {
-        GameObject go = MischiefScene.child("Modal Box", root);
+        GameObject go = PlayScene.child("Modal Box", root);
         ModalBoxController box = go.AddComponent<ModalBoxController>();
-        box.normalModal = MischiefScene.child("Normal Modal", go.transform).AddComponent<ModalAtlas>();
-        MischiefScene.wire(box.normalModal, typeof(ButtonPromptController), typeof(LayoutGroupCacher));
+        box.normalModal = PlayScene.child("Normal Modal", go.transform).AddComponent<ModalAtlas>();
+        PlayScene.wire(box.normalModal, typeof(ButtonPromptController), typeof(LayoutGroupCacher));
         box.normalModal.buttonPrompt.doNotUpdatePromptImage = true;
         box.normalModal.buttonPrompt.buttonPromptObject = ScriptableObject.CreateInstance<ButtonPromptObject>();
         box.youFoundSomeSocksTitle = localized("You found some socks!");
@@ -242,12 +236,12 @@ public class MischiefTests : GameTest
         GameObject root = MischiefScene.level();
         PlayerController player = MischiefScene.player(root.transform, Vector3.zero);
         ModalBoxController box = modalBox(root.transform);
-        GameObject pickup = MischiefScene.child("Socks 7", root.transform);
+        GameObject pickup = PlayScene.child("Socks 7", root.transform);
         pickup.transform.position = new Vector3(1f, 0f, 0f);
         pickup.AddComponent<CircleCollider2D>().isTrigger = true;
         pickup.AddComponent<Animator>();
         TrinketController trinket = pickup.AddComponent<TrinketController>();
-        MischiefScene.wire(trinket);
+        PlayScene.wire(trinket);
         trinket.collectionParticles.AddComponent<SFX_PackageController>();
         trinket.collectionParticles.SetActive(false);
         trinket.collectionChaseCurve = AnimationCurve.Linear(0f, 10f, 1f, 10f);
