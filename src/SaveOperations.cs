@@ -342,6 +342,7 @@ public class SaveOperations
 	public static void setCurrentGameData(GameData gameData)
 	{
 		GameManager.currentGameData = gameData;
+		MischiefManager.cachedFeats.Clear();
 		if (gameData != null) { Debug.Log("Game " + gameData.gameDataSlot + " set as currentGameData."); }
 	}
 
@@ -362,6 +363,7 @@ public class SaveOperations
 				if (snapshot != GameDataSnapshot._current) { writeGameData(gameData, snapshot); }
 				
 				gameDatas[gameData.gameDataSlot][GameDataSnapshot._current] = GameManager.currentGameData;
+				writePersistentGameData();
 			}, 
 			1
 		);

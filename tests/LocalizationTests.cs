@@ -18,7 +18,6 @@ public class LocalizationTests : GameTest
     public override void Dispose()
     {
         SpreadsheetManager.RootFolder = null;
-        if (Directory.Exists(editorData)) Directory.Delete(editorData, true);
         base.Dispose();
     }
 
@@ -92,8 +91,8 @@ public class LocalizationTests : GameTest
         Directory.CreateDirectory(Path.Combine(dataFolder, "YOUR_GOOGLE_SHEET_ID"));
         File.WriteAllText(Path.Combine(dataFolder, "YOUR_GOOGLE_SHEET_ID", "Strings.csv"),
             "id,english,japanese,french,korean\nVOLUME,\"Set the $Volume$^now\",*音量*,~Son~,음량\n");
-        Directory.CreateDirectory(editorData);
         LocalizedStringObject volume = strings("");
+        volume.clearTextFile();
         volume.id = "VOLUME";
         int updates = 0;
         volume.onUpdated += () => updates++;
@@ -118,7 +117,6 @@ public class LocalizationTests : GameTest
         Directory.CreateDirectory(Path.Combine(dataFolder, "YOUR_GOOGLE_SHEET_ID"));
         File.WriteAllText(Path.Combine(dataFolder, "YOUR_GOOGLE_SHEET_ID", "Strings.csv"),
             "id,english,japanese\nHINT,\"one~two^^three*\",\n");
-        Directory.CreateDirectory(editorData);
         ButtonPromptObject hint = InputTests.asset<ButtonPromptObject>(o => { o.id = "HINT"; o.localizedName = new LocalizedString(); });
         LocalizedStringObject lost = strings("");
         lost.id = "NOT IN THE SHEET";

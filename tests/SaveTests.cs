@@ -14,6 +14,7 @@ public class SaveTests : GameTest
     {
         GameManager.currentGameData.widgets = 12;
         GameManager.currentGameData.currentScene = WidgetSatchelScene.level2;
+        MischiefManager.earnFeat(FeatType.featVanity);
         GameObject checkpoint = new GameObject("Checkpoint");
         checkpoint.SetActive(false);
         CheckpointController controller = checkpoint.AddComponent<CheckpointController>();
@@ -30,6 +31,7 @@ public class SaveTests : GameTest
         Assert.False(File.Exists(slotFile(GameDataSlot.A, GameDataSnapshot._current)));
         run(0.2f);
         Assert.True(File.Exists(slotFile(GameDataSlot.A, GameDataSnapshot._current)));
+        Assert.True(File.Exists(Application.persistentDataPath + "/Persistent.datastore"));
 
         // A new run reads the slot back from disk.
         SaveOperations.gameDatas_CACHE.Clear();
@@ -38,6 +40,26 @@ public class SaveTests : GameTest
         Assert.Equal(12, loaded.widgets);
         Assert.Equal(WidgetSatchelScene.level2, loaded.currentScene);
         Assert.Equal(EnterPointType.CHECKPOINT_1, loaded.currentEnterPoint);
+        Assert.True(loaded.featsEarned[FeatType.featVanity].awarded);
+        SaveOperations.persistentGameData_CACHE = null;
+        Assert.True(SaveOperations.getPersistentGameData().featsAwarded.ContainsKey(FeatType.featVanity));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void aFeatEarnedAfterTheCheckpointIsDroppedWhenTheCheckpointIsReloaded()
+    {
+        SaveOperations.writeGameData(GameManager.currentGameData);
+        MischiefManager.earnFeat(FeatType.featVanity);
+        GameObject pause = new GameObject("Pause");
+        pause.SetActive(false);
+        pause.AddComponent<PauseMenuController>().reloadCheckpointGameData();
+        Assert.False(GameManager.currentGameData.featsEarned.ContainsKey(FeatType.featVanity));
+
+        SaveOperations.checkpointReached(GameManager.currentGameData, EnterPointType.CHECKPOINT_2);
+        run(1.6f);
+        SaveOperations.gameDatas_CACHE.Clear();
+        Assert.Equal(EnterPointType.CHECKPOINT_2, SaveOperations.getGameData(GameDataSlot.A).currentEnterPoint);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
