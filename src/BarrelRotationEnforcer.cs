@@ -17,9 +17,8 @@ public class BarrelRotationEnforcer : MonoBehaviour, IWidgetSatchelPreprocessabl
     }
 
     private void OnTriggerEnter2D(Collider2D other) {
-        // Every collider that enters must have a parent transform, and Barrel is checked on that
-        // parent.
-        if (other.gameObject.transform.parent.tag == "Barrel") {
+        // Barrel is checked on the parent transform; a collider without a parent is ignored.
+        if (other.gameObject.transform.parent != null && other.gameObject.transform.parent.tag == "Barrel") {
             other.gameObject.transform.parent.transform.eulerAngles = Vector3.zero;
             other.GetComponentInParent<Rigidbody2D>().freezeRotation = true;
             if (protectFromHits) {
@@ -32,7 +31,7 @@ public class BarrelRotationEnforcer : MonoBehaviour, IWidgetSatchelPreprocessabl
 
     private void OnTriggerStay2D(Collider2D other) {
         // Re-zeroes only when the rotation has drifted.
-        if (other.gameObject.transform.parent.tag == "Barrel" && other.gameObject.transform.parent.transform.eulerAngles != Vector3.zero) {
+        if (other.gameObject.transform.parent != null && other.gameObject.transform.parent.tag == "Barrel" && other.gameObject.transform.parent.transform.eulerAngles != Vector3.zero) {
             other.gameObject.transform.parent.transform.eulerAngles = Vector3.zero;
             other.GetComponentInParent<Rigidbody2D>().freezeRotation = true;
             if (protectFromHits) {
@@ -42,7 +41,7 @@ public class BarrelRotationEnforcer : MonoBehaviour, IWidgetSatchelPreprocessabl
     }
 
     private void OnTriggerExit2D(Collider2D other) {
-        if (other.gameObject.transform.parent.tag == "Barrel") {
+        if (other.gameObject.transform.parent != null && other.gameObject.transform.parent.tag == "Barrel") {
             // On exit, rotation and hits are always re-enabled, whatever their state was before
             // entering.
             other.GetComponentInParent<Rigidbody2D>().freezeRotation = false;

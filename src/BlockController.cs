@@ -209,7 +209,7 @@ public class BlockController : MonoBehaviour, IWidgetSatchelPreprocessable
         {
             BotController b = other.GetComponent<BotController>();
 
-            if (b.enabled)
+            if (b && b.enabled)
             {
                 b.blockNames.Remove(gameObject.name);
             }

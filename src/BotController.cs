@@ -203,7 +203,7 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
         pointsForNetting = MischiefManager.staticGameValuesObject.mischiefPointsBotMagnetized * mischiefMultiplier;
         //potential
         mischiefPotential = (botObject.canBeWrenched ? pointsForFirstWrench : 0) + (botObject.canBeWrenched ? pointsForSubsequentWrench * (MischiefManager.staticGameValuesObject.mischiefBotWrenchedLimit-1) : 0) +
-            pointsForFailedWrench + (botObject.canBeWrenched ? pointsForWidgetsRecovered : 0) + pointsForHoppedUpon * (MischiefManager.staticGameValuesObject.mischiefBotWrenchedLimit) +
+            pointsForFailedWrench + (botObject.canBeWrenched ? pointsForWidgetsRecovered : 0) + pointsForHoppedUpon * (MischiefManager.staticGameValuesObject.mischiefBotHoppedUponLimit) +
         pointsForSpringJumping + (botObject.canBeMagnetized ? pointsForNetting : 0);
 
         if (calculateMischief == false) mischiefPotential = 0;
@@ -596,11 +596,10 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
         active = false;
         _cancelPause = false;
         float timer = 0;
-        // Uses the fixed step while yielding once per frame, so the pause length depends on frame
-        // rate matching the fixed rate.
+        // Advances by each frame's time, as it yields once per frame.
         while (timer < pauseTime)
         {
-            timer += Time.fixedDeltaTime;
+            timer += Time.deltaTime;
             // A stun cancels a pending pause so the pause cannot reactivate the bot mid-stun.
             if (_cancelPause)
             {

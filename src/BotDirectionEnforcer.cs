@@ -58,7 +58,7 @@ public class BotDirectionEnforcer : MonoBehaviour, IWidgetSatchelPreprocessable
 			{
 				enforcedBot.directionBeingExternallyEnforced = false;
 			}
-			if (holdStill)
+			if (holdStill && enforcedBot != null && enforcedBot.enforcementPriority <= priority)
 			{
 				enforcedBot.holdStill = false;
 			}
@@ -112,7 +112,7 @@ public class BotDirectionEnforcer : MonoBehaviour, IWidgetSatchelPreprocessable
 	private void OnTriggerStay2D(Collider2D other)
 	{
 		BotController component = other.GetComponent<BotController>();
-		if (!(component == null) && component.enforcementPriority <= priority)
+		if (!repelBots && !(component == null) && component.enforcementPriority <= priority)
 		{
 			if (enforceOnStay && component.enabled)
 			{

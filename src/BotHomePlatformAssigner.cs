@@ -16,6 +16,10 @@ public class BotHomePlatformAssigner : MonoBehaviour, IWidgetSatchelPreprocessab
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
 		BotController component = other.gameObject.GetComponentInParent<BotController>();
+		if (component == null)
+		{
+			return;
+		}
 		if ((bool)platform)
 		{
 			component.transform.parent = platform.transform;

@@ -13,6 +13,10 @@ public class BotHomePlatformAssignerExtended : BotHomePlatformAssigner
 	public override void OnTriggerEnter2D(Collider2D other)
 	{
 		BotController component = other.gameObject.GetComponentInParent<BotController>();
+		if (component == null)
+		{
+			return;
+		}
 		// Cleared first so that an entering bot that is in bots does not match its own old home.
 		component.homePlatform = null;
 		BotController[] array = bots;

@@ -63,7 +63,7 @@ public class BotMover : MonoBehaviour, IWidgetSatchelPreprocessable
 	private void OnTriggerEnter2D(Collider2D other)
 	{
 		BotController component = other.GetComponent<BotController>();
-		if ((bool)component && component.enabled)
+		if (enforceOnEnter && (bool)component && component.enabled)
 		{
 			component.liftVelocityModify = directionVector;
 		}

@@ -54,7 +54,7 @@ public class ExplodingJunkController : JunkController, IWidgetSatchelPreprocessa
 	protected override void OnTriggerEnter2D(Collider2D other)
 	{
 		base.OnTriggerEnter2D(other);
-		if (other.tag == "Wrench Swing" && this.canHit)
+		if (other.tag == "Wrench Swing" && !this.status.exploded && this.canHit)
 		{
 			this.barrelHit();
 			base.playCollisionSFX(1f);
@@ -113,9 +113,9 @@ public class ExplodingJunkController : JunkController, IWidgetSatchelPreprocessa
 			MischiefManager.barrelExploded();
 			MischiefManager.awardMischief(this.pointsForExploding, false);
 		}
-		// The upper bound of Next is exclusive, so the last clip in explosionSounds is never
+		// The upper bound of Next is exclusive, so Count lets any clip in explosionSounds be
 		// chosen.
-		this.audioSource.PlayOneShot(this.explosionSounds[WidgetSatchelUtilities.randomRumber.Next(0, this.explosionSounds.Count - 1)]);
+		this.audioSource.PlayOneShot(this.explosionSounds[WidgetSatchelUtilities.randomRumber.Next(0, this.explosionSounds.Count)]);
 		UnityEngine.Object.Destroy(base.GetComponent<Rigidbody2D>());
 		this.indicatorLightsAnimator = null;
 		UnityEngine.Object.Destroy(this.barrel);

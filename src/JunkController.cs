@@ -314,7 +314,7 @@ public class JunkController : SavableGameObject
 	{
 		if (this.collisionSounds.Count > 0 && this.audioSource.enabled)
 		{
-			this.audioSource.PlayOneShot(this.collisionSounds[WidgetSatchelUtilities.randomRumber.Next(0, this.collisionSounds.Count - 1)], volume);
+			this.audioSource.PlayOneShot(this.collisionSounds[WidgetSatchelUtilities.randomRumber.Next(0, this.collisionSounds.Count)], volume);
 		}
 	}
 	protected virtual void OnCollisionEnter2D(Collision2D collision)

@@ -255,6 +255,9 @@ public class BotTests : GameTest
         Assert.Equal(1, GameManager.currentGameData.botsBooted);
         Assert.Equal(3 * 30, GameManager.currentGameData.mischiefScore);
         Assert.Equal(10, GameManager.currentGameData.widgets);
+        touch(bot, player);
+        run(0.45f);
+        Assert.False(bot.active);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -387,6 +390,10 @@ public class BotTests : GameTest
         Assert.Equal(0, bot.enforcementPriority);
         low.SendMessage("OnTriggerEnter2D", body);
         Assert.Equal(Direction.RIGHT, bot.direction);
+        set(low, "repelBots", true);
+        low.SendMessage("OnTriggerEnter2D", body);
+        low.SendMessage("OnTriggerStay2D", body);
+        Assert.Equal(Direction.LEFT, bot.direction);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -459,6 +466,8 @@ public class BotTests : GameTest
         Assert.Equal(platform.transform, first.transform.parent);
         Assert.Equal(fallback.gameObject, second.homePlatform);
         Assert.Equal(fallback.transform, second.transform.parent);
+        assigner.SendMessage("OnTriggerEnter2D", platform);
+        zone<BotHomePlatformAssigner>(root.transform, "Home 2", Vector3.zero).SendMessage("OnTriggerEnter2D", platform);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -166,6 +166,8 @@ public class JunkTests : GameTest
         barrel.SendMessage("OnTriggerEnter2D", wrench);
         Assert.Equal(0, barrel.currentIndicators);
         upright.SendMessage("OnTriggerExit2D", hull);
+        Collider2D loose = new GameObject("Loose").AddComponent<BoxCollider2D>();
+        foreach (string m in new[] { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D" }) upright.SendMessage(m, loose);
 
         barrel.SendMessage("OnTriggerEnter2D", wrench);
         barrel.SendMessage("OnTriggerEnter2D", wrench);
@@ -188,6 +190,8 @@ public class JunkTests : GameTest
         Assert.Equal(130 + 3 * 10, GameManager.currentGameData.mischiefScore);
         run(5f);
         Assert.True(barrel.steam == null && barrel.explosion == null);
+        barrel.SendMessage("OnTriggerEnter2D", wrench);
+        Assert.Equal(1, GameManager.currentGameData.explosionsCaused);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
