@@ -12,13 +12,13 @@ public class JunkAttackController : MonoBehaviour
 
     private void FixedUpdate()
     {
-        // Angles mirror around vertical: 75 tilts right of up, 115 tilts left by the same amount.
+        // Angles mirror around vertical: 75 tilts right of up, 105 tilts left by the same amount.
         if (playerController.facingRight)
         {
             areaEffector2D.forceAngle = 75f;
         } else
         {
-            areaEffector2D.forceAngle = 115f;
+            areaEffector2D.forceAngle = 105f;
         }
     }
 }

@@ -102,7 +102,7 @@ public class PlayerTests : PlayTest
         Assert.Equal(-1f, swat.transform.localScale.x);
         player.attackAnimator.SendMessage("turnOffSwatter");
         Assert.False(swat.activeSelf);
-        Assert.Equal(115f, player.attackAnimator.GetComponentInChildren<AreaEffector2D>().forceAngle);
+        Assert.Equal(105f, player.attackAnimator.GetComponentInChildren<AreaEffector2D>().forceAngle);
         run(0.5f);
         Assert.Equal(1, GameManager.currentGameData.totalSwats);
         Assert.Empty(EngineLoop.Exceptions);
