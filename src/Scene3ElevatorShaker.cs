@@ -61,6 +61,7 @@ public class Scene3ElevatorShaker : MonoBehaviour {
     if(Mathf.Abs(newDistance - previousdistance) < 5) {
       return getNewDistance(previousdistance);
     }
+    previousDistance = (int)newDistance;
     return newDistance;
   }
  }

@@ -33,6 +33,10 @@ public class ShuttlebayDoorController : SavableGameObject {
 
 	private float decompressionTimeElapsed;
 
+	private Timer tweenStartTimer;
+	private Timer boomTimer;
+	private Timer wrapUpTimer;
+
 	override protected void Awake() {
 		base.Awake();
 		decompressionZone.SetActive(false);
@@ -53,7 +57,7 @@ public class ShuttlebayDoorController : SavableGameObject {
 		// gear2's angle.
 		door.transform.localEulerAngles = new Vector3(0, 0, doorOpenAmount * 67f);
 		gear2.transform.localEulerAngles = new Vector3(0, 0, door.transform.localEulerAngles.z * 15f);
-		gear1.transform.localEulerAngles = new Vector3(0, 0, gear2.transform.localEulerAngles.z / -2f);
+		gear1.transform.localEulerAngles = new Vector3(0, 0, door.transform.localEulerAngles.z * 15f / -2f);
 
 	}
 
@@ -117,8 +121,8 @@ public class ShuttlebayDoorController : SavableGameObject {
 	}
 
 	private void OnTriggerEnter2D( Collider2D other ) {
-		MischiefScoreDisplay.suppressDisplay = true;
         if ( other.tag == "Shuttle" ) {
+			MischiefScoreDisplay.suppressDisplay = true;
 			// A Close left over from an earlier exit is cleared so it cannot fire after Open.
 			animator.ResetTrigger("Close");
 			animator.SetTrigger("Open");
@@ -130,12 +134,12 @@ public class ShuttlebayDoorController : SavableGameObject {
 			}
 
 			// Delays are in milliseconds: airflow at 3 s, blast at 5.5 s, wrap-up at 7.25 s.
-			Timer tweenStartTimer = new Timer(3000f, () => {
+			tweenStartTimer = new Timer(3000f, () => {
 				triggerAirflow();
 			});
 			tweenStartTimer.start(true);
 			
-			Timer boomTimer = new Timer(5500f, () => {
+			boomTimer = new Timer(5500f, () => {
 				if(decompressionSound)
 				{
 					decompressionSound.Play();
@@ -143,7 +147,7 @@ public class ShuttlebayDoorController : SavableGameObject {
 			});
 			boomTimer.start(true);
 
-			Timer wrapUpTimer = new Timer(7250f, () => {
+			wrapUpTimer = new Timer(7250f, () => {
 				MischiefScoreDisplay.suppressDisplay = false;
 				audioSnapshotVacuum.TransitionTo( 1.25f );
 				HudController.allowPause = false;
@@ -163,7 +167,14 @@ public class ShuttlebayDoorController : SavableGameObject {
 			{
 				decompressionSound.Stop();
 			}
-			// Exit restores pausing and the normal audio mix.
+			// Timers of an entry not yet wrapped up must not fire after the exit.
+			if (wrapUpTimer != null) {
+				tweenStartTimer.stop(true);
+				boomTimer.stop(true);
+				wrapUpTimer.stop(true);
+			}
+			// Exit restores pausing, the score display and the normal audio mix.
+			MischiefScoreDisplay.suppressDisplay = false;
 			HudController.allowPause = true;
 			audioSnapshotNormal.TransitionTo( 1.5f );
 			animator.ResetTrigger("Open");

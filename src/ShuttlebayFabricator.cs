@@ -168,17 +168,19 @@ public class ShuttlebayFabricator : FabricatorController {
             } else {
                 Debug.LogError("No shuttle stored in GameData!", transform);
             }
-            sc.shuttlebayLiftController = shuttlebayLiftController;
-            // Marks the rebuilt shuttle printed after a 500 delay with the count 1, so it appears
-            // already fabricated.
-            Timer t = new Timer(
-                500f,
-                () => {
-                    sc.printed = true;
-                },
-                1
-                );
-            t.start();
+            if (sc) {
+                sc.shuttlebayLiftController = shuttlebayLiftController;
+                // Marks the rebuilt shuttle printed after a 500 delay with the count 1, so it appears
+                // already fabricated.
+                Timer t = new Timer(
+                    500f,
+                    () => {
+                        sc.printed = true;
+                    },
+                    1
+                    );
+                t.start();
+            }
         }
         else
         {

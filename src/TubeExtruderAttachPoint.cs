@@ -8,7 +8,7 @@ public class TubeExtruderAttachPoint : MonoBehaviour
     /// <summary>
     /// Changes a global physics setting that stays changed until OnDisable.
     /// </summary>
-    private void Awake() {
+    private void OnEnable() {
         // Temporarily turn off multithreading while this is active to prevent out-of-order updates
         PhysicsJobOptions2D originalJobSettings = Physics2D.jobOptions;
         originalJobSettings.useMultithreading = false;
@@ -24,7 +24,7 @@ public class TubeExtruderAttachPoint : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets multithreading on whatever it was before Awake.
+    /// Sets multithreading on whatever it was before OnEnable.
     /// </summary>
     private void OnDisable() {
         // Turn multithreading back on

@@ -376,6 +376,8 @@ public class LiftTests : MechanismScene
         Assert.Equal(new Vector3(2f, 7f, 0f), tube.transform.position);
         tube.SetActive(false);
         Assert.True(Physics2D.jobOptions.useMultithreading);
+        tube.SetActive(true);
+        Assert.False(Physics2D.jobOptions.useMultithreading);
 
         Collider2D sprocket = hero(Vector2.zero).GetComponent<Collider2D>();
         enter(slowZone, toucher("Junk", Vector2.zero));

@@ -241,6 +241,23 @@ public class ShuttlebayTests : GameTest
     }
 
     [Fact]
+    public void theBayDoorLeavesPauseAndScoreAloneForOthersAndAfterAnEarlyExit()
+    {
+        ShuttlebayDoorController door = bayDoor();
+        Collider2D craft = FabScene.add<BoxCollider2D>("Craft", scene.root);
+        craft.tag = "Shuttle";
+        scene.start();
+        FabScene.touch(door, "OnTriggerEnter2D", scene.sprocketBody);
+        Assert.False(MischiefScoreDisplay.suppressDisplay);
+        FabScene.touch(door, "OnTriggerEnter2D", craft);
+        EngineLoop.RunSeconds(1f);
+        FabScene.touch(door, "OnTriggerExit2D", craft);
+        EngineLoop.RunSeconds(7f);
+        Assert.True(HudController.allowPause && !MischiefScoreDisplay.suppressDisplay);
+        Assert.False(door.status.doorIsOpen);
+    }
+
+    [Fact]
     public void theBayRestoresItsPrintedShuttleOrItsWreckOnReload()
     {
         GameManager.currentGameData.levelObjectsStatus[new Guid("00000000-0000-0000-0000-0000000f0061")] =
