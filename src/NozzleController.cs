@@ -144,11 +144,11 @@ public class NozzleController : MonoBehaviour
 				// Alternates direction by reversing whichever way the last pass went.
 				if (justCompletedHorizontalDirection == ProgressiveDirection.REVERSE)
 				{
-					horizontalScrew.step(-45);
+					horizontalScrew.step(45);
 				}
 				else
 				{
-					horizontalScrew.step(45);
+					horizontalScrew.step(-45);
 				}
 			}
 		};

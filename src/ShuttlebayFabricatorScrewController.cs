@@ -3,8 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One lead-screw axis of the shuttle printer. step(n) moves the carriage n steps along
 /// stepDistance (backwards when n is negative) at speed steps per second, then raises
-/// onCompleteStepSequence with the direction back from that move (REVERSE after a forward move),
-/// which the nozzle takes for its next pass. A new step replaces one in progress.
+/// onCompleteStepSequence with the direction of that move. A new step replaces one in progress.
 /// haltingProgressEffect makes the carriage stop and go, moving only in the first half of each
 /// haltingPeriod.
 /// </summary>
@@ -79,7 +78,7 @@ public class ShuttlebayFabricatorScrewController : MonoBehaviour
 			// The handler may start the next step at once.
 			if (onCompleteStepSequence != null)
 			{
-				onCompleteStepSequence(direction == ProgressiveDirection.FORWARD ? ProgressiveDirection.REVERSE : ProgressiveDirection.FORWARD);
+				onCompleteStepSequence(direction);
 			}
 		}
 	}

@@ -195,6 +195,7 @@ public class ShuttlebayTests : GameTest
         Assert.Equal(0f, stripe.transform.localPosition.x);
         Assert.Equal(passStarts[0], passStarts[2], 3);
         Assert.Equal(4.5f, Math.Abs(passStarts[1] - passStarts[0]), 3);
+        Assert.Equal(0f, passStarts[1], 3);
         runUntil(() => craft.printed, 30f);
         Assert.True(get<BoxCollider2D>(craft, "doorway").enabled);
         Assert.False(get<GameObject>(craft, "stripeMasks").activeSelf);
