@@ -195,6 +195,7 @@ public class ShuttlebayTests : GameTest
         Assert.Equal(0f, stripe.transform.localPosition.x);
         Assert.Equal(passStarts[0], passStarts[2], 3);
         Assert.Equal(4.5f, Math.Abs(passStarts[1] - passStarts[0]), 3);
+        Assert.Equal(0f, passStarts[1], 3);
         runUntil(() => craft.printed, 30f);
         Assert.True(get<BoxCollider2D>(craft, "doorway").enabled);
         Assert.False(get<GameObject>(craft, "stripeMasks").activeSelf);
@@ -238,6 +239,23 @@ public class ShuttlebayTests : GameTest
         EngineLoop.Step(3);
         Assert.True(craft.GetComponent<Rigidbody2D>().velocity.x > velocity.x);
         Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void theBayDoorLeavesPauseAndScoreAloneForOthersAndAfterAnEarlyExit()
+    {
+        ShuttlebayDoorController door = bayDoor();
+        Collider2D craft = FabScene.add<BoxCollider2D>("Craft", scene.root);
+        craft.tag = "Shuttle";
+        scene.start();
+        FabScene.touch(door, "OnTriggerEnter2D", scene.sprocketBody);
+        Assert.False(MischiefScoreDisplay.suppressDisplay);
+        FabScene.touch(door, "OnTriggerEnter2D", craft);
+        EngineLoop.RunSeconds(1f);
+        FabScene.touch(door, "OnTriggerExit2D", craft);
+        EngineLoop.RunSeconds(7f);
+        Assert.True(HudController.allowPause && !MischiefScoreDisplay.suppressDisplay);
+        Assert.False(door.status.doorIsOpen);
     }
 
     [Fact]
