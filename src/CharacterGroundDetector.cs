@@ -27,9 +27,8 @@ public class CharacterGroundDetector : MonoBehaviour
 
         for (int i = 0; i < numLinecasts; i++)
         {
-            // Spaces the casts evenly across totalWidth; numLinecasts of 1 divides by zero, giving
-            // an invalid start position.
-            Vector2 startLinePos = startPos + new Vector2((totalWidth / (numLinecasts - 1)) * i, 0);
+            // Spaces the casts evenly across totalWidth; a single cast starts at the left edge.
+            Vector2 startLinePos = startPos + new Vector2((totalWidth / Mathf.Max(1, numLinecasts - 1)) * i, 0);
             Vector2 endLinePos = startLinePos + (dir.normalized) * castLength;
             if (DrawDebugLine)
             {

@@ -84,7 +84,7 @@ public class ExitZone : MonoBehaviour, IWidgetSatchelPreprocessable
         WidgetSatchelScene newNextScene = nextScene;
 
         // check for cutscenes that have been seen and skip e.g. cutscene1 to cutscene2 if the player loaded the game from the title screen
-        if (nextScene.ToString().StartsWith("cutscene"))
+        if (GameManager.currentGameData != null && nextScene.ToString().StartsWith("cutscene"))
         {
             if (GameManager.currentGameData.cutscenesSeen.Contains(nextScene))
             {

@@ -7,14 +7,18 @@ public class FixedTimescaleChangeZone : MonoBehaviour {
     public int temporaryTargetFramerate;
 
     private float defaultFixedDeltaTime;
+    private bool changed;
 
     void OnTriggerEnter2D (Collider2D other)
     {
         if (active && other.tag == "Player")
         {
-            // Saved on every entry, so a second entry before exit stores the temporary interval as
-            // the default.
-            defaultFixedDeltaTime = Time.fixedDeltaTime;
+            // Saved only on the first entry, so a second entry before exit keeps the real default.
+            if (!changed)
+            {
+                defaultFixedDeltaTime = Time.fixedDeltaTime;
+                changed = true;
+            }
 
             Time.fixedDeltaTime = temporaryFixedDeltaTime;
             Application.targetFrameRate = temporaryTargetFramerate;
@@ -26,6 +30,7 @@ public class FixedTimescaleChangeZone : MonoBehaviour {
         if (active && other.tag == "Player")
         {
             Time.fixedDeltaTime = defaultFixedDeltaTime;
+            changed = false;
             // -1 returns frame rate to the platform default.
             Application.targetFrameRate = -1;
         }

@@ -41,6 +41,6 @@ public class IntralevelTransitionController : MonoBehaviour
     public void screenIsDownHandler()
     {
         ControllerManager.setInputLayout(0, WidgetSatchelPlayer.PLAYER1);
-        canvasObject.SetActive(true);
+        canvasObject.SetActive(false);
     }
 }

@@ -491,7 +491,7 @@ public class LiftController : ConsoleControllable
             if (other.gameObject.transform.position.y >= gameObject.transform.position.y - 0.05f)
             {
                 Physics2D.IgnoreCollision (liftCollider, other.gameObject.GetComponent <Collider2D> (), false);
-                if (!thisLiftHoldsABelt && !dontBecomeParentToSprocket)
+                if (!thisLiftHoldsABelt)
                 {
                     playerAddedToLiftHandler (other);
                 }

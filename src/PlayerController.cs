@@ -315,9 +315,10 @@ public class PlayerController : MonoBehaviour
 
     void OnDestroy()
     {
-        // The unsubscriptions must match Awake so that destroyed heroes do not receive game
-        // events.
+        // The unsubscriptions must match Awake (and Start's onCollectSocks) so that destroyed
+        // heroes do not receive game events.
         GameManager.onAwardDoohickey -= new GameManager.OnAwardDoohickey(applyDoohickey);
+        GameManager.onCollectSocks -= new GameManager.OnSocksEvent(collectSocksHandler);
         GameManager.onClearDoohickeys -= new WidgetSatchelEvent(clearDoohickeys);
         LevelController.onSceneStarted -= new WidgetSatchelEvent(enterSimulation);
     }
@@ -1426,25 +1427,24 @@ public class PlayerController : MonoBehaviour
                     if(wedge.spikePosition.x > transform.position.x)
                     {
                         Debug.Log("left!");
-                        // Spike knockback has no x part. Normalised and added to up, a downward
-                        // push gives (0,0), which is no knockback, and an upward push gives (0,2).
-                        AddKnockback(new Vector2(0, -spikeKnockbackAmount), false);
+                        // Spike knockback pushes away from the spike; AddKnockback adds the upward part.
+                        AddKnockback(new Vector2(-spikeKnockbackAmount, 0), false);
                     }
                     else if(wedge.spikePosition.x < transform.position.x)
                     {
                         Debug.Log("right!");
-                        AddKnockback(new Vector2(0,  spikeKnockbackAmount), false);
+                        AddKnockback(new Vector2(spikeKnockbackAmount, 0), false);
                     }
                     else
                     {
                         Debug.Log("random!");
                         if(WidgetSatchelUtilities.randomBool())
                         {
-                            AddKnockback(new Vector2(0, -spikeKnockbackAmount), false);
+                            AddKnockback(new Vector2(-spikeKnockbackAmount, 0), false);
                         }
                         else
                         {
-                            AddKnockback(new Vector2(0,  spikeKnockbackAmount), false);
+                            AddKnockback(new Vector2(spikeKnockbackAmount, 0), false);
                         }
                     }
                 }

@@ -21,6 +21,11 @@ public class SatchelController : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        GameManager.onSetWidgetsValue -= fillSatchel;
+    }
+
     // Update is called once per frame
     private void Update() {
         // animation goes from 0 - 1, multiply by 45 to match widget count when animating. after that lerping is done to catch up when needed.

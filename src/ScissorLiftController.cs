@@ -192,6 +192,10 @@ public class ScissorLiftController: ConsoleControllable
         // While lowering, a standing player is pushed down by 20 so they stay on the plate; the
         // force drops to 0 when the tween ends.
         downwardForce = 20f;
+        if(player)
+        {
+            player.liftVelocityModify = new Vector2(0f, -downwardForce);
+        }
         status.isInActivatedState = false;
 
         // Lowering also lasts timePerUnit * endingLiftHeight, so it takes as long as the full
@@ -286,6 +290,7 @@ public class ScissorLiftController: ConsoleControllable
                 player.liftVelocityModify = Vector2.zero;
                 other.transform.parent = null;
                 player.onALift = false;
+                player = null;
             }
         }
     }

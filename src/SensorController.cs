@@ -155,8 +155,9 @@ public class SensorController : ToggleDeviceController
 
     private void OnTriggerExit2D(Collider2D other)
     {
-        // Pillar-linked sensors stay latched after the body leaves; only free sensors rearm.
-        if (!pillar)
+        // Pillar-linked sensors stay latched after the body leaves; only free sensors that were
+        // triggered rearm and start the reset timer.
+        if (!pillar && triggered)
         {
             resetTimer.start(false);
 

@@ -51,9 +51,7 @@ public class SubfloorController : MonoBehaviour
 
         if (gameObject.transform.rotation.x != 0 || gameObject.transform.rotation.y != 0 || gameObject.transform.rotation.z != 0)
         {
-            // A quaternion of all zeros is not a unit rotation, unlike Quaternion.identity whose w
-            // is 1.
-            gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            gameObject.transform.rotation = Quaternion.identity;
         }
     }
 

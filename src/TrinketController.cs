@@ -122,12 +122,11 @@ public class TrinketController : MonoBehaviour
 					if (this.trinketObject != null) {
 						ModalBoxController.instance.launchModal(this.trinketObject, ModalType.NORMAL);
 					}
-					// This runs even when trinketObject is null.
-					if (trinketObject.type == LocalizedScriptableObjectType.Socks) 
+					if (trinketObject != null && trinketObject.type == LocalizedScriptableObjectType.Socks) 
 					{
 						GameManager.onCollectSocks(trinketObject.trinketID);
 					}
-					else if (trinketObject.type == LocalizedScriptableObjectType.Trinket)
+					else if (trinketObject != null && trinketObject.type == LocalizedScriptableObjectType.Trinket)
 					{
 						GameManager.onCollectTrinket(trinketObject.trinketID);
 					}

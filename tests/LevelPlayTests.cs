@@ -624,6 +624,7 @@ public class LevelPlayTests : PlayTest
 
         lower.intralevelTransitionController.SendMessage("screenIsDownHandler");
         Assert.True(inputOn());
+        Assert.False(lower.intralevelTransitionController.canvasObject.activeSelf);
         upper.SendMessage("OnTriggerEnter2D", body);
         Assert.False(upper.walls.activeSelf);
         run(0.6f);
@@ -672,6 +673,17 @@ public class LevelPlayTests : PlayTest
         EngineLoop.Step(3);
         Assert.Equal("cutscene3", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void exitZoneWithoutGameDataStillWipesToTheCutscene()
+    {
+        ExitZone exit = null;
+        startedLevel("level1", out _, r => exit = exitZone(r.transform, EnterPointType.ALTERNATE, WidgetSatchelScene.level1, WidgetSatchelScene.cutscene3));
+        TransitionController wipe = GameObject.Find("Screen Transition").GetComponent<TransitionController>();
+        GameManager.currentGameData = null;
+        exit.exitScene();
+        Assert.Equal(WidgetSatchelScene.cutscene3, wipe.nextScene);
     }
 
     [Fact]

@@ -381,13 +381,14 @@ public class LiftTests : MechanismScene
         enter(slowZone, toucher("Junk", Vector2.zero));
         Assert.Equal(0.02f, Time.fixedDeltaTime);
         enter(slowZone, sprocket);
+        enter(slowZone, toucher("Player", Vector2.zero));
         Assert.Equal(0.01f, Time.fixedDeltaTime);
         Assert.Equal(120, Application.targetFrameRate);
         exit(slowZone, sprocket);
         Assert.Equal(0.02f, Time.fixedDeltaTime);
         Assert.Equal(-1, Application.targetFrameRate);
 
-        // A lift passing a sprocket remover sets the hero down and never takes it again.
+        // A lift passing a sprocket remover sets the hero down and never parents it again, yet carries it.
         LiftController lift = this.lift("Lift", "11000008");
         GameObject remover = child("Sprocket Remover");
         LiftSprocketRemover sprocketRemover = remover.AddComponent<LiftSprocketRemover>();
@@ -401,6 +402,7 @@ public class LiftTests : MechanismScene
         Assert.False(sprocket.GetComponent<PlayerController>().onALift);
         enter(lift.gameObject, sprocket);
         Assert.Null(sprocket.transform.parent);
+        Assert.True(sprocket.GetComponent<PlayerController>().onALift);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

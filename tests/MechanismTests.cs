@@ -382,6 +382,9 @@ public class MechanismTests : MechanismScene
         run(0.3f);
         playing(door.animator, "Closed");
         Assert.Equal(0.09f, sensor.plateBody.position.y, 4);
+        exit(sensor.gameObject, sprocket);
+        run(0.7f);
+        Assert.Equal(0, GameManager.currentGameData.mechanismsToggled);
 
         // Picking up widgets while standing on it presses it down.
         GameManager.setSatchelWeightFromWidgetCount(10);

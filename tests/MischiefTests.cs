@@ -270,6 +270,10 @@ public class MischiefTests : GameTest
         Assert.False(trinket.sprite.activeSelf);
         run(3f);
         Assert.True(pickup == null);
+        GameManager.currentGameData.currentEquippedSocks = 0;
+        Object.DestroyImmediate(player.gameObject);
+        GameManager.onCollectSocks(8);
+        Assert.Equal(0, GameManager.currentGameData.currentEquippedSocks);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }

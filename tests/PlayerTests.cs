@@ -68,8 +68,7 @@ public class PlayerTests : PlayTest
         player.SendMessage("OnCollisionEnter2D", new Collision2D(wedge.AddComponent<BoxCollider2D>(), player.GetComponent<Collider2D>()));
         run(0.05f);
         Assert.False(player.stunned);
-        Assert.Equal(0f, body.velocity.x);
-        Assert.True(body.velocity.y > 5f);
+        Assert.True(body.velocity.x > 2f && body.velocity.y > 2f);
 
         WidgetSatchelDebug.noclip = true;
         Vector3 start = player.transform.position;
