@@ -49,9 +49,9 @@ public class MischiefManager
 
 
         if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.totalMischiefThreshold) { earnFeat(FeatType.featTotalMischief); }
-        else if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.enoughMischiefThreshold) { earnFeat(FeatType.featEnoughMischief); }
-        else if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.plentyMischiefThreshold) { earnFeat(FeatType.featPlentyMischief); }
-        else if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.partialMischiefThreshold) { earnFeat(FeatType.featPartialMischief); }
+        if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.enoughMischiefThreshold) { earnFeat(FeatType.featEnoughMischief); }
+        if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.plentyMischiefThreshold) { earnFeat(FeatType.featPlentyMischief); }
+        if (GameManager.currentGameData.mischiefScore >= staticGameValuesObject.partialMischiefThreshold) { earnFeat(FeatType.featPartialMischief); }
 
     }
 

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.Events;
@@ -99,12 +101,12 @@ public class SaveOperations
 	}
 	public static GameData getGameDataStandalone(GameDataSlot gameDataSlot, GameDataSnapshot snapshot = GameDataSnapshot._current)
 	{
-		var formatter = new BinaryFormatter();
+		var formatter = new BinaryFormatter { Binder = new SaveFileBinder() };
 		string path = Application.persistentDataPath + "/Game" + gameDataSlot.ToString() + snapshot.ToString() + ".satchel";
 
         if (File.Exists(path))
         {        	
-	        var stream = File.Open(path, FileMode.Open, FileAccess.Read);
+	        using var stream = File.Open(path, FileMode.Open, FileAccess.Read);
 	        var gameData = (GameData)formatter.Deserialize(stream);
 	        stream.Close();
 	        Debug.Log("Loading gameData " + gameDataSlot.ToString() + ":" + snapshot.ToString() + " from DISK.");
@@ -126,12 +128,12 @@ public class SaveOperations
 
 	public static PersistentGameData getPersistentGameDataStandalone()
 	{
-		var formatter = new BinaryFormatter();
+		var formatter = new BinaryFormatter { Binder = new SaveFileBinder() };
         string path = Application.persistentDataPath + "/Persistent.datastore";
         
         if (File.Exists(path))
         {        	
-	        var stream = File.Open(path, FileMode.Open, FileAccess.Read);
+	        using var stream = File.Open(path, FileMode.Open, FileAccess.Read);
 	        var persistentGameData = (PersistentGameData)formatter.Deserialize(stream);
 	        stream.Close();
 	        return persistentGameData;        
@@ -368,5 +370,24 @@ public class SaveOperations
 			1
 		);
 		timer.start(true);
+	}
+
+	//a save or persistent file may only build what those files hold: the game's own types, and lists and dictionaries of them
+	private class SaveFileBinder : SerializationBinder
+	{
+		private static readonly Type[] saveCollections = { typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition(), EqualityComparer<FeatType>.Default.GetType().GetGenericTypeDefinition() };
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == null || !isSaveType(type)) { throw new SerializationException("A save file can't hold " + typeName + "."); }
+			return type;
+		}
+
+		private static bool isSaveType(Type type)
+		{
+			if (type.IsGenericType) { return Array.IndexOf(saveCollections, type.GetGenericTypeDefinition()) >= 0 && Array.TrueForAll(type.GetGenericArguments(), isSaveType); }
+			return type.Assembly == typeof(GameData).Assembly || type.IsPrimitive || type == typeof(string) || type == typeof(Guid);
+		}
 	}
 }

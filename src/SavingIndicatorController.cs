@@ -29,6 +29,13 @@ public class SavingIndicatorController : MonoBehaviour
   {
     if (indicatorType == IndicatorType.SAVING)
       SaveOperations.onCheckpoint -= indicatorUp;
+
+    // Destroyed while up, the timer skips indicatorDown, so pause and idle prompts are let back here.
+    if (indicatorType == IndicatorType.SAVING && indicatorIsUp)
+    {
+      HudController.allowIdlePrompts(true);
+      HudController.allowPause = true;
+    }
   }
 
   /// <summary>

@@ -120,6 +120,7 @@ public class WidgetSatchelDebug : MonoBehaviour
 		if (!SaveOperations.checkForGameData(GameManager.currentGameData.gameDataSlot, GameDataSnapshot._level5)) { buttonSnapshotLevel5.interactable = false; }
 
 		//widget state
+		widgetsHundreds.value = Mathf.Floor(GameManager.currentGameData.widgets / 100);
 		if (GameManager.currentGameData.widgets < 10)
 		{
 			widgetsTens.value = 0;
@@ -127,14 +128,11 @@ public class WidgetSatchelDebug : MonoBehaviour
 		}
 		else
 		{
-			// Only the tens and ones sliders are loaded from the current count, and the hundreds
-			// slider is left where it was. A count of 100 or more will not round-trip through the
-			// sliders the way a count under 100 does.
-			widgetsTens.value = Mathf.Floor(GameManager.currentGameData.widgets / 10);
-			// Here tens is at least 1, so widgets % (tens * 10) equals widgets % 10. For example,
-			// 47 gives tens 4 and ones 7. Integer division already truncates, so the Floor call
-			// changes nothing.
-			widgetsOnes.value = GameManager.currentGameData.widgets % (widgetsTens.value * 10);
+			// The hundreds, tens and ones sliders each take one digit of the current count.
+			widgetsTens.value = Mathf.Floor(GameManager.currentGameData.widgets / 10 % 10);
+			// For example, 147 gives hundreds 1, tens 4 and ones 7. Integer division already
+			// truncates, so the Floor calls change nothing.
+			widgetsOnes.value = GameManager.currentGameData.widgets % 10;
 		}
 
 		//time state
@@ -555,10 +553,10 @@ public class WidgetSatchelDebug : MonoBehaviour
 	public void randomizeTimeHandler()
 	{
 		// System.Random.Next excludes its upper bound, so hours fall in 0 to 2 and minutes and
-		// seconds in 0 to 58. Setting the slider values may fire their change events.
+		// seconds in 0 to 59. Setting the slider values may fire their change events.
 		timeHours.value = WidgetSatchelUtilities.randomRumber.Next(0, 3);
-		timeMinutes.value = WidgetSatchelUtilities.randomRumber.Next(0, 59);
-		timeSeconds.value = WidgetSatchelUtilities.randomRumber.Next(0, 59);
+		timeMinutes.value = WidgetSatchelUtilities.randomRumber.Next(0, 60);
+		timeSeconds.value = WidgetSatchelUtilities.randomRumber.Next(0, 60);
 	}
 
 	//overrideTimescale

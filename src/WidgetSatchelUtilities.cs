@@ -150,9 +150,9 @@ public class WidgetSatchelUtilities : MonoBehaviour {
         float hoursDec = timeElapsed / 60 / 60;
         float minutesDec = (hoursDec - Mathf.Floor(hoursDec)) * 60;
         float secondsDec = (minutesDec - Mathf.Floor(minutesDec)) * 60;
-        // Scales the fraction of a second by 5.994, so this digit runs 0..5 and not 0..9. Example:
-        // 0.5 seconds gives 2.997, which floors to 2.
-        float decasecondsDec = (timeElapsed - Mathf.Floor(timeElapsed)) * 5.994f;
+        // Scales the fraction of a second by 10, so this digit runs 0..9. Example: 0.5 seconds
+        // gives 5.
+        float decasecondsDec = (timeElapsed - Mathf.Floor(timeElapsed)) * 10f;
         float hours = Mathf.Floor(hoursDec);
         float minutes = Mathf.Floor(minutesDec);
         float seconds = Mathf.Floor(secondsDec);
@@ -192,7 +192,7 @@ public class WidgetSatchelUtilities : MonoBehaviour {
     public static string validFilename(string input) {
         // Removes runs of / \ " * ? < > |, then turns runs of newlines into one space. Colons are
         // left as they are.
-        string output = Regex.Replace(Regex.Replace(input, @"[\/" + '"' + @"*?<>|]+", ""), @"[\n]+", " ");
+        string output = Regex.Replace(Regex.Replace(input, @"[\\/" + '"' + @"*?<>|]+", ""), @"[\n]+", " ");
         return output;
     }
 
@@ -200,7 +200,7 @@ public class WidgetSatchelUtilities : MonoBehaviour {
     // Helpers to start a value tween with a callback so you can tween a value during tween running
     // ==================================================================================================
 
-    static public void quickTween(GameObject gameObject, float value, float endingValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
+    static public void quickTween(GameObject gameObject, float value, float endingValue, Action<float> setValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
         if (tweenScaleFunction == null) {
             tweenScaleFunction = TweenScaleFunctions.QuadraticEaseInOut;
         }
@@ -208,16 +208,15 @@ public class WidgetSatchelUtilities : MonoBehaviour {
         // Start a float tween with a random identifier
         gameObject.Tween("tween" + randomRumber.Next(10000), value, endingValue, duration, tweenScaleFunction, ((t) => {
             if (gameObject) {
-                // This changes only the lambda's captured copy of the parameter; the caller's
-                // variable is not updated.
-                value = t.CurrentValue;
+                // Each step's value goes back to the caller through setValue.
+                setValue(t.CurrentValue);
             }
         }), ((t) => {
             Debug.Log("!!!");
         })).ForceUpdate = forceUpdate;
     }
 
-    static public void quickTween(GameObject gameObject, Vector2 value, Vector2 endingValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
+    static public void quickTween(GameObject gameObject, Vector2 value, Vector2 endingValue, Action<Vector2> setValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
         if (tweenScaleFunction == null) {
             tweenScaleFunction = TweenScaleFunctions.QuadraticEaseInOut;
         }
@@ -225,14 +224,14 @@ public class WidgetSatchelUtilities : MonoBehaviour {
         // Start a Vector2 tween with a random identifier
         gameObject.Tween("tween" + randomRumber.Next(10000), value, endingValue, duration, tweenScaleFunction, ((t) => {
             if (gameObject) {
-                value = t.CurrentValue;
+                setValue(t.CurrentValue);
             }
         }), ((t) => {
             Debug.Log("!!!");
         })).ForceUpdate = forceUpdate;
     }
 
-    static public void quickTween(GameObject gameObject, Vector3 value, Vector3 endingValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
+    static public void quickTween(GameObject gameObject, Vector3 value, Vector3 endingValue, Action<Vector3> setValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
         if (tweenScaleFunction == null) {
             tweenScaleFunction = TweenScaleFunctions.QuadraticEaseInOut;
         }
@@ -240,14 +239,14 @@ public class WidgetSatchelUtilities : MonoBehaviour {
         // Start a Vector3 tween with a random identifier
         gameObject.Tween("tween" + randomRumber.Next(10000), value, endingValue, duration, tweenScaleFunction, ((t) => {
             if (gameObject) {
-                value = t.CurrentValue;
+                setValue(t.CurrentValue);
             }
         }), ((t) => {
             Debug.Log("!!!");
         })).ForceUpdate = forceUpdate;
     }
 
-    static public void quickTween(GameObject gameObject, Quaternion value, Quaternion endingValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
+    static public void quickTween(GameObject gameObject, Quaternion value, Quaternion endingValue, Action<Quaternion> setValue, float duration = 1f, Func<float, float> tweenScaleFunction = null, bool forceUpdate = true) {
         if (tweenScaleFunction == null) {
             tweenScaleFunction = TweenScaleFunctions.QuadraticEaseInOut;
         }
@@ -255,7 +254,7 @@ public class WidgetSatchelUtilities : MonoBehaviour {
         // Start a Quaternion tween with a random identifier
         gameObject.Tween("tween" + randomRumber.Next(10000), value, endingValue, duration, tweenScaleFunction, ((t) => {
             if (gameObject) {
-                value = t.CurrentValue;
+                setValue(t.CurrentValue);
             }
         }), ((t) => {
             Debug.Log("!!!");

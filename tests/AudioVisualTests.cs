@@ -273,4 +273,13 @@ public class AudioVisualTests : GameTest
         Assert.True(trapdoor.consoleControlled);
         Assert.Empty(EngineLoop.Exceptions);
     }
+
+    [Fact]
+    public void quickTweenHandsTheTweenedValueBack()
+    {
+        float value = 0f;
+        WidgetSatchelUtilities.quickTween(new GameObject("Fader"), 0f, 4f, v => value = v, 0.5f);
+        run(0.6f);
+        Assert.Equal(4f, value);
+    }
 }

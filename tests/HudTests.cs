@@ -127,6 +127,11 @@ public class HudTests : GameTest
         Assert.True(HudController.idlePromptsAllowed);
         Assert.True(written);
         SaveOperations.onWriteToDiskComplete = null;
+
+        SaveOperations.checkpointReached(GameManager.currentGameData, EnterPointType.CHECKPOINT_1);
+        Object.Destroy(go);
+        EngineLoop.Step();
+        Assert.True(HudController.allowPause && HudController.idlePromptsAllowed);
     }
 
     [Fact]

@@ -157,16 +157,16 @@ public class MischiefTests : GameTest
     }
 
     [Fact]
-    public void aBigAwardEarnsOnlyTheHighestThresholdReachedAndEachFeatOnce()
+    public void aBigAwardEarnsEveryThresholdReachedAndEachFeatOnce()
     {
         MischiefManager.awardMischief(120000);
         MischiefManager.awardMischief(1);
 
-        Assert.Equal(new[] { FeatType.featEnoughMischief }, GameManager.currentGameData.featsEarned.Keys);
-        Assert.Single(MischiefManager.cachedFeats);
+        Assert.Equal(new[] { FeatType.featEnoughMischief, FeatType.featPlentyMischief, FeatType.featPartialMischief }, GameManager.currentGameData.featsEarned.Keys);
+        Assert.Equal(3, MischiefManager.cachedFeats.Count);
 
         MischiefManager.awardMischief(80000);
-        Assert.Equal(new[] { FeatType.featEnoughMischief, FeatType.featTotalMischief }, GameManager.currentGameData.featsEarned.Keys);
+        Assert.Equal(new[] { FeatType.featEnoughMischief, FeatType.featPlentyMischief, FeatType.featPartialMischief, FeatType.featTotalMischief }, GameManager.currentGameData.featsEarned.Keys);
     }
 
     [Fact]

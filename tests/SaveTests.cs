@@ -100,4 +100,12 @@ public class SaveTests : GameTest
         SaveOperations.deletePersistentGameData();
         Assert.Empty(SaveOperations.getPersistentGameData().shuttlesFabricated);
     }
+
+    [Fact]
+    public void aSaveFileHoldingAnotherTypeIsRefusedUnbuilt()
+    {
+        using (FileStream file = File.Create(slotFile(GameDataSlot.A, GameDataSnapshot._current)))
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(file, new System.Collections.ArrayList());
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => SaveOperations.getGameData(GameDataSlot.A));
+    }
 }

@@ -124,7 +124,7 @@ public class ScreenTests : GameTest
         Assert.Equal("120", get<TextMeshProUGUI>(counters, "widgetsCollectedText").text);
         Assert.Equal("12,345", get<TextMeshProUGUI>(counters, "totalJumpsText").text);
         Assert.Equal("7", get<TextMeshProUGUI>(counters, "botsHoppedOnText").text);
-        Assert.Equal("1;02;05.2", shown(get<TextMeshProUGUI>(counters, "realTimeElapsedText")));
+        Assert.Equal("1;02;05.5", shown(get<TextMeshProUGUI>(counters, "realTimeElapsedText")));
         Assert.True(playing(stats.animator, "Enter"));
         Assert.False(stats.stashMenu.gameObject.activeSelf);
 

@@ -106,7 +106,7 @@ public class TitleScreenTests : GameTest
         openPlayMenu();
         Assert.Empty(EngineLoop.Exceptions);
         Assert.Same(cards[0].gameObject, title.eventSystem.currentSelectedGameObject);
-        Assert.Equal("1;02;03.2", cards[0].elapsedTime.text);
+        Assert.Equal("1;02;03.3", cards[0].elapsedTime.text);
         Assert.Equal("012", cards[0].widgets.text);
         Assert.Equal("04/54", cards[0].secrets.text);
         Assert.Equal("12,345", cards[0].mischiefScore.text);
