@@ -78,6 +78,10 @@ public class CreditScrollController : MonoBehaviour
     {
         youSureModal.SetActive(false);
         youSureEngaged = false;
+        // Brings back what engageYouSureModal hid, as disengageYouSureModal does.
+        credits.gameObject.SetActive(true);
+        prompts.SetActive(true);
+        acceptingInput = true;
 
         yPosition = -560;
         credits.anchoredPosition = new Vector2(0, yPosition);

@@ -33,14 +33,13 @@ public class CutsceneTextController : MonoBehaviour {
   void Awake() {
     this.textMeshProText = this.GetComponent<TMP_Text>();
     animator = GetComponent<Animator>();
-    // Counted once in Awake. If it is 0 here, maxVisibleCharacters already equals it and Update
-    // reveals nothing.
-    characterCount = textMeshProText.textInfo.characterCount;
     textMeshProText.maxVisibleCharacters = 0;
   }
 
   void Start() {
     textMeshProText.ForceMeshUpdate();
+    // Counted once the mesh update has filled the text info; in Awake it is not generated yet.
+    characterCount = textMeshProText.textInfo.characterCount;
   }
 
   void Update() {
@@ -91,7 +90,8 @@ public class CutsceneTextController : MonoBehaviour {
       vertices[vertexIndex + 3] += translate - translatedSoFar;
       translatedSoFar = translate;
       for (int i = 0; i < meshInfo.Length; i++) {
-        meshInfo[i].mesh.vertices = meshInfo[i].vertices;
+        // mesh.vertices handed out a copy, so the moved copy is what the first mesh gets.
+        meshInfo[i].mesh.vertices = i == 0 ? vertices : meshInfo[i].vertices;
         textMeshProText.UpdateGeometry(meshInfo[i].mesh, i);
       }
       if (translatedSoFar == Vector3.zero) {

@@ -33,6 +33,18 @@ public class LocalizedTextControllerAppend : LocalizedTextController
             spaceCharacter = " ";
         }
 
-        textField.text += spaceCharacter + appendCharacter;
+        // Appends to the same field that the base text went to.
+        if (textField)
+        {
+            textField.text += spaceCharacter + appendCharacter;
+        }
+        else if (GetComponentInChildren<TextMeshPro>())
+        {
+            GetComponentInChildren<TextMeshPro>().text += spaceCharacter + appendCharacter;
+        }
+        else if (GetComponentInChildren<Text>())
+        {
+            GetComponentInChildren<Text>().text += spaceCharacter + appendCharacter;
+        }
     }
 }

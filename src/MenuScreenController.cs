@@ -104,7 +104,7 @@ public class MenuScreenController : MonoBehaviour, IWidgetSatchelPreprocessable
     {
         //select / deselect
         int selectIndex = WidgetSatchelUtilities.randomRumber.Next(0, selectSounds.Count);
-        if (selectSounds[selectIndex])
+        if (selectSounds.Count > 0 && selectSounds[selectIndex])
         {
             selectSounds[selectIndex].Play();
         }

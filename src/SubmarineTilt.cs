@@ -43,7 +43,7 @@ public class SubmarineTilt : MonoBehaviour
         if (tiltedTransform == null)
             tiltedTransform = transform;
 
-        lastPosition = transform.position;
+        lastPosition = tiltedTransform.position;
     }
 
     private void Update()
@@ -57,8 +57,8 @@ public class SubmarineTilt : MonoBehaviour
     private void OnBecameVisible()
     {
         // Resets the reference point so that movement while off-screen is not read as one large
-        // jump.
-        lastPosition = transform.position;
+        // jump. It is the tilted transform that SetRotation measures.
+        lastPosition = (tiltedTransform ? tiltedTransform : transform).position;
     }
 
     private void OnBecameInvisible()

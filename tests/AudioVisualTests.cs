@@ -172,6 +172,21 @@ public class AudioVisualTests : GameTest
     }
 
     [Fact]
+    public void aRestingSubmarineStaysLevelWhenItsTiltedSpriteIsOffset()
+    {
+        GameObject sub = new GameObject("Sub");
+        SubmarineTilt tilt = sub.AddComponent<SubmarineTilt>();
+        tilt.moveTilt = 1f;
+        tilt.spriteRenderer = child<SpriteRenderer>(sub, "Hull");
+        tilt.tiltedTransform = tilt.spriteRenderer.transform;
+        tilt.tiltedTransform.localPosition = new Vector3(2f, 0f);
+        EngineLoop.Step(2);
+        sub.SendMessage("OnBecameVisible");
+        EngineLoop.Step(2);
+        Assert.Equal(0f, tilt.tiltedTransform.eulerAngles.z);
+    }
+
+    [Fact]
     public void sliderFiresPackagesItsValueCrosses()
     {
         SFXPackageSlider slider = new GameObject("Slider").AddComponent<SFXPackageSlider>();

@@ -163,12 +163,13 @@ public class CinematicTests : GameTest
     [Fact]
     public void cutsceneTextShowsTheNextLetterOnlyOnceTheLastHasSettled()
     {
-        GameObject go = FabScene.child("Cutscene Text", scene.root);
+        GameObject go = new GameObject("Cutscene Text");
         TextMeshProUGUI text = go.AddComponent<TextMeshProUGUI>();
-        text.text = "Key!";
         Animator animator = go.AddComponent<Animator>();
         CutsceneTextController reveal = go.AddComponent<CutsceneTextController>();
-        scene.start();
+        // The text is laid out only after Awake, as on a scene load.
+        text.text = "Key!";
+        EngineLoop.Step(1);
 
         // The first letter shows and its animation starts; the clip moves it back into place.
         Assert.Equal(1, text.maxVisibleCharacters);
@@ -176,6 +177,7 @@ public class CinematicTests : GameTest
         reveal.translate = new Vector3(0f, 5f);
         EngineLoop.Step(3);
         Assert.Equal(1, text.maxVisibleCharacters);
+        Assert.Equal(5f, text.mesh.vertices[0].y);
         reveal.translate = Vector3.zero;
         EngineLoop.Step(2);
         Assert.Equal(2, text.maxVisibleCharacters);

@@ -47,6 +47,10 @@ public class LocalizationTests : GameTest
         volume.appendCharacter = ":";
         volume.japanesePhrase = true;
         TextMeshProUGUI volumeText = child<TextMeshProUGUI>(volume.gameObject, "Text");
+        LocalizedTextControllerAppend exit = child<LocalizedTextControllerAppend>(root, "Exit");
+        exit.localizedStringObject = strings("Exit");
+        exit.appendCharacter = ">";
+        TextMeshPro exitSign = child<TextMeshPro>(exit.gameObject, "Sign");
         LocalizedTextController back = child<LocalizedTextController>(root, "Back");
         back.localizedStringObject = strings("Back");
         TextMeshProUGUI backText = child<TextMeshProUGUI>(back.gameObject, "Text");
@@ -66,6 +70,7 @@ public class LocalizationTests : GameTest
         EngineLoop.Step();
         Assert.Equal(320f, note.textField.rectTransform.sizeDelta.x);
         Assert.Equal("Volume :", volumeText.text);
+        Assert.Equal("Exit >", exitSign.text);
         Assert.Equal("Back", backText.text);
         Assert.False(japaneseLogo.activeSelf);
         Assert.Equal(TextAlignmentOptions.Center, backText.alignment);

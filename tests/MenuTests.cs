@@ -418,6 +418,9 @@ public class MenuTests : GameTest
         back.GetComponent<Button>().onClick.Invoke();
         Assert.True(screen.backSound.isPlaying);
         Assert.True(playing(options, "Off"));
+        // Select sounds are optional: a screen without them stays silent.
+        screen.selectSounds.Clear();
+        MenuScreenController.onSelect();
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -390,6 +390,10 @@ public class ScreenTests : GameTest
         Assert.Equal("Main Menu", credits.textField.text);
         Assert.Equal(-560f, credits.credits.anchoredPosition.y);
         Assert.False(credits.transitionController.transitioning);
+        credits.resetCredits();
+        Assert.True(credits.credits.gameObject.activeSelf && credits.prompts.activeSelf);
+        press(WidgetSatchelAction.BACK);
+        Assert.True(credits.youSureModal.activeSelf);
     }
 
     [Fact]

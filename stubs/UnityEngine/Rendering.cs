@@ -48,7 +48,9 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
+        private Vector3[] m_Vertices = new Vector3[0];
+        // As in Unity, the mesh hands out and takes in copies of its vertices.
+        public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])value.Clone(); }
     }
 
     public class Texture : Object
