@@ -33,6 +33,11 @@ public class BlackOverlayController : MonoBehaviour
 		SetTargetAlpha(0);
 	}
 
+	private void OnDestroy()
+	{
+		SceneManager.sceneLoaded -= SceneLoaded;
+	}
+
 	void Update() 
 	{
 		image.color = new Color(0, 0, 0, curAlpha);

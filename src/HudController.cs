@@ -241,7 +241,7 @@ public class HudController : MonoBehaviour, IWidgetSatchelPreprocessable
         else
         {
             yValueUp = -70;
-            yValueDown = -45;
+            yValueDown = -25;
         }
 
         // Both halves share the same tween key, so a new change replaces a running one.

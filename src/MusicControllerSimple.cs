@@ -16,6 +16,7 @@ public class MusicControllerSimple : MonoBehaviour
 	public AudioMixerSnapshot snapshotSFXDefault;
 	public AudioMixer audioMixer;
     public AudioSource audioSource;
+	private bool isPaused;
 
     private void Awake()
 	{ 
@@ -60,6 +61,7 @@ public class MusicControllerSimple : MonoBehaviour
 		}
 	}
     public void pauseMusic(bool value) {
+		isPaused = value;
 		if (value)
 		{
 			snapshotPaused.TransitionTo(0.25f);
@@ -108,7 +110,8 @@ public class MusicControllerSimple : MonoBehaviour
 		audioSource.Play();
 		Timer unmuteTimer = new Timer(200, () =>
 		{
-			snapshotMusic.TransitionTo(0.75f);
+			// A restart while paused unmutes to the paused level.
+			(isPaused ? snapshotPaused : snapshotMusic).TransitionTo(0.75f);
 		}, 1);
 		unmuteTimer.start();
 	}

@@ -74,8 +74,10 @@ public class SFXPackageSlider : MonoBehaviour
 
 	public void CreateBasicSFXChild()
 	{
-		// The throwaway GameObject passed in stays in the scene as an extra, unparented object.
-		GameObject original = Object.Instantiate(new GameObject(), base.transform.position, Quaternion.identity, base.transform);
+		// The throwaway GameObject passed in is removed once it has been copied.
+		GameObject template = new GameObject();
+		GameObject original = Object.Instantiate(template, base.transform.position, Quaternion.identity, base.transform);
+		Object.DestroyImmediate(template);
 		original.AddComponent<SFX_PackageController>();
 		original.name = "[SFX] sfx " + (base.transform.childCount - 1);
 	}

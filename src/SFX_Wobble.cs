@@ -87,7 +87,8 @@ public class SFX_Wobble : SFX_Package
 		SizeWobble[] componentsInChildren = anchorObject.GetComponentsInChildren<SizeWobble>();
 		foreach (SizeWobble sizeWobble in componentsInChildren)
 		{
-			if (sizeWobble.gameObject.name.Contains(targetNameSubstring))
+			// The anchor's own wobble is in the list already when targetAll is set.
+			if (sizeWobble.gameObject.name.Contains(targetNameSubstring) && !targets.Contains(sizeWobble))
 			{
 				if (!targetAll)
 				{

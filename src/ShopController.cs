@@ -276,9 +276,8 @@ public class ShopController : MonoBehaviour
             previewObjectAnimator.Play(selectedDoohickey.doohickeyObject.localizedName[LanguageOption.English]);
         }
         shopOpen = true;
-        // Random.Next excludes its upper bound, so with Count - 1 the last clip in sfxSelect is
-        // never picked; with one clip the range is 0 to 0 and returns 0.
-        audioSource.PlayOneShot(sfxSelect[WidgetSatchelUtilities.randomRumber.Next(0, sfxSelect.Count - 1)]);
+        // Random.Next excludes its upper bound, so Count lets every clip in sfxSelect be picked.
+        audioSource.PlayOneShot(sfxSelect[WidgetSatchelUtilities.randomRumber.Next(0, sfxSelect.Count)]);
     }
 
     public void SelectNextDoohickey()
@@ -296,7 +295,7 @@ public class ShopController : MonoBehaviour
             {
                 previewObjectAnimator.Play(selectedDoohickey.doohickeyObject.localizedName[LanguageOption.English]);
             }
-            audioSource.PlayOneShot(sfxSelect[WidgetSatchelUtilities.randomRumber.Next(0, sfxSelect.Count-1)]);
+            audioSource.PlayOneShot(sfxSelect[WidgetSatchelUtilities.randomRumber.Next(0, sfxSelect.Count)]);
         }
     }
 
@@ -316,7 +315,7 @@ public class ShopController : MonoBehaviour
                 previewObjectAnimator.Play(selectedDoohickey.doohickeyObject.localizedName[LanguageOption.English]);
             }
 
-            audioSource.PlayOneShot(sfxSelect[WidgetSatchelUtilities.randomRumber.Next(0, sfxSelect.Count - 1)]);
+            audioSource.PlayOneShot(sfxSelect[WidgetSatchelUtilities.randomRumber.Next(0, sfxSelect.Count)]);
         }
     }
 

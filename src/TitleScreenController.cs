@@ -379,6 +379,10 @@ public class TitleScreenController : MenuScreenController {
             else {
                 newSocksFilePath = url;
                 openedImage = DownloadHandlerTexture.GetContent(loader);
+                if (openedImage.width < 600 || openedImage.height < 325) {
+                    Debug.Log("The sock pattern must be at least 600 by 325 pixels.");
+                    yield break;
+                }
 
                 // The image is split into two 300 by 325 halves; x 0 to 300 is the left sock, x
                 // 300 to 600 the right, so the image needs to be at least 600 by 325.
@@ -624,8 +628,14 @@ public class TitleScreenController : MenuScreenController {
         createdItem = createdItem.WithPreviewFile(Application.persistentDataPath + "/New Socks/WORKSHOP_PREVIEW_IMAGE.png");
         createdItem = createdItem.WithPublicVisibility();
 
-        var item = await createdItem.SubmitAsync();
-        Debug.Log("Success!: " + item.NeedsWorkshopAgreement.ToString() + item.Success.ToString());
+        // A submit that throws is logged as a failure, and the menu still comes back below.
+        PublishResult item = new PublishResult();
+        try {
+            item = await createdItem.SubmitAsync();
+        } catch (Exception e) {
+            Debug.Log(e.Message);
+        }
+        Debug.Log((item.Success ? "Success!: " : "Failed!: ") + item.NeedsWorkshopAgreement.ToString() + item.Success.ToString());
 
         // Set up a timer to give the indicator a little while to animate.
         uploadIndicator.indicatorDown();

@@ -86,12 +86,12 @@ public class TitleScreenSprocketRandomizer : MonoBehaviour {
 	}
 
 	public void changeSprocketOut(string animationState, bool randomizeSocks) {
-		// Slides off to x 9.75, then re-randomizes and slides back to 7.5; the transform checks
-		// stop callbacks after the object is destroyed.
+		// Slides off to x 9.75, then re-randomizes and slides back to 7.5; the checks on this
+		// component stop callbacks after the object is destroyed.
 		gameObject.Tween ("sprocket", transform.localPosition.x, 9.75f, 0.2f, TweenScaleFunctions.QuadraticEaseIn,  (t) => {
-			if (transform) transform.localPosition = new Vector2 (t.CurrentValue, transform.localPosition.y);
+			if (this) transform.localPosition = new Vector2 (t.CurrentValue, transform.localPosition.y);
 		}, (t) => {
-			if (transform) {
+			if (this) {
 				changeSprocketIn(randomizeSocks);
 				animator.Play(animationState);
 			}
@@ -110,7 +110,7 @@ public class TitleScreenSprocketRandomizer : MonoBehaviour {
 		}
 		
 		gameObject.Tween ("sprocket", transform.localPosition.x, 7.5f, 0.2f, TweenScaleFunctions.QuadraticEaseOut,  (t2) => {
-			if (transform) transform.localPosition = new Vector2 (t2.CurrentValue, transform.localPosition.y);
+			if (this) transform.localPosition = new Vector2 (t2.CurrentValue, transform.localPosition.y);
 		}, null);		
 	}
 }

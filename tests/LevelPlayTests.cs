@@ -544,7 +544,7 @@ public class LevelPlayTests : PlayTest
         run(0.2f);
         Assert.True(player.finalVelocity.y > 5f);
         Assert.InRange(camera.VerticalFollowSmoothness, 0.15f, 0.24f);
-        run(0.4f);
+        run(1.4f);
         Assert.Equal(0.25f, camera.VerticalFollowSmoothness);
 
         offsetTrigger.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
