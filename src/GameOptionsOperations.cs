@@ -89,11 +89,11 @@ public class GameOptionsOperations
 
 	public static bool changeResolution(int value, bool writeToDiskImmediately = true)
 	{
-		int j = GameManager.currentGameSettings.resolution;
+		int previousResolution = GameManager.currentGameSettings.resolution;
 		GameManager.currentGameSettings.resolutionSetter = value;
 		if (Display.main.systemHeight < (int)GameManager.currentGameSettings.resolutionValue)
 		{
-			GameManager.currentGameSettings.resolutionSetter = j;
+			GameManager.currentGameSettings.resolutionSetter = previousResolution;
 			return false;
 		}
 		Screen.SetResolution((int)GameManager.currentGameSettings.resolutionValue / 9 * 16, (int)GameManager.currentGameSettings.resolutionValue, Screen.fullScreenMode);

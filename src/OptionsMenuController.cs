@@ -428,11 +428,11 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 	public void languageControlSet(LanguageOption languageOption)
 	{
 		// Includes inactive children, so the toggle is set even while the language menu is hidden.
-		foreach (MenuButtonLanguageValue mblv in optionsLanguageMenu.transform.GetComponentsInChildren<MenuButtonLanguageValue>(true))
+		foreach (MenuButtonLanguageValue languageButton in optionsLanguageMenu.transform.GetComponentsInChildren<MenuButtonLanguageValue>(true))
 		{
-			if (mblv.languageOption == languageOption)
+			if (languageButton.languageOption == languageOption)
 			{
-				mblv.gameObject.GetComponent<Toggle>().isOn = true;
+				languageButton.gameObject.GetComponent<Toggle>().isOn = true;
 			}
 		}
 	}

@@ -452,11 +452,11 @@ public class TitleScreenController : MenuScreenController {
         }
 
         // Save the image to disk.
-        var Bytes = newTexture.EncodeToPNG();
+        var bytes = newTexture.EncodeToPNG();
         Directory.CreateDirectory(Application.persistentDataPath + "/New Socks");
         // The file name is the enum name, which createWorkshopItem relies on for
         // WORKSHOP_PREVIEW_IMAGE.png.
-        File.WriteAllBytes(Application.persistentDataPath + "/New Socks/" + workshopAssetType.ToString() + ".png", Bytes);
+        File.WriteAllBytes(Application.persistentDataPath + "/New Socks/" + workshopAssetType.ToString() + ".png", bytes);
     }
 
     private Sprite putOnSock(Texture2D texture2D) {
