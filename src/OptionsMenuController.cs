@@ -446,30 +446,30 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		Guid gamepadType = ControllerManager.gamepadTypeGuids[0];
 
 		// PS4
-		if (gamepadType.ToString() == "cd9718bf-a87a-44bc-8716-60a0def28a9f")
+		if (gamepadType.ToString() == GamepadGuid.DUALSHOCK4)
 		{
 			gamepadKey = gamepadKeyPS4;
 		}
 
 		// Xbox One
-		else if (gamepadType.ToString() == "19002688-7406-4f4a-8340-8d25335406c8")
+		else if (gamepadType.ToString() == GamepadGuid.XBOX_ONE_CONTROLLER)
 		{
 			gamepadKey = gamepadKeyXboxOne;
 		}
 
 		// Stadia
-		else if (gamepadType.ToString() == "cadc4137-a139-4baa-bcbc-faddb8fd03b1")
+		else if (gamepadType.ToString() == GamepadGuid.STADIA_CONTROLLER)
 		{
 			gamepadKey = gamepadKeyStadia;
 		}
 
 		// Nintendo Switch Joy-Con Pair
-		else if (gamepadType.ToString() == "521b808c-0248-4526-bc10-f1d16ee76bf1")
+		else if (gamepadType.ToString() == GamepadGuid.SWTICH_JOYCON_DUAL)
 		{
 			gamepadKey = gamepadKeySwitchJoyConDual;
 		}
 		// Nintendo Switch Joy-Con L
-		else if (gamepadType.ToString() == "3eb01142-da0e-4a86-8ae8-a15c2b1f2a04")
+		else if (gamepadType.ToString() == GamepadGuid.SWTICH_JOYCON_L)
 		{
 			// For a single Joy-Con, input category 2 selects the vertical diagram.
 			if (ControllerManager.inputCategories[0] == 2)
@@ -483,7 +483,7 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		}
 
 		// Nintendo Switch Joy-Con R
-		else if (gamepadType.ToString() == "605dc720-1b38-473d-a459-67d5857aa6ea")
+		else if (gamepadType.ToString() == GamepadGuid.SWTICH_JOYCON_R)
 		{
 			if (ControllerManager.inputCategories[0] == 2)
 			{
@@ -496,7 +496,7 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		}
 
 		// Nintendo Switch Handheld
-		else if (gamepadType.ToString() == "1fbdd13b-0795-4173-8a95-a2a75de9d204")
+		else if (gamepadType.ToString() == GamepadGuid.SWTICH_HANDHELD)
 		{
 			// For Handheld and Pro Controller, input category 1 selects the NES layout, and for
 			// the Pro Controller category 3 selects the SNES layout.
@@ -511,7 +511,7 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		}
 
 		// Nintendo Switch Pro Controller
-		else if (gamepadType.ToString() == "7bf3154b-9db8-4d52-950f-cd0eed8a5819")
+		else if (gamepadType.ToString() == GamepadGuid.SWTICH_PRO_CONTROLLER)
 		{
 			if (ControllerManager.inputCategories[0] == 1)
 			{
