@@ -472,7 +472,7 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		else if (gamepadType.ToString() == GamepadGuid.SWTICH_JOYCON_L)
 		{
 			// For a single Joy-Con, input category 2 selects the vertical diagram.
-			if (ControllerManager.inputCategories[0] == 2)
+			if (ControllerManager.inputCategories[0] == WidgetSatchelInputCategory.VERTICAL)
 			{
 				gamepadKey = gamepadKeySwitchVerticalJoyConL;
 			}
@@ -485,7 +485,7 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		// Nintendo Switch Joy-Con R
 		else if (gamepadType.ToString() == GamepadGuid.SWTICH_JOYCON_R)
 		{
-			if (ControllerManager.inputCategories[0] == 2)
+			if (ControllerManager.inputCategories[0] == WidgetSatchelInputCategory.VERTICAL)
 			{
 				gamepadKey = gamepadKeySwitchVerticalJoyConR;
 			}
@@ -500,7 +500,7 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		{
 			// For Handheld and Pro Controller, input category 1 selects the NES layout, and for
 			// the Pro Controller category 3 selects the SNES layout.
-			if (ControllerManager.inputCategories[0] == 1)
+			if (ControllerManager.inputCategories[0] == WidgetSatchelInputCategory.NES)
 			{
 				gamepadKey = gamepadKeySwitchHandheldNES;
 			}
@@ -513,11 +513,11 @@ public class OptionsMenuController : MonoBehaviour, IWidgetSatchelPreprocessable
 		// Nintendo Switch Pro Controller
 		else if (gamepadType.ToString() == GamepadGuid.SWTICH_PRO_CONTROLLER)
 		{
-			if (ControllerManager.inputCategories[0] == 1)
+			if (ControllerManager.inputCategories[0] == WidgetSatchelInputCategory.NES)
 			{
 				gamepadKey = gamepadKeySwitchNES;
 			}
-			else if (ControllerManager.inputCategories[0] == 3)
+			else if (ControllerManager.inputCategories[0] == WidgetSatchelInputCategory.SNES)
 			{
 				gamepadKey = gamepadKeySwitchSNES;
 			}
