@@ -101,27 +101,27 @@ public class ToggleDeviceController : LevelSkinnableGameObject
                         // redraws in the new colours.
                         if (controlledElement.GetType() == typeof(DoorController))
                         {
-                            ((DoorController)controlledElement).level = level;
+                            controlledElement.level = level;
                             controlledElement.validationHandler();
                         }
                         else if (controlledElement.GetType() == typeof(LiftController))
                         {
-                            ((LiftController)controlledElement).level = level;
+                            controlledElement.level = level;
                             controlledElement.validationHandler();
                         }
                         else if (controlledElement.GetType() == typeof(BeltController))
                         {
-                            ((BeltController)controlledElement).level = level;
+                            controlledElement.level = level;
                             controlledElement.validationHandler();
                         }
                         else if (controlledElement.GetType() == typeof(PillarController))
                         {
-                            ((PillarController)controlledElement).level = level;
+                            controlledElement.level = level;
                             controlledElement.validationHandler();
                         }
                         else if (controlledElement.GetType() == typeof(TrapdoorController))
                         {
-                            ((TrapdoorController)controlledElement).level = level;
+                            controlledElement.level = level;
                             controlledElement.validationHandler();
                         }
                     }
