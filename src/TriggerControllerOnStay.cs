@@ -12,7 +12,7 @@ public class TriggerControllerOnStay : TriggerControllerCallback {
     }
 
     private void OnCollisionStay2D(Collision2D other) {
-        if (triggerController && triggerController && triggerController.stay != null) {
+        if (triggerController && triggerController.stay != null) {
             triggerController.stay(other.collider);
         }
     }
