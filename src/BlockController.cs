@@ -86,8 +86,8 @@ public class BlockController : MonoBehaviour, IWidgetSatchelPreprocessable
             }
         }
 
-        TerminalController[] allTerminns = GetComponentsInChildren<TerminalController>();
-        foreach (TerminalController t in allTerminns)
+        TerminalController[] allTerminals = GetComponentsInChildren<TerminalController>();
+        foreach (TerminalController t in allTerminals)
         {
             blockStats.terminals.Add(new CollectableStat(t.modalContent.displayName, t.transform.position.x));
         }

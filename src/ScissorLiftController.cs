@@ -76,8 +76,8 @@ public class ScissorLiftController: ConsoleControllable
         // and 2.
         for(int i = 2; i <= plate.GetComponent<SpriteRenderer>().size.x; i++)
         {
-            var t = Instantiate<GameObject>(arms, this.transform);
-            t.transform.localPosition = new Vector3(i - 1, 0f, 0f);
+            var extraArms = Instantiate<GameObject>(arms, this.transform);
+            extraArms.transform.localPosition = new Vector3(i - 1, 0f, 0f);
         }
 
         plate.transform.parent = heightMarker.transform;
