@@ -24,7 +24,7 @@ public class ExplodingShuttleZoneController : MonoBehaviour
 			sprocket.GetComponent<PlayerController>().enabled = true;
 			sprocket.GetComponent<PlayerController>().getOutOfShuttle();
 			ShuttleController component = other.GetComponent<ShuttleController>();
-			if ((bool)component)
+			if (component)
 			{
 				component.destroyShuttleHandler();
 			}

@@ -51,7 +51,7 @@ public class NozzleController : MonoBehaviour
 		Timer.TimerEvent e = delegate
 		{
 			// The screw may be destroyed before the timer fires.
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep3;
 				horizontalScrew.step(-5);
@@ -65,7 +65,7 @@ public class NozzleController : MonoBehaviour
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep3;
 		Timer.TimerEvent e = delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep4;
 				horizontalScrew.step(20);
@@ -80,7 +80,7 @@ public class NozzleController : MonoBehaviour
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep4;
 		Timer.TimerEvent e = delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep5;
 				horizontalScrew.step(-5);
@@ -95,7 +95,7 @@ public class NozzleController : MonoBehaviour
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep5;
 		Timer.TimerEvent e = delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += beginPrint;
 				horizontalScrew.step(20);
@@ -118,7 +118,7 @@ public class NozzleController : MonoBehaviour
 	private void prepareForNextLayer(ProgressiveDirection progressiveDirection)
 	{
 		printSound.Stop();
-		if ((bool)currentMaskStripe)
+		if (currentMaskStripe)
 		{
 			currentMaskStripe.letGo();
 		}
@@ -136,7 +136,7 @@ public class NozzleController : MonoBehaviour
 		}
 		Timer.TimerEvent e = delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				// Cleared before each pass; nozzlePrintingLayerHandler sets it again on contact.
 				hitShuttleOnThisPass = false;
