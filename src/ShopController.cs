@@ -93,12 +93,12 @@ public class ShopController : MonoBehaviour
             // Stick right (above 0.5) selects the previous entry and stick left the next.
             // canSelectDoohickey allows one step per push until the stick returns to the dead
             // zone.
-            if (ControllerManager.getAxisRaw((int)WidgetSatchelAction.SELECT_HORIZONTAL, (int)WidgetSatchelPlayer.PLAYER1)>0.5f) {
+            if (ControllerManager.getAxisRaw(WidgetSatchelAction.SELECT_HORIZONTAL, WidgetSatchelPlayer.PLAYER1)>0.5f) {
                 if (canSelectDoohickey) {
                     canSelectDoohickey = false;
                     SelectPrevDoohickey();
                 }
-            } else if (ControllerManager.getAxisRaw((int)WidgetSatchelAction.SELECT_HORIZONTAL, (int)WidgetSatchelPlayer.PLAYER1)<-0.5f) {
+            } else if (ControllerManager.getAxisRaw(WidgetSatchelAction.SELECT_HORIZONTAL, WidgetSatchelPlayer.PLAYER1)<-0.5f) {
                 if (canSelectDoohickey) {
                     canSelectDoohickey = false;
                     SelectNextDoohickey();
@@ -108,10 +108,10 @@ public class ShopController : MonoBehaviour
             }
             // Purchase and leave only respond once shopOpen is set, which happens in
             // SelectFirstDoohickey half a second after the shop appears.
-            if (ControllerManager.getButtonDown((int)WidgetSatchelAction.CONFIRM, (int)WidgetSatchelPlayer.PLAYER1)) {
+            if (ControllerManager.getButtonDown(WidgetSatchelAction.CONFIRM, WidgetSatchelPlayer.PLAYER1)) {
                 instance.TryPurchase();
             }
-            if (ControllerManager.getButtonDown((int)WidgetSatchelAction.BACK, (int)WidgetSatchelPlayer.PLAYER1)) {
+            if (ControllerManager.getButtonDown(WidgetSatchelAction.BACK, WidgetSatchelPlayer.PLAYER1)) {
                 audioSource.PlayOneShot(sfxBack);
                 instance.currentFabricator.LeaveShop();
             }
@@ -149,7 +149,7 @@ public class ShopController : MonoBehaviour
         Invoke("SelectFirstDoohickey", .5f);
         HUDAnimator.enabled = true;
         HUDAnimator.Play("HUDFabricatorOn", -1, 0f);
-        Rumble.set((int)WidgetSatchelPlayer.PLAYER1, 0f, 0f, RumbleType.FABRICATOR_LOOP, true);
+        Rumble.set(WidgetSatchelPlayer.PLAYER1, 0f, 0f, RumbleType.FABRICATOR_LOOP, true);
     }
 
     /// <summary>
@@ -168,7 +168,7 @@ public class ShopController : MonoBehaviour
         }
         HUDAnimator.enabled = true;
         HUDAnimator.Play("HUDFabricatorOff", -1, 0f);
-        Rumble.stop((int)WidgetSatchelPlayer.PLAYER1);
+        Rumble.stop(WidgetSatchelPlayer.PLAYER1);
         HudController.allowPause = true;
     }
 
@@ -246,7 +246,7 @@ public class ShopController : MonoBehaviour
         // starts first.
         currentFabricator.AssembleADoohickey(selectedDoohickey.doohickeyObject);
         leaveShop();
-        ControllerManager.setInputLayout(0, (int)WidgetSatchelPlayer.PLAYER1);
+        ControllerManager.setInputLayout(0, WidgetSatchelPlayer.PLAYER1);
 
         if (previewObjectAnimator)
         {

@@ -65,7 +65,7 @@ public class ShuttlebayFabricator : FabricatorController {
 
         shopTrigger.FocusPoint = cameraTargetTransform;
 
-        ControllerManager.setInputLayout(false, (int)WidgetSatchelPlayer.PLAYER1);
+        ControllerManager.setInputLayout(false, WidgetSatchelPlayer.PLAYER1);
 
         // If the lift is already up the shop opens at once; otherwise the lift is raised after 2
         // seconds and the shop opens from its raised callback.
@@ -163,7 +163,7 @@ public class ShuttlebayFabricator : FabricatorController {
                 }
             }
             if (assetToInstantiate) {
-                sc = ((GameObject)Instantiate(assetToInstantiate, liftPlate.transform.position, Quaternion.identity, liftPlate.transform)).GetComponentInChildren<ShuttleController>();
+                sc = Instantiate(assetToInstantiate, liftPlate.transform.position, Quaternion.identity, liftPlate.transform).GetComponentInChildren<ShuttleController>();
                 assetToInstantiate = null;
             } else {
                 Debug.LogError("No shuttle stored in GameData!", transform);
