@@ -20,7 +20,7 @@ public class ExplodingShuttleZoneController : MonoBehaviour
 		{
 			sprocket.transform.parent = null;
 			sprocket.transform.position = sprocketRecoverPosition.transform.position;
-			ControllerManager.setInputLayout(0, 0);
+			ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT, WidgetSatchelPlayer.PLAYER1);
 			sprocket.GetComponent<PlayerController>().enabled = true;
 			sprocket.GetComponent<PlayerController>().getOutOfShuttle();
 			ShuttleController component = other.GetComponent<ShuttleController>();

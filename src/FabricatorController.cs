@@ -167,9 +167,9 @@ public class FabricatorController : SavableGameObject
 
 	void Update()
 	{ 
-		// After the first visit the shop no longer opens on entry. It opens only when button 2 is
-		// pressed inside the zone.
-		if (openShopOnTriggerEnter == false && inTheShopZone && ControllerManager.getButtonDown(2))
+		// After the first visit the shop no longer opens on entry. It opens only when the swat
+		// button is pressed inside the zone.
+		if (openShopOnTriggerEnter == false && inTheShopZone && ControllerManager.getButtonDown(WidgetSatchelAction.SWAT))
 		{
 			engageShopZoneHander();
 			diageticButtonPrompt.disappear();

@@ -19,7 +19,7 @@ public class OpeningCinematic : MonoBehaviour {
   }
 
   public void enablePlayerControl(){
-    ControllerManager.setInputLayout(0);
+    ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT);
     if(!allowPause){
       HudController.allowPause = false;
     }

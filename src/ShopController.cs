@@ -246,7 +246,7 @@ public class ShopController : MonoBehaviour
         // starts first.
         currentFabricator.AssembleADoohickey(selectedDoohickey.doohickeyObject);
         leaveShop();
-        ControllerManager.setInputLayout(0, WidgetSatchelPlayer.PLAYER1);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT, WidgetSatchelPlayer.PLAYER1);
 
         if (previewObjectAnimator)
         {
