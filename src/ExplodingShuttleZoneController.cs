@@ -23,10 +23,10 @@ public class ExplodingShuttleZoneController : MonoBehaviour
 			ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT, WidgetSatchelPlayer.PLAYER1);
 			sprocket.GetComponent<PlayerController>().enabled = true;
 			sprocket.GetComponent<PlayerController>().getOutOfShuttle();
-			ShuttleController component = other.GetComponent<ShuttleController>();
-			if (component)
+			ShuttleController shuttle = other.GetComponent<ShuttleController>();
+			if (shuttle)
 			{
-				component.destroyShuttleHandler();
+				shuttle.destroyShuttleHandler();
 			}
 			barrels.SetActive(value: true);
 			// Marks the collectible as obtained on the fabricator's status.

@@ -345,7 +345,7 @@ public class FabricatorController : SavableGameObject
 		assembleDoohickeySequence.isActive = true;
 	}
 
-	protected void StartPullingWidgets(object obj = null)
+	protected void StartPullingWidgets(object doohickey = null)
 	{
 		foreach(var obstacleObject in activeObjectsWhileFabricating)
 		{
@@ -356,7 +356,7 @@ public class FabricatorController : SavableGameObject
 		paymentTimer = 0f;
 		startupSound.Play();
 
-		widgetsLeftToPay = ((DoohickeyObject) obj).price;
+		widgetsLeftToPay = ((DoohickeyObject) doohickey).price;
 		// A price of 10 gives 0.25 s per widget worth 1. With price 0, widgetsLeftToPay stays 0
 		// and no widgets are fed.
 		baseTimePerWidgetPaid = paymentTime / widgetsLeftToPay;
@@ -427,14 +427,14 @@ public class FabricatorController : SavableGameObject
 		RumbleSound3.Play();
 	}
 
-	protected virtual void ProduceDoohickeyItem(object obj = null)
+	protected virtual void ProduceDoohickeyItem(object doohickey = null)
 	{
 		isFabricating = false;
 		
 		if (collectableDoohickey)
 		{
-			collectableDoohickey.type = ((DoohickeyObject) obj).doohickeyType;
-			collectableDoohickey.spriteRenderer.sprite = ((DoohickeyObject) obj).sprite;
+			collectableDoohickey.type = ((DoohickeyObject) doohickey).doohickeyType;
+			collectableDoohickey.spriteRenderer.sprite = ((DoohickeyObject) doohickey).sprite;
 		}
 
 		if (pickupZone)
@@ -450,13 +450,13 @@ public class FabricatorController : SavableGameObject
 	{
 		moveShopZone();
 
-		foreach (DoohickeyObject dor in doohickeyObjects)
+		foreach (DoohickeyObject doohickey in doohickeyObjects)
 		{
 			// Barrel and Nothing never restore a sprite.
-			if (dor.doohickeyType == status.purchasedDoohickey && status.purchasedDoohickey != DoohickeyType.Barrel && status.purchasedDoohickey != DoohickeyType.Nothing)
+			if (doohickey.doohickeyType == status.purchasedDoohickey && status.purchasedDoohickey != DoohickeyType.Barrel && status.purchasedDoohickey != DoohickeyType.Nothing)
 			{
 				collectableDoohickey.type = status.purchasedDoohickey;
-				collectableDoohickey.spriteRenderer.sprite = dor.sprite;
+				collectableDoohickey.spriteRenderer.sprite = doohickey.sprite;
 			}
 		}
 

@@ -32,7 +32,7 @@ public class FabricatorLevel0 : FabricatorController
 		base.engageShopZoneHander();
 	}
 
-	protected override void ProduceDoohickeyItem(object obj = null)
+	protected override void ProduceDoohickeyItem(object doohickey = null)
 	{
 		isFabricating = false;
 		ItemReadySound.Play();
@@ -44,7 +44,7 @@ public class FabricatorLevel0 : FabricatorController
 
 		// Spawns the item's own collectable at the drop start point instead of using the pickup
 		// zone.
-		GameObject go = GameObject.Instantiate(((DoohickeyObject) obj).collectableObject);
+		GameObject go = GameObject.Instantiate(((DoohickeyObject) doohickey).collectableObject);
 		go.transform.position = dropStartPoint.transform.position;
 
 		// Obstacles stay active for 1 s after the drop.
@@ -61,7 +61,7 @@ public class FabricatorLevel0 : FabricatorController
 		
 		HudController.allowIdlePrompts(true);
 		HudController.allowPause = true;
-		status.purchasedDoohickey = ((DoohickeyObject) obj).doohickeyType;
+		status.purchasedDoohickey = ((DoohickeyObject) doohickey).doohickeyType;
 	}
 
 	protected override void doohickeyPreviouslyPurchased()

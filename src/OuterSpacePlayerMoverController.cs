@@ -7,14 +7,14 @@ public class OuterSpacePlayerMoverController : MonoBehaviour
 	private void OnTriggerEnter2D(Collider2D other)
 	{
 		other.gameObject.GetComponent<Rigidbody2D>().gravityScale = 0f;
-		ShuttleController componentInChildren = other.gameObject.GetComponentInChildren<ShuttleController>();
-		if (componentInChildren == null)
+		ShuttleController shuttle = other.gameObject.GetComponentInChildren<ShuttleController>();
+		if (shuttle == null)
 		{
-			componentInChildren = other.gameObject.GetComponentInParent<ShuttleController>();
+			shuttle = other.gameObject.GetComponentInParent<ShuttleController>();
 		}
 		// Push grows with shuttle speed: speed 10 gives 25. The entering object or one of its
 		// parents or children must carry a ShuttleController.
-		area.forceMagnitude = componentInChildren.speed * 2f + 5f;
+		area.forceMagnitude = shuttle.speed * 2f + 5f;
 	}
 
 	private void OnTriggerExit2D(Collider2D other)

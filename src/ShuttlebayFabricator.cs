@@ -133,10 +133,10 @@ public class ShuttlebayFabricator : FabricatorController {
         shopZoneObject.transform.localPosition = new Vector3(0, 8000);
     }
 
-    void printShuttle(object obj = null) {
-        GameObject newShuttle = Instantiate((obj as ShuttleObject).collectableObject, liftPlate.transform.position, Quaternion.identity, liftPlate.transform);
-        GameManager.currentGameData.shuttleEscapedOn = (obj as ShuttleObject).shuttleClass;
-        MischiefManager.fabricatedAShuttlecraft((obj as ShuttleObject).shuttleClass);
+    void printShuttle(object shuttle = null) {
+        GameObject newShuttle = Instantiate((shuttle as ShuttleObject).collectableObject, liftPlate.transform.position, Quaternion.identity, liftPlate.transform);
+        GameManager.currentGameData.shuttleEscapedOn = (shuttle as ShuttleObject).shuttleClass;
+        MischiefManager.fabricatedAShuttlecraft((shuttle as ShuttleObject).shuttleClass);
         nozzle.shuttleController = newShuttle.GetComponentInChildren<ShuttleController>();
         nozzle.shuttleController.shuttlebayLiftController = shuttlebayLiftController;
         isFabricating = false;
@@ -153,29 +153,29 @@ public class ShuttlebayFabricator : FabricatorController {
             GameManager.currentGameData.shuttleEscapedOn = status.printedShuttle;
             GameManager.currentGameData.abandonedShuttle = false;
             GameObject assetToInstantiate = null;
-            ShuttleController sc = null;
+            ShuttleController shuttle = null;
             shuttlebayLiftController.liftHeight = shuttlebayLiftController.endingLiftHeight;
-            foreach (DoohickeyObject ho in doohickeyObjects) {
+            foreach (DoohickeyObject doohickey in doohickeyObjects) {
                 // Picks the shop entry whose class matches the saved printed shuttle; with no
                 // match an error is logged.
-                if ((ho as ShuttleObject).shuttleClass == status.printedShuttle) {
-                    assetToInstantiate = (ho as ShuttleObject).collectableObject;
+                if ((doohickey as ShuttleObject).shuttleClass == status.printedShuttle) {
+                    assetToInstantiate = (doohickey as ShuttleObject).collectableObject;
                 }
             }
             if (assetToInstantiate) {
-                sc = Instantiate(assetToInstantiate, liftPlate.transform.position, Quaternion.identity, liftPlate.transform).GetComponentInChildren<ShuttleController>();
+                shuttle = Instantiate(assetToInstantiate, liftPlate.transform.position, Quaternion.identity, liftPlate.transform).GetComponentInChildren<ShuttleController>();
                 assetToInstantiate = null;
             } else {
                 Debug.LogError("No shuttle stored in GameData!", transform);
             }
-            if (sc) {
-                sc.shuttlebayLiftController = shuttlebayLiftController;
+            if (shuttle) {
+                shuttle.shuttlebayLiftController = shuttlebayLiftController;
                 // Marks the rebuilt shuttle printed after a 500 delay with the count 1, so it appears
                 // already fabricated.
                 Timer t = new Timer(
                     500f,
                     () => {
-                        sc.printed = true;
+                        shuttle.printed = true;
                     },
                     1
                     );
