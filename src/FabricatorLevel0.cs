@@ -15,7 +15,7 @@ public class FabricatorLevel0 : FabricatorController
 		// modalEngaged makes later visits skip the modal.
 		if (modalTrigger && !modalEngaged)
 		{
-			ModalBoxController.onModalDismissed += actuallyEngageStopZoneHandler;
+			ModalBoxController.onModalDismissed += actuallyEngageShopZoneHandler;
 			modalTrigger.triggerModal();
 			modalEngaged = true;
 		}
@@ -25,10 +25,10 @@ public class FabricatorLevel0 : FabricatorController
 		}
 	}
 
-	void actuallyEngageStopZoneHandler()
+	void actuallyEngageShopZoneHandler()
 	{
 		// Unsubscribes first, so dismissing any later modal does not reopen the shop.
-		ModalBoxController.onModalDismissed -= actuallyEngageStopZoneHandler;
+		ModalBoxController.onModalDismissed -= actuallyEngageShopZoneHandler;
 		base.engageShopZoneHander();
 	}
 
