@@ -48,7 +48,7 @@ public class NozzleController : MonoBehaviour
 	private void prepareToPrintStep2(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep2;
-		Timer.TimerEvent e = delegate
+		new Timer(500f, delegate
 		{
 			// The screw may be destroyed before the timer fires.
 			if (horizontalScrew)
@@ -56,14 +56,13 @@ public class NozzleController : MonoBehaviour
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep3;
 				horizontalScrew.step(-5);
 			}
-		};
-		new Timer(500f, e).start();
+		}).start();
 	}
 
 	private void prepareToPrintStep3(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep3;
-		Timer.TimerEvent e = delegate
+		new Timer(250f, delegate
 		{
 			if (horizontalScrew)
 			{
@@ -71,14 +70,13 @@ public class NozzleController : MonoBehaviour
 				horizontalScrew.step(20);
 				verticalScrew.step(-5);
 			}
-		};
-		new Timer(250f, e).start();
+		}).start();
 	}
 
 	private void prepareToPrintStep4(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep4;
-		Timer.TimerEvent e = delegate
+		new Timer(750f, delegate
 		{
 			if (horizontalScrew)
 			{
@@ -86,22 +84,20 @@ public class NozzleController : MonoBehaviour
 				horizontalScrew.step(-5);
 				verticalScrew.step(14);
 			}
-		};
-		new Timer(750f, e).start();
+		}).start();
 	}
 
 	private void prepareToPrintStep5(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep5;
-		Timer.TimerEvent e = delegate
+		new Timer(500f, delegate
 		{
 			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += beginPrint;
 				horizontalScrew.step(20);
 			}
-		};
-		new Timer(500f, e).start();
+		}).start();
 	}
 
 	private void beginPrint(ProgressiveDirection progressiveDirection)
@@ -134,7 +130,7 @@ public class NozzleController : MonoBehaviour
 			completePrint();
 			return;
 		}
-		Timer.TimerEvent e = delegate
+		new Timer(100f, delegate
 		{
 			if (horizontalScrew)
 			{
@@ -151,8 +147,7 @@ public class NozzleController : MonoBehaviour
 					horizontalScrew.step(-45);
 				}
 			}
-		};
-		new Timer(100f, e).start();
+		}).start();
 	}
 
 	public void nozzlePrintingLayerHandler(bool value)
