@@ -20,13 +20,13 @@ public class ExplodingShuttleZoneController : MonoBehaviour
 		{
 			sprocket.transform.parent = null;
 			sprocket.transform.position = sprocketRecoverPosition.transform.position;
-			ControllerManager.setInputLayout(0, 0);
+			ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT, WidgetSatchelPlayer.PLAYER1);
 			sprocket.GetComponent<PlayerController>().enabled = true;
 			sprocket.GetComponent<PlayerController>().getOutOfShuttle();
-			ShuttleController component = other.GetComponent<ShuttleController>();
-			if ((bool)component)
+			ShuttleController shuttle = other.GetComponent<ShuttleController>();
+			if (shuttle)
 			{
-				component.destroyShuttleHandler();
+				shuttle.destroyShuttleHandler();
 			}
 			barrels.SetActive(value: true);
 			// Marks the collectible as obtained on the fabricator's status.

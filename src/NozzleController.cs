@@ -48,60 +48,56 @@ public class NozzleController : MonoBehaviour
 	private void prepareToPrintStep2(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep2;
-		Timer.TimerEvent e = delegate
+		new Timer(500f, delegate
 		{
 			// The screw may be destroyed before the timer fires.
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep3;
 				horizontalScrew.step(-5);
 			}
-		};
-		new Timer(500f, e).start();
+		}).start();
 	}
 
 	private void prepareToPrintStep3(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep3;
-		Timer.TimerEvent e = delegate
+		new Timer(250f, delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep4;
 				horizontalScrew.step(20);
 				verticalScrew.step(-5);
 			}
-		};
-		new Timer(250f, e).start();
+		}).start();
 	}
 
 	private void prepareToPrintStep4(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep4;
-		Timer.TimerEvent e = delegate
+		new Timer(750f, delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += prepareToPrintStep5;
 				horizontalScrew.step(-5);
 				verticalScrew.step(14);
 			}
-		};
-		new Timer(750f, e).start();
+		}).start();
 	}
 
 	private void prepareToPrintStep5(ProgressiveDirection progressiveDirection)
 	{
 		horizontalScrew.onCompleteStepSequence -= prepareToPrintStep5;
-		Timer.TimerEvent e = delegate
+		new Timer(500f, delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				horizontalScrew.onCompleteStepSequence += beginPrint;
 				horizontalScrew.step(20);
 			}
-		};
-		new Timer(500f, e).start();
+		}).start();
 	}
 
 	private void beginPrint(ProgressiveDirection progressiveDirection)
@@ -118,7 +114,7 @@ public class NozzleController : MonoBehaviour
 	private void prepareForNextLayer(ProgressiveDirection progressiveDirection)
 	{
 		printSound.Stop();
-		if ((bool)currentMaskStripe)
+		if (currentMaskStripe)
 		{
 			currentMaskStripe.letGo();
 		}
@@ -134,9 +130,9 @@ public class NozzleController : MonoBehaviour
 			completePrint();
 			return;
 		}
-		Timer.TimerEvent e = delegate
+		new Timer(100f, delegate
 		{
-			if ((bool)horizontalScrew)
+			if (horizontalScrew)
 			{
 				// Cleared before each pass; nozzlePrintingLayerHandler sets it again on contact.
 				hitShuttleOnThisPass = false;
@@ -151,8 +147,7 @@ public class NozzleController : MonoBehaviour
 					horizontalScrew.step(-45);
 				}
 			}
-		};
-		new Timer(100f, e).start();
+		}).start();
 	}
 
 	public void nozzlePrintingLayerHandler(bool value)
