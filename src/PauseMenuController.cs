@@ -85,11 +85,11 @@ public class PauseMenuController : MenuScreenController
 		{
 			if (!canvas.enabled)
 			{
-				if (ControllerManager.getButtonDown((int)WidgetSatchelAction.PAUSE))
+				if (ControllerManager.getButtonDown(WidgetSatchelAction.PAUSE))
 				{
 					pause(false);
 				}
-				else if (ControllerManager.getButtonDown((int)WidgetSatchelAction.VIEW_STASH))
+				else if (ControllerManager.getButtonDown(WidgetSatchelAction.VIEW_STASH))
 				{
 					pause(true);
 				}
@@ -98,24 +98,24 @@ public class PauseMenuController : MenuScreenController
 			{
 				if (inDebugMenu)
 				{
-					if (ControllerManager.getButtonDown((int)WidgetSatchelAction.BACK))
+					if (ControllerManager.getButtonDown(WidgetSatchelAction.BACK))
 					{
 						closeDebugMenu();
 					}
 				}
 				else
 				{
-					if (ControllerManager.getButtonDown((int)WidgetSatchelAction.BACK))
+					if (ControllerManager.getButtonDown(WidgetSatchelAction.BACK))
 					{
 						backHandler();
 					}
-					else if (ControllerManager.getButtonDown((int)WidgetSatchelAction.PAUSE))
+					else if (ControllerManager.getButtonDown(WidgetSatchelAction.PAUSE))
 					{
 						unpause();
 					}
 					else if (!debugTimerEngaged
-						&& ControllerManager.getButton((int)WidgetSatchelAction.PAGE_LEFT)
-						&& ControllerManager.getButton((int)WidgetSatchelAction.PAGE_RIGHT))
+						&& ControllerManager.getButton(WidgetSatchelAction.PAGE_LEFT)
+						&& ControllerManager.getButton(WidgetSatchelAction.PAGE_RIGHT))
 					{
 						startDebugTimer();
 						debugTimerEngaged = true;
@@ -134,8 +134,8 @@ public class PauseMenuController : MenuScreenController
 		Timer.TimerEvent tick = () =>
 		{
 			if (!debugTimerEngaged
-						|| !ControllerManager.getButton((int)WidgetSatchelAction.PAGE_LEFT)
-						|| !ControllerManager.getButton((int)WidgetSatchelAction.PAGE_RIGHT))
+						|| !ControllerManager.getButton(WidgetSatchelAction.PAGE_LEFT)
+						|| !ControllerManager.getButton(WidgetSatchelAction.PAGE_RIGHT))
 			{
 				debugTimer.stop(true);
 				debugTimer.destroy();
@@ -196,9 +196,9 @@ public class PauseMenuController : MenuScreenController
 		// switches to the walk layout anyway.
 		cachedInputLayout = ControllerManager.currentInputLayout;
 
-		if (WidgetSatchelDebug.noclip && cachedInputLayout == (int)WidgetSatchelInputLayout.Joystick.DEFAULT)
+		if (WidgetSatchelDebug.noclip && cachedInputLayout == WidgetSatchelInputLayout.Joystick.DEFAULT)
 		{
-			cachedInputLayout = (int)WidgetSatchelInputLayout.Joystick.MENU;
+			cachedInputLayout = WidgetSatchelInputLayout.Joystick.MENU;
 		}
 
 		// Input stays off until the Enter animation ends and enterComplete turns it back on.
@@ -243,7 +243,7 @@ public class PauseMenuController : MenuScreenController
 		eventSystem.enabled = false;
 		Time.timeScale = GameManager.defaultTimeScale;
 		if (MusicController.onPauseMusic != null) { MusicController.onPauseMusic(false); }
-		if (WidgetSatchelDebug.noclip) { ControllerManager.setInputLayout((int)WidgetSatchelInputLayout.Joystick.DEFAULT); }
+		if (WidgetSatchelDebug.noclip) { ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT); }
 		else { ControllerManager.setInputLayout(cachedInputLayout); }
 	}
 
