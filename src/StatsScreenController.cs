@@ -61,7 +61,7 @@ public class StatsScreenController : MenuScreenController
   void enterComplete()
   {
     eventSystem.SetSelectedGameObject(eventSystem.firstSelectedGameObject);
-    ControllerManager.setInputLayout(1, 0);
+    ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.MENU, 0);
   }
 
   void Update()
@@ -70,15 +70,15 @@ public class StatsScreenController : MenuScreenController
     // itself.
     if(!logModalUp)
     {
-      if (ControllerManager.getButtonDown(12))
+      if (ControllerManager.getButtonDown(WidgetSatchelAction.BACK))
       {
         backHandler();
       }
-      else if (ControllerManager.getButtonDown(19))
+      else if (ControllerManager.getButtonDown(WidgetSatchelAction.PAGE_LEFT))
       {
         pageLeftHandler();
       }
-      else if (ControllerManager.getButtonDown(20))
+      else if (ControllerManager.getButtonDown(WidgetSatchelAction.PAGE_RIGHT))
       {
         pageRightHandler();
       }

@@ -27,7 +27,7 @@ public class TerminalController : MonoBehaviour
     {
         if (diageticButtonPrompt.promptUp && !ModalBoxController.instance.modelBoxIsUp)
         {
-            if (ControllerManager.getButtonDown(2, 0))
+            if (ControllerManager.getButtonDown(WidgetSatchelAction.SWAT, 0))
             {
                 // Disabling the prompt collider and checking modelBoxIsUp together stop a second
                 // press from opening another modal.
