@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CollectionItemBootUppers : MonoBehaviour
 {
-    bool bootsBollected;
+    bool bootsCollected;
 
     // Start is called before the first frame update
     void Start()
@@ -13,13 +13,13 @@ public class CollectionItemBootUppers : MonoBehaviour
         
         // Needs currentGameData to be set; unlike CollectionItem, this code does not check for
         // null.
-        bootsBollected = GameManager.currentGameData.ownedDoohickies.Contains(DoohickeyType.Boots);
+        bootsCollected = GameManager.currentGameData.ownedDoohickies.Contains(DoohickeyType.Boots);
         // Deactivating here means OnEnable runs again the next time the object is turned on, so
         // the check repeats.
-        gameObject.SetActive(bootsBollected);
+        gameObject.SetActive(bootsCollected);
 
 
-        if (bootsBollected)
+        if (bootsCollected)
         {
             GetComponent<CollectionItem>().collected();
         }
@@ -29,11 +29,11 @@ public class CollectionItemBootUppers : MonoBehaviour
 
     private void OnEnable()
     {
-        bootsBollected = GameManager.currentGameData.ownedDoohickies.Contains(DoohickeyType.Boots);
-        gameObject.SetActive(bootsBollected);
+        bootsCollected = GameManager.currentGameData.ownedDoohickies.Contains(DoohickeyType.Boots);
+        gameObject.SetActive(bootsCollected);
 
 
-        if (bootsBollected)
+        if (bootsCollected)
         {
             GetComponent<CollectionItem>().collected();
         }

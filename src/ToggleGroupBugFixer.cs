@@ -42,17 +42,17 @@ public class ToggleGroupBugFixer : MonoBehaviour, IWidgetSatchelPreprocessable
     void Start()
     {
         // Removed again in OnDestroy so the menu stops calling a destroyed component.
-        menu.onMenuEnabled += menuEnabledHander;
+        menu.onMenuEnabled += menuEnabledHandler;
         menu.onMenuDisabled += menuDisabledHandler;
     }
 
     void OnDestroy()
     {
-        menu.onMenuEnabled -= menuEnabledHander;
+        menu.onMenuEnabled -= menuEnabledHandler;
         menu.onMenuDisabled -= menuDisabledHandler;
     }
 
-    void menuEnabledHander(MenuController _menu)
+    void menuEnabledHandler(MenuController _menu)
     {
         toggleGroup.allowSwitchOff = false;
     }
