@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class CollectionItemConsoleExclusiveSocks : MonoBehaviour
 {
     public string theseSocksExclusiveTo;//refer to WidgetSatchelPlatform for whether or not this platform has XSox, Joysox, Everything
-    bool socksCollected;
+    bool onExclusivePlatform;
 
     public Image fullKeySocks;
     public Image fullKeySocksBig;
@@ -21,14 +21,14 @@ public class CollectionItemConsoleExclusiveSocks : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        socksCollected = (WidgetSatchelPlatform.name == theseSocksExclusiveTo);
-        gameObject.SetActive(socksCollected);
+        onExclusivePlatform = (WidgetSatchelPlatform.name == theseSocksExclusiveTo);
+        gameObject.SetActive(onExclusivePlatform);
     }
 
 
     private void OnEnable()
     {
-        socksCollected = (WidgetSatchelPlatform.name == theseSocksExclusiveTo);
-        gameObject.SetActive(socksCollected);
+        onExclusivePlatform = (WidgetSatchelPlatform.name == theseSocksExclusiveTo);
+        gameObject.SetActive(onExclusivePlatform);
     }
 }

@@ -32,7 +32,7 @@ public class MenuController : MonoBehaviour
         {
             if (_firstSelectedObject == null)
             {
-                _firstSelectedObject = setFirstSelectedObject();
+                _firstSelectedObject = findFirstSelectedObject();
             }
             return _firstSelectedObject;
         }
@@ -53,11 +53,11 @@ public class MenuController : MonoBehaviour
 
         if (_firstSelectedObject == null)
         {
-            _firstSelectedObject = setFirstSelectedObject();
+            _firstSelectedObject = findFirstSelectedObject();
         }
     }
 
-    private GameObject setFirstSelectedObject()
+    private GameObject findFirstSelectedObject()
     {
         GameObject objectToIterate;
         if (itemsParent)

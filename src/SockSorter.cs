@@ -19,7 +19,7 @@ public class SockSorter : MonoBehaviour
 
     socksList.Sort((a,b) =>
     {
-      return getCount((TrinketObject)a.scriptableObject).CompareTo(getCount((TrinketObject)b.scriptableObject));
+      return getSortRank((TrinketObject)a.scriptableObject).CompareTo(getSortRank((TrinketObject)b.scriptableObject));
     });
 
     for(int a = 0; a < socksList.Count; a ++)
@@ -34,7 +34,7 @@ public class SockSorter : MonoBehaviour
   /// special, order 3 gives (2 + 10) * 10 + 3 = 123. This ordering assumes orderInSequence stays
   /// below 10.
   /// </summary>
-  int getCount(TrinketObject trinket)
+  int getSortRank(TrinketObject trinket)
   {
     int specialBonus = trinket.specialObject ? 10 : 0; 
 
