@@ -29,8 +29,7 @@ public class ButtonPromptObject : LocalizedScriptableObject
     {
         if (id != "")
         {
-            string _id = id;
-            populateData(localizedName, LocalizedStringCategory.NONE, _id);
+            populateData(localizedName, LocalizedStringCategory.NONE, id);
         }
 
         return false;

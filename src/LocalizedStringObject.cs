@@ -22,8 +22,7 @@ public class LocalizedStringObject : LocalizedScriptableObject
     {
         if (id != "")
         {
-            string _id = id;
-            populateData(localizedString, LocalizedStringCategory.NONE, _id);
+            populateData(localizedString, LocalizedStringCategory.NONE, id);
         }
 
         return false;

@@ -85,11 +85,10 @@ public class SFXPackageSlider : MonoBehaviour
 	public void LoadChildSFX()
 	{
 		sliderPackages.Clear();
-		SFX_PackageController[] componentsInChildren = GetComponentsInChildren<SFX_PackageController>();
-		foreach (SFX_PackageController sFX_PackageController in componentsInChildren)
+		foreach (SFX_PackageController packageController in GetComponentsInChildren<SFX_PackageController>())
 		{
 			SliderPackage sliderPackage = new SliderPackage();
-			sliderPackage.package = sFX_PackageController;
+			sliderPackage.package = packageController;
 			sliderPackages.Add(sliderPackage);
 		}
 	}

@@ -45,10 +45,9 @@ public class SFX_PackageController : SFX_Package
 	/// </summary>
 	private void Awake()
 	{
-		ParticleSystem[] componentsInChildren = GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem item in componentsInChildren)
+		foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
 		{
-			particles.Add(item);
+			particles.Add(particle);
 		}
 	}
 

@@ -41,10 +41,9 @@ public class SFX_Particles : SFX_Package
 	{
 		InstantParticles.Clear();
 		DurationParticles.Clear();
-		ParticleSystem[] componentsInChildren = GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem item in componentsInChildren)
+		foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
 		{
-			InstantParticles.Add(item);
+			InstantParticles.Add(particle);
 		}
 	}
 
@@ -52,10 +51,9 @@ public class SFX_Particles : SFX_Package
 	{
 		InstantParticles.Clear();
 		DurationParticles.Clear();
-		ParticleSystem[] componentsInChildren = GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem item in componentsInChildren)
+		foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
 		{
-			DurationParticles.Add(item);
+			DurationParticles.Add(particle);
 		}
 	}
 }

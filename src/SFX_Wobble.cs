@@ -84,8 +84,7 @@ public class SFX_Wobble : SFX_Package
 				return;
 			}
 		}
-		SizeWobble[] componentsInChildren = anchorObject.GetComponentsInChildren<SizeWobble>();
-		foreach (SizeWobble sizeWobble in componentsInChildren)
+		foreach (SizeWobble sizeWobble in anchorObject.GetComponentsInChildren<SizeWobble>())
 		{
 			// The anchor's own wobble is in the list already when targetAll is set.
 			if (sizeWobble.gameObject.name.Contains(targetNameSubstring) && !targets.Contains(sizeWobble))
