@@ -21,7 +21,7 @@ public class DiageticButtonPromptController : MonoBehaviour
         buttonPrompt = GetComponentInChildren<ButtonPromptController>();
 
         // This prompt is always drawn with the keyboard and mouse layout.
-        buttonPrompt.inputLayout = (int)WidgetSatchelInputLayout.Keyboard.DEFAULT;
+        buttonPrompt.inputLayout = WidgetSatchelInputLayout.Keyboard.DEFAULT;
 
 
         // Starts hidden, so the prompt stays down until it is shown.

@@ -101,10 +101,10 @@ public class SFXPackageSlider : MonoBehaviour
 		}
 		// Spreads thresholds evenly over 0..1; four packages give 0, 1/3, 2/3, 1. A single package
 		// sits at 0.
-		float num = (sliderPackages.Count > 1) ? (1f / (float)(sliderPackages.Count - 1)) : 0f;
+		float num = (sliderPackages.Count > 1) ? (1f / (sliderPackages.Count - 1)) : 0f;
 		for (int i = 0; i < sliderPackages.Count; i++)
 		{
-			sliderPackages[i].threshold = (float)i * num;
+			sliderPackages[i].threshold = i * num;
 			sliderPackages[i].isInstant = false;
 			sliderPackages[i].package.gameObject.name = "[SFX] Dura Ramp " + i;
 		}
@@ -128,10 +128,10 @@ public class SFXPackageSlider : MonoBehaviour
 		{
 			// Middle ramps start at 0 alongside the start package and stop short of 1; four
 			// packages give middles at 0 and 0.5.
-			float num = 1f / (float)(sliderPackages.Count - 2);
+			float num = 1f / (sliderPackages.Count - 2);
 			for (int i = 1; i < sliderPackages.Count - 1; i++)
 			{
-				sliderPackages[i].threshold = (float)(i - 1) * num;
+				sliderPackages[i].threshold = (i - 1) * num;
 				sliderPackages[i].isInstant = false;
 				sliderPackages[i].package.gameObject.name = "[SFX] Dura Ramp " + i;
 			}

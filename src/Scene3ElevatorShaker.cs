@@ -35,7 +35,7 @@ public class Scene3ElevatorShaker : MonoBehaviour {
       "ElevatorShaker",
       elevatorSprite.transform.localPosition.y,
       getNewDistance( previousDistance ),
-      (float)(WidgetSatchelUtilities.randomRumber.Next(20, 40) / 100f),
+      WidgetSatchelUtilities.randomRumber.Next(20, 40) / 100f,
       TweenScaleFunctions.SineEaseInOut,
       (t) => {
         // The sprite may be destroyed while the tween is still running.
@@ -57,7 +57,7 @@ public class Scene3ElevatorShaker : MonoBehaviour {
   float getNewDistance( int previousdistance ) {
     // Rolls -15..14 and re-rolls until it is at least 5 from previousdistance. With 1, a roll of 4
     // is rejected and 6 is kept.
-    float newDistance = (float)WidgetSatchelUtilities.randomRumber.Next( -15, 15 );
+    float newDistance = WidgetSatchelUtilities.randomRumber.Next( -15, 15 );
     if(Mathf.Abs(newDistance - previousdistance) < 5) {
       return getNewDistance(previousdistance);
     }
