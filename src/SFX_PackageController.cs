@@ -143,7 +143,7 @@ public class SFX_PackageController : SFX_Package
 	{
 		// A null argument keeps an already-set anchor; any non-null argument, or an empty anchor,
 		// replaces it.
-		if (!(this.anchorObject != null) || !(anchorObject == null))
+		if (this.anchorObject == null || anchorObject != null)
 		{
 			this.anchorObject = anchorObject;
 		}
@@ -156,7 +156,7 @@ public class SFX_PackageController : SFX_Package
 
 	public void ToggleAll(bool toggle, GameObject anchorObject = null)
 	{
-		if (!(this.anchorObject != null) || !(anchorObject == null))
+		if (this.anchorObject == null || anchorObject != null)
 		{
 			this.anchorObject = anchorObject;
 		}

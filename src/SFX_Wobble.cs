@@ -68,7 +68,7 @@ public class SFX_Wobble : SFX_Package
 	protected void GetTarget()
 	{
 		targets.Clear();
-		if (!(anchorObject != null))
+		if (anchorObject == null)
 		{
 			return;
 		}
