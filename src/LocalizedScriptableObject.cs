@@ -172,13 +172,13 @@ public class LocalizedScriptableObject : ScriptableObject
             string printerText = "~";
             // The marker count comes from the length difference. "a~b~c" is 5 long and 3 without
             // markers, so the count is 2.
-            int num = text.Length - text.Replace(printerText, "").Length;
+            int markerCount = text.Length - text.Replace(printerText, "").Length;
 
             Regex pattern = new Regex(Regex.Escape(printerText));
             // Markers pair in order: the first becomes an opening tag and the next a closing tag.
             // "~big~ x" becomes "<size=25>big</size> x". With an odd count, the last marker stays
             // as plain text.
-            for (int i = 0; i < num / 2; i++)
+            for (int i = 0; i < markerCount / 2; i++)
             {
                 text = pattern.Replace(text, "<size=25>", 1);
                 text = pattern.Replace(text, "</size>", 1);
@@ -188,10 +188,10 @@ public class LocalizedScriptableObject : ScriptableObject
             printerText = "$";
             // Same pairing with $ for bold. The tags inserted so far contain none of $, * or ^, so
             // later passes leave them alone.
-            num = text.Length - text.Replace(printerText, "").Length;
+            markerCount = text.Length - text.Replace(printerText, "").Length;
 
             pattern = new Regex(Regex.Escape(printerText));
-            for (int i = 0; i < num / 2; i++)
+            for (int i = 0; i < markerCount / 2; i++)
             {
                 text = pattern.Replace(text, "<b>", 1);
                 text = pattern.Replace(text, "</b>", 1);
@@ -200,10 +200,10 @@ public class LocalizedScriptableObject : ScriptableObject
             // this protocol is to wrap a section of text with a special color
             printerText = "*";
             // Same pairing with * for the color tag.
-            num = text.Length - text.Replace(printerText, "").Length;
+            markerCount = text.Length - text.Replace(printerText, "").Length;
 
             pattern = new Regex(Regex.Escape(printerText));
-            for (int i = 0; i < num / 2; i++)
+            for (int i = 0; i < markerCount / 2; i++)
             {
                 text = pattern.Replace(text, "<color=#7E4949>", 1);
                 text = pattern.Replace(text, "</color>", 1);

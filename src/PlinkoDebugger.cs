@@ -36,15 +36,15 @@ public class PlinkoDebugger : MonoBehaviour {
 		offsetDistance = levellifts[0].liftDistance * progressByCurve * -1F;
 
 		// Set the progress indicator to show what's going on
-		Vector3 t = progressIndicator.transform.localScale;
+		Vector3 indicatorScale = progressIndicator.transform.localScale;
 		// Below -1 the indicator height matches the distance; otherwise it shows a 0.5 stub.
 		if (offsetDistance < -1F) {
-			t.Set(10, -offsetDistance, 1);
+			indicatorScale.Set(10, -offsetDistance, 1);
 		}
 		else {
-			t.Set(10, 0.5f, 1);
+			indicatorScale.Set(10, 0.5f, 1);
 		}
-		progressIndicator.transform.localScale = t;
+		progressIndicator.transform.localScale = indicatorScale;
 
 		foreach (LiftController l in levellifts) {
 			l.offsetPercent = levelProgress / 100F;
@@ -90,10 +90,10 @@ public class PlinkoDebugger : MonoBehaviour {
 					
 					// First, we need to force the triggers to ignore the offsets when checking for whether they're
 					// in their proper position...
-					foreach (LiftTrigger l in liftTriggers) {
-						foreach (LiftController i in l.lifts) {
-							if (l.transform.position.y > offsetDistance + 1) {
-								i.updatePosition();
+					foreach (LiftTrigger trigger in liftTriggers) {
+						foreach (LiftController lift in trigger.lifts) {
+							if (trigger.transform.position.y > offsetDistance + 1) {
+								lift.updatePosition();
 							}
 						}
 					}
@@ -106,10 +106,10 @@ public class PlinkoDebugger : MonoBehaviour {
 					}
 
 					// ...then, we disable the triggers from interrupting the process when the level starts
-					foreach (LiftTrigger l in liftTriggers) {
-						foreach (LiftController i in l.lifts) {
-							if (l.transform.position.y > offsetDistance + 1) {
-								i.updatePosition();
+					foreach (LiftTrigger trigger in liftTriggers) {
+						foreach (LiftController lift in trigger.lifts) {
+							if (trigger.transform.position.y > offsetDistance + 1) {
+								lift.updatePosition();
 							}
 						}
 					}

@@ -17,22 +17,22 @@ public class SFXPackageSlider : MonoBehaviour
 		{
 			// An equal value counts as downward, but PackagesBetweenValues returns nothing then.
 			posShift = newValue > curValue;
-			foreach (SliderPackage item in PackagesBetweenValues(curValue, newValue))
+			foreach (SliderPackage sliderPackage in PackagesBetweenValues(curValue, newValue))
 			{
 				if (posShift)
 				{
-					if (item.isInstant)
+					if (sliderPackage.isInstant)
 					{
-						item.package.PlayAllInstant(anchor);
+						sliderPackage.package.PlayAllInstant(anchor);
 					}
 					else
 					{
-						item.package.ToggleAll(toggle: true, anchor);
+						sliderPackage.package.ToggleAll(toggle: true, anchor);
 					}
 				}
-				else if (!item.isInstant)
+				else if (!sliderPackage.isInstant)
 				{
-					item.package.ToggleAll(toggle: false, anchor);
+					sliderPackage.package.ToggleAll(toggle: false, anchor);
 				}
 			}
 			curValue = newValue;
@@ -53,19 +53,19 @@ public class SFXPackageSlider : MonoBehaviour
 		curValue = 0f;
 	}
 
-	protected List<SliderPackage> PackagesBetweenValues(float v1, float v2)
+	protected List<SliderPackage> PackagesBetweenValues(float fromValue, float toValue)
 	{
-		List<SliderPackage> list = new List<SliderPackage>();
+		List<SliderPackage> packages = new List<SliderPackage>();
 		foreach (SliderPackage sliderPackage in sliderPackages)
 		{
 			// Inclusive on both ends, so a threshold equal to the old value fires again when
 			// moving away from it.
-			if (v1 != v2 && ((sliderPackage.threshold >= v1 && sliderPackage.threshold <= v2) || (sliderPackage.threshold <= v1 && sliderPackage.threshold >= v2)))
+			if (fromValue != toValue && ((sliderPackage.threshold >= fromValue && sliderPackage.threshold <= toValue) || (sliderPackage.threshold <= fromValue && sliderPackage.threshold >= toValue)))
 			{
-				list.Add(sliderPackage);
+				packages.Add(sliderPackage);
 			}
 		}
-		return list;
+		return packages;
 	}
 
 	public void Reset()
@@ -76,10 +76,10 @@ public class SFXPackageSlider : MonoBehaviour
 	{
 		// The throwaway GameObject passed in is removed once it has been copied.
 		GameObject template = new GameObject();
-		GameObject original = Object.Instantiate(template, base.transform.position, Quaternion.identity, base.transform);
+		GameObject child = Object.Instantiate(template, base.transform.position, Quaternion.identity, base.transform);
 		Object.DestroyImmediate(template);
-		original.AddComponent<SFX_PackageController>();
-		original.name = "[SFX] sfx " + (base.transform.childCount - 1);
+		child.AddComponent<SFX_PackageController>();
+		child.name = "[SFX] sfx " + (base.transform.childCount - 1);
 	}
 
 	public void LoadChildSFX()
@@ -101,10 +101,10 @@ public class SFXPackageSlider : MonoBehaviour
 		}
 		// Spreads thresholds evenly over 0..1; four packages give 0, 1/3, 2/3, 1. A single package
 		// sits at 0.
-		float num = (sliderPackages.Count > 1) ? (1f / (sliderPackages.Count - 1)) : 0f;
+		float thresholdStep = (sliderPackages.Count > 1) ? (1f / (sliderPackages.Count - 1)) : 0f;
 		for (int i = 0; i < sliderPackages.Count; i++)
 		{
-			sliderPackages[i].threshold = i * num;
+			sliderPackages[i].threshold = i * thresholdStep;
 			sliderPackages[i].isInstant = false;
 			sliderPackages[i].package.gameObject.name = "[SFX] Dura Ramp " + i;
 		}
@@ -128,10 +128,10 @@ public class SFXPackageSlider : MonoBehaviour
 		{
 			// Middle ramps start at 0 alongside the start package and stop short of 1; four
 			// packages give middles at 0 and 0.5.
-			float num = 1f / (sliderPackages.Count - 2);
+			float thresholdStep = 1f / (sliderPackages.Count - 2);
 			for (int i = 1; i < sliderPackages.Count - 1; i++)
 			{
-				sliderPackages[i].threshold = (i - 1) * num;
+				sliderPackages[i].threshold = (i - 1) * thresholdStep;
 				sliderPackages[i].isInstant = false;
 				sliderPackages[i].package.gameObject.name = "[SFX] Dura Ramp " + i;
 			}
