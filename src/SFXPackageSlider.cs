@@ -76,10 +76,10 @@ public class SFXPackageSlider : MonoBehaviour
 	{
 		// The throwaway GameObject passed in is removed once it has been copied.
 		GameObject template = new GameObject();
-		GameObject child = Object.Instantiate(template, base.transform.position, Quaternion.identity, base.transform);
+		GameObject child = Object.Instantiate(template, transform.position, Quaternion.identity, transform);
 		Object.DestroyImmediate(template);
 		child.AddComponent<SFX_PackageController>();
-		child.name = "[SFX] sfx " + (base.transform.childCount - 1);
+		child.name = "[SFX] sfx " + (transform.childCount - 1);
 	}
 
 	public void LoadChildSFX()

@@ -125,7 +125,7 @@ public class SFX_PackageController : SFX_Package
 			}
 			elapsedTime = 0f;
 			firstUpdate = true;
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(value: false);
 		}
 		if (!pooled)
 		{
@@ -135,7 +135,7 @@ public class SFX_PackageController : SFX_Package
 				particle.transform.SetParent(null);
 				particle.gameObject.AddComponent<GameObjectExpirer>().SetExpirationTime(Time.time + 5f);
 			}
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
