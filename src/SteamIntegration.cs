@@ -13,7 +13,7 @@ public class SteamIntegration : MonoBehaviour
     public static WidgetSatchelBoolEvent onSteamOverlayEvent;
 
     private void Awake() {
-        if (WidgetSatchelPlatform.ecosystem == "Steam") {
+        if (WidgetSatchelPlatform.ecosystem == WidgetSatchelPlatform.STEAM) {
             // Kept across scene loads so the overlay listener stays registered.
             DontDestroyOnLoad(gameObject);
         }
@@ -23,7 +23,7 @@ public class SteamIntegration : MonoBehaviour
     void Start()
     {
         // Initialize steam
-        if(WidgetSatchelPlatform.ecosystem == "Steam") {
+        if(WidgetSatchelPlatform.ecosystem == WidgetSatchelPlatform.STEAM) {
             try {
                 SteamClient.Init(STEAM_APP_ID);
                 Debug.Log("Steam initialized.");
@@ -38,7 +38,7 @@ public class SteamIntegration : MonoBehaviour
                 Debug.Log("Steam not workin! " + e.HelpLink);
                 
                 // If init throws, the ecosystem is set to "None" and no more Steam calls run.
-                WidgetSatchelPlatform.ecosystem = "None";
+                WidgetSatchelPlatform.ecosystem = WidgetSatchelPlatform.NONE;
             }
         }
     }
