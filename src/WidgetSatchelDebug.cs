@@ -2,7 +2,6 @@ using BrariZo;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 public class WidgetSatchelDebug : MonoBehaviour
 {
