@@ -45,10 +45,9 @@ public class SFX_PackageController : SFX_Package
 	/// </summary>
 	private void Awake()
 	{
-		ParticleSystem[] componentsInChildren = GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem item in componentsInChildren)
+		foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
 		{
-			particles.Add(item);
+			particles.Add(particle);
 		}
 	}
 
@@ -126,7 +125,7 @@ public class SFX_PackageController : SFX_Package
 			}
 			elapsedTime = 0f;
 			firstUpdate = true;
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(value: false);
 		}
 		if (!pooled)
 		{
@@ -136,7 +135,7 @@ public class SFX_PackageController : SFX_Package
 				particle.transform.SetParent(null);
 				particle.gameObject.AddComponent<GameObjectExpirer>().SetExpirationTime(Time.time + 5f);
 			}
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
@@ -144,7 +143,7 @@ public class SFX_PackageController : SFX_Package
 	{
 		// A null argument keeps an already-set anchor; any non-null argument, or an empty anchor,
 		// replaces it.
-		if (!(this.anchorObject != null) || !(anchorObject == null))
+		if (this.anchorObject == null || anchorObject != null)
 		{
 			this.anchorObject = anchorObject;
 		}
@@ -157,7 +156,7 @@ public class SFX_PackageController : SFX_Package
 
 	public void ToggleAll(bool toggle, GameObject anchorObject = null)
 	{
-		if (!(this.anchorObject != null) || !(anchorObject == null))
+		if (this.anchorObject == null || anchorObject != null)
 		{
 			this.anchorObject = anchorObject;
 		}
