@@ -25,7 +25,7 @@ public class CameraInfluenceController : MonoBehaviour
             TweenScaleFunctions.Linear,
             (t) =>
 			{
-                triggerInfluence.ExclusiveInfluencePercentage = (float)t.CurrentValue;
+                triggerInfluence.ExclusiveInfluencePercentage = t.CurrentValue;
 			}
         );
     }

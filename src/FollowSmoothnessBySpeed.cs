@@ -51,7 +51,7 @@ public class FollowSmoothnessBySpeed : MonoBehaviour, IWidgetSatchelPreprocessab
 		{
 			resetting = true;
 		} else if (resetting && count < 60) {
-            proCamera2D.VerticalFollowSmoothness = Mathf.Lerp(0f, 0.25f, ((float)count) / 60f);
+            proCamera2D.VerticalFollowSmoothness = Mathf.Lerp(0f, 0.25f, count / 60f);
 		} else if (resetting) {
             proCamera2D.VerticalFollowSmoothness = 0.25f;
 			canReset = false;
