@@ -40,7 +40,7 @@ public class IntralevelTransitionController : MonoBehaviour
 
     public void screenIsDownHandler()
     {
-        ControllerManager.setInputLayout(0, WidgetSatchelPlayer.PLAYER1);
+        ControllerManager.setInputLayout(WidgetSatchelInputLayout.Joystick.DEFAULT, WidgetSatchelPlayer.PLAYER1);
         canvasObject.SetActive(false);
     }
 }

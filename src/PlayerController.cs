@@ -421,8 +421,8 @@ public class PlayerController : MonoBehaviour
             // In noclip, axis input moves the transform directly, in steps of up to 0.8 units per
             // physics tick, and all movement logic is skipped.
             var inputVector = new Vector3(
-                ControllerManager.getAxisRaw(WidgetSatchelAction.HORIZONTAL, 0) / 1.25f, 
-                ControllerManager.getAxisRaw(WidgetSatchelAction.VERTICAL, 0) / 1.25f
+                ControllerManager.getAxisRaw(WidgetSatchelAction.HORIZONTAL, WidgetSatchelPlayer.PLAYER1) / 1.25f, 
+                ControllerManager.getAxisRaw(WidgetSatchelAction.VERTICAL, WidgetSatchelPlayer.PLAYER1) / 1.25f
             );
 
             transform.position += inputVector;

@@ -18,7 +18,7 @@ public class UnarmedAttackController : MonoBehaviour
         }
 
         unarmedAttack.SetActive(true);
-        Rumble.set(0, 0, 0.1f, RumbleType.SWAT, false);
+        Rumble.set(WidgetSatchelPlayer.PLAYER1, 0, 0.1f, RumbleType.SWAT, false);
     }
 
     public void turnOffSwatter()
