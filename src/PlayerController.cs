@@ -1488,13 +1488,13 @@ public class PlayerController : MonoBehaviour
 
         Vector2 pivotPoint = gameObject.transform.position;
 
-        Vector2 rightMostPositon = pivotPoint + new Vector2(-collisionWidth / 2.0f, 0);
+        Vector2 leftMostPosition = pivotPoint + new Vector2(-collisionWidth / 2.0f, 0);
 
         for(int i = 0; i < 2; ++i)
         {
             Vector2 vectorDelta = new Vector2(collisionWidth * i, 0.1f);
-            Vector2 beginningPoint = rightMostPositon + vectorDelta;
-            Vector2 endingPoint = rightMostPositon + new Vector2(collisionWidth * i, -groundedRayLength);
+            Vector2 beginningPoint = leftMostPosition + vectorDelta;
+            Vector2 endingPoint = leftMostPosition + new Vector2(collisionWidth * i, -groundedRayLength);
 
             Debug.DrawLine(beginningPoint, endingPoint, Color.white, 1.0f);
 
@@ -1578,13 +1578,13 @@ public class PlayerController : MonoBehaviour
 
         Vector2 pivotPoint = gameObject.transform.position;
 
-        Vector2 rightMostPositon = pivotPoint + new Vector2(-collisionWidth / 2.0f, 1.38f);
+        Vector2 leftMostPosition = pivotPoint + new Vector2(-collisionWidth / 2.0f, 1.38f);
 
         for(int i = 0; i < 2; ++i)
         {
             Vector2 vectorDelta = new Vector2(collisionWidth * i, -0.1f);
-            Vector2 beginningPoint = rightMostPositon + vectorDelta;
-            Vector2 endingPoint = rightMostPositon + new Vector2(collisionWidth * i, 0.025f);
+            Vector2 beginningPoint = leftMostPosition + vectorDelta;
+            Vector2 endingPoint = leftMostPosition + new Vector2(collisionWidth * i, 0.025f);
 
             Debug.DrawLine(beginningPoint, endingPoint, Color.white, 1.0f);
 
