@@ -86,8 +86,8 @@ public class TransitionController : MonoBehaviour {
         // Needs both the wipe-on finished and a transition in progress.
         if (screenIsUp && transitioning) {
 
-            if (!ayncLoaded) {
-                ayncLoaded = true;
+            if (!asyncLoaded) {
+                asyncLoaded = true;
 
                 // clear the instance
                 LevelController.instance = null;
@@ -110,7 +110,7 @@ public class TransitionController : MonoBehaviour {
         }
     }
 
-    bool ayncLoaded = false;
+    bool asyncLoaded = false;
 
     public void screenAnimateOff() {
         transitioning = false;
