@@ -329,7 +329,7 @@ public class PlayerController : MonoBehaviour
         GameManager.onEquipSocks += new GameManager.OnSocksEvent(changeSocks);
 		GameManager.onLoseSocks += new GameManager.OnSocksEvent(removeSocks);
 		// ProCamera2D starts following the hero here, with full weight on both axes.
-		ProCamera2D.Instance.AddCameraTarget(base.gameObject.transform, 1.0f, 1.0f, 0.0f, default(Vector2));
+		ProCamera2D.Instance.AddCameraTarget(gameObject.transform, 1.0f, 1.0f, 0.0f, default(Vector2));
 		animator = GetComponent<Animator>();
 
         if(GameManager.currentGameData.currentEquippedSocks == 0)
