@@ -329,7 +329,7 @@ public class PlayerController : MonoBehaviour
         GameManager.onEquipSocks += new GameManager.OnSocksEvent(changeSocks);
 		GameManager.onLoseSocks += new GameManager.OnSocksEvent(removeSocks);
 		// ProCamera2D starts following the hero here, with full weight on both axes.
-		ProCamera2D.Instance.AddCameraTarget(base.gameObject.transform, 1.0f, 1.0f, 0.0f, default(Vector2));
+		ProCamera2D.Instance.AddCameraTarget(gameObject.transform, 1.0f, 1.0f, 0.0f, default(Vector2));
 		animator = GetComponent<Animator>();
 
         if(GameManager.currentGameData.currentEquippedSocks == 0)
@@ -421,8 +421,8 @@ public class PlayerController : MonoBehaviour
             // In noclip, axis input moves the transform directly, in steps of up to 0.8 units per
             // physics tick, and all movement logic is skipped.
             var inputVector = new Vector3(
-                ControllerManager.getAxisRaw(WidgetSatchelAction.HORIZONTAL, 0) / 1.25f, 
-                ControllerManager.getAxisRaw(WidgetSatchelAction.VERTICAL, 0) / 1.25f
+                ControllerManager.getAxisRaw(WidgetSatchelAction.HORIZONTAL, WidgetSatchelPlayer.PLAYER1) / 1.25f, 
+                ControllerManager.getAxisRaw(WidgetSatchelAction.VERTICAL, WidgetSatchelPlayer.PLAYER1) / 1.25f
             );
 
             transform.position += inputVector;
@@ -1488,13 +1488,13 @@ public class PlayerController : MonoBehaviour
 
         Vector2 pivotPoint = gameObject.transform.position;
 
-        Vector2 rightMostPositon = pivotPoint + new Vector2(-collisionWidth / 2.0f, 0);
+        Vector2 leftMostPosition = pivotPoint + new Vector2(-collisionWidth / 2.0f, 0);
 
         for(int i = 0; i < 2; ++i)
         {
             Vector2 vectorDelta = new Vector2(collisionWidth * i, 0.1f);
-            Vector2 beginningPoint = rightMostPositon + vectorDelta;
-            Vector2 endingPoint = rightMostPositon + new Vector2(collisionWidth * i, -groundedRayLength);
+            Vector2 beginningPoint = leftMostPosition + vectorDelta;
+            Vector2 endingPoint = leftMostPosition + new Vector2(collisionWidth * i, -groundedRayLength);
 
             Debug.DrawLine(beginningPoint, endingPoint, Color.white, 1.0f);
 
@@ -1578,13 +1578,13 @@ public class PlayerController : MonoBehaviour
 
         Vector2 pivotPoint = gameObject.transform.position;
 
-        Vector2 rightMostPositon = pivotPoint + new Vector2(-collisionWidth / 2.0f, 1.38f);
+        Vector2 leftMostPosition = pivotPoint + new Vector2(-collisionWidth / 2.0f, 1.38f);
 
         for(int i = 0; i < 2; ++i)
         {
             Vector2 vectorDelta = new Vector2(collisionWidth * i, -0.1f);
-            Vector2 beginningPoint = rightMostPositon + vectorDelta;
-            Vector2 endingPoint = rightMostPositon + new Vector2(collisionWidth * i, 0.025f);
+            Vector2 beginningPoint = leftMostPosition + vectorDelta;
+            Vector2 endingPoint = leftMostPosition + new Vector2(collisionWidth * i, 0.025f);
 
             Debug.DrawLine(beginningPoint, endingPoint, Color.white, 1.0f);
 
