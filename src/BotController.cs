@@ -933,7 +933,7 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
         {
             controller.stolenObjectType = StolenObjectType.SOCKS;
             controller.stolenObjectValue = GameManager.currentGameData.currentEquippedSocks;
-            GameManager.onLoseSocks((int)GameManager.currentGameData.currentEquippedSocks); //last to prevent animation overlap with pickup text
+            GameManager.onLoseSocks(GameManager.currentGameData.currentEquippedSocks); //last to prevent animation overlap with pickup text
         }
 
         newObject.SetActive(true);

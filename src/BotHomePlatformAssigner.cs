@@ -20,7 +20,7 @@ public class BotHomePlatformAssigner : MonoBehaviour, IWidgetSatchelPreprocessab
 		{
 			return;
 		}
-		if ((bool)platform)
+		if (platform)
 		{
 			component.transform.parent = platform.transform;
 			component.homePlatform = platform;

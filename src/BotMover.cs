@@ -63,7 +63,7 @@ public class BotMover : MonoBehaviour, IWidgetSatchelPreprocessable
 	private void OnTriggerEnter2D(Collider2D other)
 	{
 		BotController component = other.GetComponent<BotController>();
-		if (enforceOnEnter && (bool)component && component.enabled)
+		if (enforceOnEnter && component && component.enabled)
 		{
 			component.liftVelocityModify = directionVector;
 		}
@@ -72,7 +72,7 @@ public class BotMover : MonoBehaviour, IWidgetSatchelPreprocessable
 	private void OnTriggerStay2D(Collider2D other)
 	{
 		BotController component = other.GetComponent<BotController>();
-		if (enforceOnStay && (bool)component && component.enabled)
+		if (enforceOnStay && component && component.enabled)
 		{
 			component.liftVelocityModify = directionVector;
 		}
@@ -85,7 +85,7 @@ public class BotMover : MonoBehaviour, IWidgetSatchelPreprocessable
 	private void OnTriggerExit2D(Collider2D other)
 	{
 		BotController component = other.GetComponent<BotController>();
-		if ((bool)component && component.enabled)
+		if (component && component.enabled)
 		{
 			component.liftVelocityModify = Vector2.zero;
 			component.CheckCollisions();

@@ -25,7 +25,7 @@ public class BotResetter : MonoBehaviour
 	private void resetBot(Collider2D other)
 	{
 		BotController component = other.gameObject.GetComponent<BotController>();
-		if ((bool)component)
+		if (component)
 		{
 			// Velocity is zeroed before teleporting so the bot does not keep its momentum at the
 			// new spot.
@@ -49,12 +49,12 @@ public class BotResetter : MonoBehaviour
 		}
 		// Entangling and the reset handler run only after the bot has been repositioned.
 		BotEntangler component2 = component.GetComponent<BotEntangler>();
-		if ((bool)component2)
+		if (component2)
 		{
 			component2.reEntangleHandler();
 		}
 		BotResetHandler component3 = component.GetComponent<BotResetHandler>();
-		if ((bool)component3)
+		if (component3)
 		{
 			component3.resetHandler();
 		}
