@@ -26,7 +26,7 @@ public class JunkPusherBotController : MonoBehaviour
 			d = (float)this.enemy.direction;
 		}
 		// Atan2(0, d) is 0 degrees for d > 0 and 180 degrees for d < 0; for d = 0 it is also 0.
-		float num = Mathf.Atan2(0f, d) * 57.29578f;
+		float num = Mathf.Atan2(0f, d) * Mathf.Rad2Deg;
 		this.areaEffector2D.forceAngle = num;
 	}
 }

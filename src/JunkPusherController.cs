@@ -23,7 +23,7 @@ public class JunkPusherController : MonoBehaviour
 		}
 		// Converts radians to degrees: a velocity of (0, 3) gives 90 with a magnitude of 30 times
 		// forceMultiplier.
-		float eulerAngles = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
+		float eulerAngles = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
 		this.areaEffector2D.forceAngle = eulerAngles;
 		this.areaEffector2D.forceMagnitude = this.sproketRigidbody2D.velocity.magnitude * 10f * this.forceMultiplier;
 	}
