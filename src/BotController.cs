@@ -634,7 +634,6 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
                 return;
             }
         }
-        Collider2D temp = platform.GetComponent<Collider2D>();
 
 
         // Only a platform whose origin is at least 0.45 below the bot's centre becomes the home

@@ -19,8 +19,7 @@ public class BotHomePlatformAssignerExtended : BotHomePlatformAssigner
 		}
 		// Cleared first so that an entering bot that is in bots does not match its own old home.
 		component.homePlatform = null;
-		BotController[] array = bots;
-		foreach (BotController botController in array)
+		foreach (BotController botController in bots)
 		{
 			if (botController.homePlatform == platform)
 			{
