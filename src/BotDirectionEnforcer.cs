@@ -111,23 +111,23 @@ public class BotDirectionEnforcer : MonoBehaviour, IWidgetSatchelPreprocessable
 
 	private void OnTriggerStay2D(Collider2D other)
 	{
-		BotController component = other.GetComponent<BotController>();
-		if (!repelBots && !(component == null) && component.enforcementPriority <= priority)
+		BotController botController = other.GetComponent<BotController>();
+		if (!repelBots && !(botController == null) && botController.enforcementPriority <= priority)
 		{
-			if (enforceOnStay && component.enabled)
+			if (enforceOnStay && botController.enabled)
 			{
-				component.direction = direction;
-				component.directionBeingExternallyEnforced = true;
+				botController.direction = direction;
+				botController.directionBeingExternallyEnforced = true;
 			}
-			if (aggressiveOnStay && !component.stunned && component.enabled)
+			if (aggressiveOnStay && !botController.stunned && botController.enabled)
 			{
-				component.SetAggression(aggression: true);
+				botController.SetAggression(aggression: true);
 			}
 			if (holdStill)
 			{
-				component.holdStill = true;
+				botController.holdStill = true;
 			}
-			component.enforcementPriority = priority;
+			botController.enforcementPriority = priority;
 		}
 	}
 

@@ -15,20 +15,20 @@ public class BotHomePlatformAssigner : MonoBehaviour, IWidgetSatchelPreprocessab
 	/// </summary>
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
-		BotController component = other.gameObject.GetComponentInParent<BotController>();
-		if (component == null)
+		BotController bot = other.gameObject.GetComponentInParent<BotController>();
+		if (bot == null)
 		{
 			return;
 		}
 		if (platform)
 		{
-			component.transform.parent = platform.transform;
-			component.homePlatform = platform;
+			bot.transform.parent = platform.transform;
+			bot.homePlatform = platform;
 		}
 		else
 		{
-			component.transform.parent = null;
-			component.homePlatform = null;
+			bot.transform.parent = null;
+			bot.homePlatform = null;
 		}
 	}
 }

@@ -12,23 +12,23 @@ public class BotHomePlatformAssignerExtended : BotHomePlatformAssigner
 	/// </summary>
 	public override void OnTriggerEnter2D(Collider2D other)
 	{
-		BotController component = other.gameObject.GetComponentInParent<BotController>();
-		if (component == null)
+		BotController enteringBot = other.gameObject.GetComponentInParent<BotController>();
+		if (enteringBot == null)
 		{
 			return;
 		}
 		// Cleared first so that an entering bot that is in bots does not match its own old home.
-		component.homePlatform = null;
+		enteringBot.homePlatform = null;
 		foreach (BotController botController in bots)
 		{
 			if (botController.homePlatform == platform)
 			{
-				component.transform.parent = fallbackPlatform.transform;
-				component.homePlatform = fallbackPlatform;
+				enteringBot.transform.parent = fallbackPlatform.transform;
+				enteringBot.homePlatform = fallbackPlatform;
 				return;
 			}
 		}
-		component.transform.parent = platform.transform;
-		component.homePlatform = platform;
+		enteringBot.transform.parent = platform.transform;
+		enteringBot.homePlatform = platform;
 	}
 }

@@ -62,19 +62,19 @@ public class BotMover : MonoBehaviour, IWidgetSatchelPreprocessable
 
 	private void OnTriggerEnter2D(Collider2D other)
 	{
-		BotController component = other.GetComponent<BotController>();
-		if (enforceOnEnter && component && component.enabled)
+		BotController bot = other.GetComponent<BotController>();
+		if (enforceOnEnter && bot && bot.enabled)
 		{
-			component.liftVelocityModify = directionVector;
+			bot.liftVelocityModify = directionVector;
 		}
 	}
 
 	private void OnTriggerStay2D(Collider2D other)
 	{
-		BotController component = other.GetComponent<BotController>();
-		if (enforceOnStay && component && component.enabled)
+		BotController bot = other.GetComponent<BotController>();
+		if (enforceOnStay && bot && bot.enabled)
 		{
-			component.liftVelocityModify = directionVector;
+			bot.liftVelocityModify = directionVector;
 		}
 	}
 
@@ -84,11 +84,11 @@ public class BotMover : MonoBehaviour, IWidgetSatchelPreprocessable
 	/// </summary>
 	private void OnTriggerExit2D(Collider2D other)
 	{
-		BotController component = other.GetComponent<BotController>();
-		if (component && component.enabled)
+		BotController bot = other.GetComponent<BotController>();
+		if (bot && bot.enabled)
 		{
-			component.liftVelocityModify = Vector2.zero;
-			component.CheckCollisions();
+			bot.liftVelocityModify = Vector2.zero;
+			bot.CheckCollisions();
 		}
 	}
 }

@@ -24,39 +24,39 @@ public class BotResetter : MonoBehaviour
 
 	private void resetBot(Collider2D other)
 	{
-		BotController component = other.gameObject.GetComponent<BotController>();
-		if (component)
+		BotController bot = other.gameObject.GetComponent<BotController>();
+		if (bot)
 		{
 			// Velocity is zeroed before teleporting so the bot does not keep its momentum at the
 			// new spot.
-			component.body.velocity = Vector2.zero;
+			bot.body.velocity = Vector2.zero;
 			if (resetPosition != null)
 			{
-				component.transform.position = resetPosition.position;
-				component.direction = resetDirection;
+				bot.transform.position = resetPosition.position;
+				bot.direction = resetDirection;
 			}
 			else
 			{
 				// Without a resetPosition, the bot goes back to its own recorded status position
 				// and direction.
-				component.transform.position = component.status.currentPosition;
-				component.direction = component.status.currentDirection;
+				bot.transform.position = bot.status.currentPosition;
+				bot.direction = bot.status.currentDirection;
 			}
 		}
-		if (!component)
+		if (!bot)
 		{
 			return;
 		}
 		// Entangling and the reset handler run only after the bot has been repositioned.
-		BotEntangler component2 = component.GetComponent<BotEntangler>();
-		if (component2)
+		BotEntangler entangler = bot.GetComponent<BotEntangler>();
+		if (entangler)
 		{
-			component2.reEntangleHandler();
+			entangler.reEntangleHandler();
 		}
-		BotResetHandler component3 = component.GetComponent<BotResetHandler>();
-		if (component3)
+		BotResetHandler botResetHandler = bot.GetComponent<BotResetHandler>();
+		if (botResetHandler)
 		{
-			component3.resetHandler();
+			botResetHandler.resetHandler();
 		}
 	}
 }
