@@ -155,9 +155,9 @@ public class ExplodingJunkController : JunkController, IWidgetSatchelPreprocessa
 	{
 		UnityEngine.Object.Destroy(this.steam);
 		UnityEngine.Object.Destroy(this.explosion);
-		foreach (GameObject obj in this.smokes)
+		foreach (GameObject smoke in this.smokes)
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(smoke);
 		}
 	}
 }

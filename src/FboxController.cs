@@ -15,15 +15,15 @@ public class FboxController : JunkController
 		base.Start();
 		if (this.trinket)
 		{
-			CircleCollider2D component = this.trinket.GetComponent<CircleCollider2D>();
-			SpriteRenderer componentInChildren = this.trinket.GetComponentInChildren<SpriteRenderer>();
-			if (component)
+			CircleCollider2D trinketCollider = this.trinket.GetComponent<CircleCollider2D>();
+			SpriteRenderer trinketSprite = this.trinket.GetComponentInChildren<SpriteRenderer>();
+			if (trinketCollider)
 			{
-				component.enabled = false;
+				trinketCollider.enabled = false;
 			}
-			if (componentInChildren)
+			if (trinketSprite)
 			{
-				componentInChildren.enabled = false;
+				trinketSprite.enabled = false;
 			}
 		}
 	}

@@ -218,30 +218,30 @@ public class JunkController : SavableGameObject
 		}
 		else
 		{
-			Rigidbody2D[] componentsInChildren = base.GetComponentsInChildren<Rigidbody2D>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			Rigidbody2D[] childBodies = base.GetComponentsInChildren<Rigidbody2D>();
+			for (int i = 0; i < childBodies.Length; i++)
 			{
-				componentsInChildren[i].simulated = value;
-				if (value && !componentsInChildren[i].IsAwake())
+				childBodies[i].simulated = value;
+				if (value && !childBodies[i].IsAwake())
 				{
-					componentsInChildren[i].WakeUp();
+					childBodies[i].WakeUp();
 				}
 			}
 		}
-		ParticleSystem[] componentsInChildren2 = base.GetComponentsInChildren<ParticleSystem>();
-		for (int i = 0; i < componentsInChildren2.Length; i++)
+		ParticleSystem[] childParticleSystems = base.GetComponentsInChildren<ParticleSystem>();
+		for (int i = 0; i < childParticleSystems.Length; i++)
 		{
 			if (value)
 			{
 				// Only looping particle systems start again; one-shot effects stay stopped.
-				if (componentsInChildren2[i].main.loop)
+				if (childParticleSystems[i].main.loop)
 				{
-					componentsInChildren2[i].Play();
+					childParticleSystems[i].Play();
 				}
 			}
 			else
 			{
-				componentsInChildren2[i].Stop();
+				childParticleSystems[i].Stop();
 			}
 		}
 		if (this.junkCollider)

@@ -16,17 +16,18 @@ public class JunkPusherBotController : MonoBehaviour
 	}
 	private void OnTriggerStay2D(Collider2D other)
 	{
-		float d;
+		float directionX;
 		if (this.forceDirection)
 		{
-			d = (float)this.forcedDirection;
+			directionX = (float)this.forcedDirection;
 		}
 		else
 		{
-			d = (float)this.enemy.direction;
+			directionX = (float)this.enemy.direction;
 		}
-		// Atan2(0, d) is 0 degrees for d > 0 and 180 degrees for d < 0; for d = 0 it is also 0.
-		float num = Mathf.Atan2(0f, d) * Mathf.Rad2Deg;
-		this.areaEffector2D.forceAngle = num;
+		// Atan2(0, directionX) is 0 degrees for directionX > 0 and 180 degrees for directionX < 0; for
+		// directionX = 0 it is also 0.
+		float forceAngle = Mathf.Atan2(0f, directionX) * Mathf.Rad2Deg;
+		this.areaEffector2D.forceAngle = forceAngle;
 	}
 }

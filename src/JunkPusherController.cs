@@ -15,16 +15,16 @@ public class JunkPusherController : MonoBehaviour
 	}
 	private void Update()
 	{
-		Vector2 vector = this.sproketRigidbody2D.velocity;
-		if (vector == Vector2.zero)
+		Vector2 velocity = this.sproketRigidbody2D.velocity;
+		if (velocity == Vector2.zero)
 		{
 			this.areaEffector2D.forceMagnitude = 0f;
 			return;
 		}
 		// Converts radians to degrees: a velocity of (0, 3) gives 90 with a magnitude of 30 times
 		// forceMultiplier.
-		float eulerAngles = Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg;
-		this.areaEffector2D.forceAngle = eulerAngles;
+		float forceAngle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
+		this.areaEffector2D.forceAngle = forceAngle;
 		this.areaEffector2D.forceMagnitude = this.sproketRigidbody2D.velocity.magnitude * 10f * this.forceMultiplier;
 	}
 }
