@@ -89,7 +89,7 @@ public class MischiefManager
         if (GameManager.currentGameData.botsNetted >= 100) { earnFeat(FeatType.featBlockhead); }
     }
 
-    public static void botHoppedUpon(int timesPreviouslyHoppedUpon)
+    public static void botHoppedUpon(int timesHoppedUpon)
     {
         GameManager.currentGameData.botsBooted += 1;
         if (GameManager.currentGameData.botsBooted >= 100) { earnFeat(FeatType.featPunishment); }
