@@ -130,7 +130,7 @@ public class ExplodingJunkController : JunkController, IWidgetSatchelPreprocessa
 			base.Invoke("correctPiecePositions", 0.02f);
 		}
 		base.Invoke("cleanUp", 5f);
-		Rumble.@set(0, 0.7f, 0.5f, RumbleType.BOOM, true);
+		Rumble.set(0, 0.7f, 0.5f, RumbleType.BOOM, true);
 	}
 	private void endExplosion()
 	{
