@@ -634,7 +634,6 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
                 return;
             }
         }
-        Collider2D temp = platform.GetComponent<Collider2D>();
 
 
         // Only a platform whose origin is at least 0.45 below the bot's centre becomes the home
@@ -933,7 +932,7 @@ public class BotController : SavableGameObject, IWidgetSatchelPreprocessable
         {
             controller.stolenObjectType = StolenObjectType.SOCKS;
             controller.stolenObjectValue = GameManager.currentGameData.currentEquippedSocks;
-            GameManager.onLoseSocks((int)GameManager.currentGameData.currentEquippedSocks); //last to prevent animation overlap with pickup text
+            GameManager.onLoseSocks(GameManager.currentGameData.currentEquippedSocks); //last to prevent animation overlap with pickup text
         }
 
         newObject.SetActive(true);

@@ -130,7 +130,7 @@ public class ExplodingJunkController : JunkController, IWidgetSatchelPreprocessa
 			base.Invoke("correctPiecePositions", 0.02f);
 		}
 		base.Invoke("cleanUp", 5f);
-		Rumble.@set(0, 0.7f, 0.5f, RumbleType.BOOM, true);
+		Rumble.set(0, 0.7f, 0.5f, RumbleType.BOOM, true);
 	}
 	private void endExplosion()
 	{
@@ -155,9 +155,9 @@ public class ExplodingJunkController : JunkController, IWidgetSatchelPreprocessa
 	{
 		UnityEngine.Object.Destroy(this.steam);
 		UnityEngine.Object.Destroy(this.explosion);
-		foreach (GameObject obj in this.smokes)
+		foreach (GameObject smoke in this.smokes)
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(smoke);
 		}
 	}
 }
