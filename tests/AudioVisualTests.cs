@@ -50,7 +50,7 @@ public class AudioVisualTests : GameTest
         return c;
     }
 
-    // J30: the music layer follows the satchel weight, the shop and pause swap snapshots, volumes follow the options.
+    // The music layer follows the satchel weight, the shop and pause swap snapshots, volumes follow the options.
     [Fact]
     public void musicLayerFollowsTheSatchelAndTheShop()
     {
@@ -125,7 +125,7 @@ public class AudioVisualTests : GameTest
         return controller;
     }
 
-    // J32: an effects package plays its particles, shake and wobble at once or while toggled, halts and expires itself.
+    // An effects package plays its particles, shake and wobble at once or while toggled, halts and expires itself.
     [Fact]
     public void effectsPackagePlaysHaltsAndExpires()
     {
@@ -226,7 +226,7 @@ public class AudioVisualTests : GameTest
         return go;
     }
 
-    // J33: the scene build step bakes the level art: static flags, the level's sprites on skinned devices, then dangles and subfloors start.
+    // The scene build step bakes the level art: static flags, the level's sprites on skinned devices, then dangles and subfloors start.
     [Fact]
     public void levelArtIsBakedAndStarted()
     {

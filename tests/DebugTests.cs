@@ -140,7 +140,7 @@ public class DebugTests : GameTest
         return l;
     }
 
-    // J40: the pause menu's debug page awards and clears tools and socks, teleports, cheats, sets widgets, clock and time scale, and jumps scenes.
+    // The pause menu's debug page awards and clears tools and socks, teleports, cheats, sets widgets, clock and time scale, and jumps scenes.
     [Fact]
     public void debugPageDrivesTheLevel()
     {

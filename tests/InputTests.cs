@@ -28,7 +28,7 @@ public class InputTests : GameTest
         ControllerManager.onControllerChanged += () => changes++;
     }
 
-    // J29: a pad plugged in mid-game goes to player 0, the layout switches its maps, its buttons are read and it rumbles.
+    // A pad plugged in mid-game goes to player 0, the layout switches its maps, its buttons are read and it rumbles.
     [Fact]
     public void connectedPadIsAssignedReadAndRumbled()
     {
@@ -160,7 +160,7 @@ public class InputTests : GameTest
         return controller;
     }
 
-    // J24: the prompt shows the glyph of the device last used and the action's label, refreshed on controller and language change.
+    // The prompt shows the glyph of the device last used and the action's label, refreshed on controller and language change.
     [Fact]
     public void promptFollowsTheDeviceAndTheLanguage()
     {

@@ -27,7 +27,7 @@ public class LiftTests : MechanismScene
         return trapdoor;
     }
 
-    // J18: a weighted hero steps on a player-activated lift, rides it to its end and it stops there
+    // A weighted hero steps on a player-activated lift, rides it to its end and it stops there
     [Fact]
     public void heavyEnoughHeroStartsALiftAndRidesItToItsEnd()
     {

@@ -36,7 +36,7 @@ public class LocalizationTests : GameTest
         return go.AddComponent<T>();
     }
 
-    // J28: choosing a language shows every localized piece of a scene in it, or the missing marker.
+    // Choosing a language shows every localized piece of a scene in it, or the missing marker.
     [Fact]
     public void chosenLanguageReachesEveryLocalizedPiece()
     {
@@ -89,7 +89,7 @@ public class LocalizationTests : GameTest
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    // J28: the editor's update button fills the strings from the sheet and collects the non-Latin characters per language.
+    // The editor's update button fills the strings from the sheet and collects the non-Latin characters per language.
     [Fact]
     public void updateButtonFillsTheStringsFromTheSheet()
     {

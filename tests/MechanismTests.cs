@@ -212,7 +212,7 @@ public abstract class MechanismScene : GameTest
 
 public class MechanismTests : MechanismScene
 {
-    // J16: the hero entering a block wakes what it holds, and leaving puts it back to sleep
+    // The hero entering a block wakes what it holds, and leaving puts it back to sleep
     [Fact]
     public void enteringABlockWakesItsMechanismsJunkAndPeepholes()
     {
@@ -253,7 +253,7 @@ public class MechanismTests : MechanismScene
         Assert.Empty(EngineLoop.Exceptions);
     }
 
-    // J17: a wrench swing flips a lever, and its end event toggles the door it drives
+    // A wrench swing flips a lever, and its end event toggles the door it drives
     [Fact]
     public void wrenchedLeverOpensItsDoorAndTheStateIsSavedAtTheCheckpoint()
     {

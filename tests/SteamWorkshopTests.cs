@@ -32,7 +32,7 @@ public class SteamWorkshopTests : GameTest
         base.Dispose();
     }
 
-    // J39: Steam starts with the game and its overlay reaches the game's listeners.
+    // Steam starts with the game and its overlay reaches the game's listeners.
     [Fact]
     public void steamStartsAndReportsTheOverlay()
     {
@@ -122,7 +122,7 @@ public class SteamWorkshopTests : GameTest
         return title;
     }
 
-    // J39: a chosen sock picture becomes the four Workshop images under New Socks/ and is submitted as a public item.
+    // A chosen sock picture becomes the four Workshop images under New Socks/ and is submitted as a public item.
     [Fact]
     public void chosenSockPictureIsSavedAndSubmittedToTheWorkshop()
     {
