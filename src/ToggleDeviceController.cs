@@ -99,27 +99,11 @@ public class ToggleDeviceController : LevelSkinnableGameObject
                         // Exact type match, so subclasses of these controllers are not tinted.
                         // validationHandler is called again after setting level so the element
                         // redraws in the new colours.
-                        if (controlledElement.GetType() == typeof(DoorController))
-                        {
-                            controlledElement.level = level;
-                            controlledElement.validationHandler();
-                        }
-                        else if (controlledElement.GetType() == typeof(LiftController))
-                        {
-                            controlledElement.level = level;
-                            controlledElement.validationHandler();
-                        }
-                        else if (controlledElement.GetType() == typeof(BeltController))
-                        {
-                            controlledElement.level = level;
-                            controlledElement.validationHandler();
-                        }
-                        else if (controlledElement.GetType() == typeof(PillarController))
-                        {
-                            controlledElement.level = level;
-                            controlledElement.validationHandler();
-                        }
-                        else if (controlledElement.GetType() == typeof(TrapdoorController))
+                        if (controlledElement.GetType() == typeof(DoorController)
+                            || controlledElement.GetType() == typeof(LiftController)
+                            || controlledElement.GetType() == typeof(BeltController)
+                            || controlledElement.GetType() == typeof(PillarController)
+                            || controlledElement.GetType() == typeof(TrapdoorController))
                         {
                             controlledElement.level = level;
                             controlledElement.validationHandler();
